@@ -1,0 +1,23 @@
+using UnityEngine;
+
+using Domain;
+using Domain.Rpg;
+using Services;
+
+public class RpgPlayerSkillTreeScreenHandler : ScreenHandler
+{
+	#region implementation
+
+	public override string GetScreenName()
+	{
+		return "PlayerSkillTree";
+	}
+
+	public override void ShowData(object obj = null)
+	{
+		// Only the screen name is added here, and display is left to the base handler.
+		base.ShowData(obj);
+	}
+
+	#endregion
+}

@@ -1,0 +1,26 @@
+using System;
+using Domain;
+
+namespace Services.Guilds.Commands
+{
+	public class DenyGuildAdmissionHandler : IResultHandler, ISetupDictionary
+	{
+		public object GetKey()
+		{
+			return "DenyGuildAdmission";
+		}
+
+		public bool HandleResult(GameState gs, Result res)
+		{
+			if(gs == null || gs.fact == null || res == null)
+				return false;
+			IScreenService screenServ = gs.fact.GetInstance<IScreenService>();
+			Domain.Guilds.GuildApplication guild = res.Data as Domain.Guilds.GuildApplication;
+			if(!String.IsNullOrEmpty(res.Msg))
+			{
+				screenServ.SetText(gs, "GuildApplications", "ErrorText", res.Msg);
+			}
+			return true;
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using Domain;
+
+namespace Services.Guilds.Commands
+{
+	public class SearchGuildsHandler : IResultHandler, ISetupDictionary
+	{
+		public object GetKey() {
+			return "SearchGuilds";
+		}
+
+		public bool HandleResult(GameState gs, Result res) {
+			if(gs == null || gs.fact == null || res == null)
+				return false;
+			IList<Domain.Guilds.Guild> guilds = res.Data as IList<Domain.Guilds.Guild>;
+			IScreenService screenServ = gs.fact.GetInstance<IScreenService>();
+			screenServ.ShowScreen(gs, "GuildList", true, guilds);
+			return true;
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using Domain;
+
+namespace Services
+{
+    public class StubUserDataService : UserDataService<DataUser, DataUserFull>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Domain;
+using Common;
+
+
+namespace Services
+{
+    public class UserService : BaseUserService<User>
+    {
+
+    }
+}
