@@ -1,6 +1,5 @@
 using Domain;
 using Domain.Rpg;
-using UI;
 using UnityEngine;
 
 /// <summary>

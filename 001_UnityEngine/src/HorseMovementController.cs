@@ -5,9 +5,6 @@ using Domain;
 using Domain.Rpg;
 using Domain.Vhorse;
 using Services;
-using TinyAI;
-using Vectrosity;
-using Services.Server;
 
 public class HorseMovementController : PlayerController {
     private bool _haveSetSpeedsBasedOnStats = false;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Domain;
 using Domain.Rpg;
-using UI;
 using UnityEngine;
 
 public class InitProject : BaseInit

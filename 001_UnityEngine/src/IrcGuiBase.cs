@@ -3,7 +3,6 @@ using Domain;
 using IrcClasses;
 using UnityEngine;
 
-using Tools;
 
 /// <summary>
 /// Base for chat windows. Both histories live in PlayerPrefs keyed by the GameObject name, so

@@ -7,7 +7,6 @@ using Object=UnityEngine.Object;
 using Domain;
 using Domain.Rpg;
 using Services;
-using Domain.Cosmic;
 
 public class MovementController : BaseBehaviour {
 	public const float SwimDepth = 1.2f;

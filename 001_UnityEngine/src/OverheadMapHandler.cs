@@ -6,12 +6,7 @@ using UnityEngine;
 
 using Common;
 using Services;
-using Services.Text;
-using Services.Scripting;
-using Services.Commands;
-using Services.Networking;
 using Domain;
-using Domain.Quests;
 using Domain.Guilds;
 
 public class OverheadMapHandler : BaseBehaviour 

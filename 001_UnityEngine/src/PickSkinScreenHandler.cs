@@ -3,10 +3,7 @@ using UnityEngine;
 using System.Collections;
 using Common;
 using Services;
-using Services.Localization;
-using Services.Notification;
 using Services.Combinat;
-using Logic;
 using System.Collections.Generic;
 using Domain;
 

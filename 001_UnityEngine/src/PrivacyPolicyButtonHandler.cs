@@ -1,8 +1,6 @@
 using UnityEngine;
 using Services;
-using Services.Notification;
 using Domain;
-using Services.Localization;
 
 public class PrivacyPolicyButtonHandler : BaseBehaviour
 {

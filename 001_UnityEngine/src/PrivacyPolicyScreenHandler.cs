@@ -3,8 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Services;
-using Services.Localization;
-using Services.Notification;
 using Domain;
 
 /// <summary>

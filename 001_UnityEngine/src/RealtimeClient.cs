@@ -6,9 +6,6 @@ using System.Xml.Serialization;
 using Domain;
 using Domain.ClientServer;
 using Services;
-using Services.ClientServer.GameRooms;
-using Services.ClientServer.WebServer;
-using Services.ClientServer.WebSockets;
 using UnityEngine;
 
 /// <summary>

@@ -1,13 +1,8 @@
 using UnityEngine;
 using System;
-using UnityEngine.UI;
 
 using Common;
 using Services;
-using Services.Text;
-using Services.Scripting;
-using Services.Commands;
-using Services.Networking;
 using Domain;
 
 /// <summary>

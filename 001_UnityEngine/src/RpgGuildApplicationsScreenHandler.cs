@@ -2,12 +2,8 @@ using UnityEngine;
 
 using Common;
 using Domain;
-using Domain.UnityUI;
 using Services;
 using Domain.Guilds;
-using Services.Scripting;
-using Services.Commands;
-using Services.Networking;
 
 /// <summary>
 /// Ignores every click past the empty-name check.

@@ -5,12 +5,8 @@ using UnityEngine;
 
 using Common;
 using Domain;
-using Domain.UnityUI;
 using Services;
 using Domain.Guilds;
-using Services.Scripting;
-using Services.Commands;
-using Services.Networking;
 
 /// <summary>
 /// Handles the Clear and Create buttons on the guild create screen.

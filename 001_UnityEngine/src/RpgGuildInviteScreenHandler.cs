@@ -2,11 +2,7 @@ using UnityEngine;
 
 using Common;
 using Domain;
-using Domain.UnityUI;
 using Services;
-using Services.Scripting;
-using Services.Commands;
-using Services.Networking;
 
 /// <summary>
 /// Guild invite screen. It only shows the base data.

@@ -5,12 +5,8 @@ using UnityEngine;
 
 using Common;
 using Domain;
-using Domain.UnityUI;
 using Domain.Guilds;
 using Services;
-using Services.Scripting;
-using Services.Commands;
-using Services.Networking;
 
 /// <summary>
 /// Button names carry the id as a suffix, for example "GuildDetails42" gives 42. A suffix that is

@@ -3,12 +3,8 @@ using UnityEngine;
 
 using Common;
 using Domain;
-using Domain.UnityUI;
 using Domain.Guilds;
 using Services;
-using Services.Scripting;
-using Services.Commands;
-using Services.Networking;
 
 /// <summary>
 /// Same id-suffix parsing as the guild list buttons. The owner id is also sent as "guildid".

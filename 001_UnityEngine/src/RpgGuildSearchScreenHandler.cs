@@ -5,11 +5,7 @@ using UnityEngine;
 
 using Common;
 using Domain;
-using Domain.UnityUI;
 using Services;
-using Services.Scripting;
-using Services.Commands;
-using Services.Networking;
 
 /// <summary>
 /// Handles the buttons on the guild search screen. Any button not matched below runs a search.

@@ -2,12 +2,8 @@ using UnityEngine;
 
 using Common;
 using Domain;
-using Domain.UnityUI;
 using Domain.Guilds;
 using Services;
-using Services.Scripting;
-using Services.Commands;
-using Services.Networking;
 
 public class RpgGuildShowScreenHandler : ScreenHandler
 {

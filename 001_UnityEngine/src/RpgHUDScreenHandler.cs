@@ -4,10 +4,6 @@ using System;
 using Common;
 using Services;
 using Domain;
-using Services.Text;
-using Services.Scripting;
-using Services.Commands;
-using Services.Networking;
 
 /// <summary>
 /// Each map or inventory request needs a user, a world and a zone, and no zone generation in

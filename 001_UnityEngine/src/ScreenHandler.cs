@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Domain;
 using Services;
-using Services.UI;
 
 /// <summary>
 /// Base for screens whose root object is named "UIRoot" plus the screen name.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Services;
-using Services.Localization;
-using Services.Notification;
 using Domain;
 
 public class SecondaryMenuButtonHandler : BaseBehaviour

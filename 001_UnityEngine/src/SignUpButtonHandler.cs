@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Services;
 using Domain;
-using Services.Localization;
 using Common;
 
 public class SignUpButtonHandler : ScreenHandler

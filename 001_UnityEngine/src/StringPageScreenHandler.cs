@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using Domain;
 using Services;
 using Common;
-using Services.Notification;
-using Services.Custom;
 
 public abstract class StringPageScreenHandler : PageScreenHandler
 {

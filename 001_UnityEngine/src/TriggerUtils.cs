@@ -2,7 +2,6 @@ using UnityEngine;
 using Domain;
 using Domain.Rpg;
 using Services;
-using Utilities;
 
 public class TriggerUtils
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Common;
 using Domain;
-using Domain.Utils;
 using Services;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Domain;
 using Services;
-using Services.Server;
 
 public class UIListButtonHandler : BaseBehaviour {
     /// <summary>

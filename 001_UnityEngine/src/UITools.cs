@@ -4,7 +4,6 @@ using Common;
 using Domain;
 using UnityEngine;
 using Services;
-using Services.Server;
 
 public class UITools {
     public static Color ErrorColor = new Color(1.0f, 0.5f, 0.5f, 1.0f);

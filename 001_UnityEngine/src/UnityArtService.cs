@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Common;
 using Domain;
 using UnityEngine;
-using UploadServer;
 
 internal class ArtDownload
 {

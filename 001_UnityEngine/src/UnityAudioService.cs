@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Domain;
 using Services;
 using UnityEngine;
-using UnityEngine.Audio;
 
 /// <summary>
 /// Keeps one AudioSource holder per sound name, created on first use and reused after that, so

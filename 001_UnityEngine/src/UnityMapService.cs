@@ -6,7 +6,6 @@ using Services;
 using Services.Rpg;
 using UnityEngine;
 using UnityEngine.Networking;
-using UnityEngine.Serialization;
 
 public class UnityMapService : MapService
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Domain;
 using Domain.Rpg;
-using Services.StateMachines;
 using Services.Rpg;
 
 public class UnityWorldGenService : WorldGenService {

@@ -3,10 +3,6 @@ using System;
 using UnityEngine;
 using Services;
 using Domain.Rpg;
-using Drawing;
-using Utilities;
-using Domain.Draw;
-using Services.Draw;
 
 /// <summary>
 /// Scene side of an item; position and rotation go through WorldObject, which may be a different

@@ -5,10 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Services;
 using Domain.Rpg;
-using Drawing;
-using Utilities;
-using Domain.Draw;
-using Services.Draw;
 
 /// <summary>
 /// Scene side of a projectile: moves along Rot each physics step and deletes itself at the server's

@@ -1,15 +1,9 @@
 using Domain;
-using Domain.Design;
 using Services;
 using Services.Vhorse;
-using Services.UI;
-using Domain.Genetics;
-using Domain.Player;
 using Domain.Rpg;
-using Events.Core;
 using System.Collections.Generic;
 using UnityEngine;
-using Home.Common;
 
 using Domain.Vhorse;
 

@@ -1,6 +1,4 @@
-using Domain.Player;
 using Domain.Rpg;
-using Domain.Design;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,9 +7,7 @@ using Domain;
 
 using Domain.Vhorse;
 using Services;
-using Services.UI;
 using Services.Vhorse;
-using Home.Common;
 
 public class VhorseAnimalEventsScreenHandler : TypePageScreenHandler<EventEntry>
 {

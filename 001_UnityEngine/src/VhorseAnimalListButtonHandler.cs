@@ -1,12 +1,10 @@
 using UnityEngine;
 using Domain;
 
-using Domain.Design;
 using Services;
 using Domain.Rpg;
 using Domain.Vhorse;
 using System.Collections.Generic;
-using Events.Core;
 
 public class VhorseAnimalListButtonHandler : BaseBehaviour
 {	

@@ -1,6 +1,4 @@
 using Domain;
-using Domain.Genetics;
-using Domain.Player;
 using Domain.Rpg;
 using UnityEngine;
 using System.Collections;
@@ -10,9 +8,7 @@ using Domain;
 
 using Domain.Vhorse;
 using Services;
-using Services.UI;
 using Services.Vhorse;
-using Home.Common;
 
 public class VhorseAnimalListScreenHandler : PageScreenHandler
 	{

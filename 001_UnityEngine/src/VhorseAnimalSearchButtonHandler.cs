@@ -1,6 +1,4 @@
-using Domain.Player;
 using Domain.Rpg;
-using Domain.Design;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,11 +7,8 @@ using Domain;
 
 using Domain.Vhorse;
 using Services;
-using Services.UI;
 using Services.Vhorse;
-using Home.Common;
 
-using Events.Core;
 
 public class VhorseAnimalSearchButtonHandler : BaseBehaviour
 {

@@ -1,8 +1,5 @@
 using Domain;
-using Domain.Design;
 using Services;
-using Domain.Genetics;
-using Domain.Player;
 using Domain.Rpg;
 using UnityEngine;
 using Domain.Vhorse;
@@ -10,9 +7,7 @@ using UnityEngine;
 
 using Domain.Vhorse;
 using Services;
-using Services.UI;
 using Services.Vhorse;
-using Home.Common;
 
 public class VhorseAnimalSearchScreenHandler : ScreenHandler
 	{

@@ -1,15 +1,11 @@
-using Domain.Player;
 using Domain.Rpg;
-using Domain.Design;
 using UnityEngine;
 using UnityEngine;
 using Domain;
 
 using Domain.Vhorse;
 using Services;
-using Services.UI;
 using Services.Vhorse;
-using Home.Common;
 
 public class VhorseAnimalSellScreenHandler : ScreenHandler
 {

@@ -57,7 +57,7 @@ public class VhorseFriendsButtonHandler:BaseBehaviour
 			{
 				RpgCharacter ch = gs.ch as RpgCharacter;
 				ch.ZoneId = buddyid;
-				gs.ch = (IPersistCharacter)ch;
+				gs.ch = ch;
 				if (gs.fullAnimals.Count > 0)
 				{
 					screen.ShowScreen(gs, "NewGame", true);

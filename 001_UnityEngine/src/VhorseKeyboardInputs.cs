@@ -3,7 +3,6 @@ using Domain;
 using Domain.Rpg;
 using Domain.Vhorse;
 using Services;
-using Services.Server;
 using UnityEngine;
 
 public class VhorseKeyboardInputs : BaseBehaviour {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using StatementBuilders;
 using Services;
 using Domain;
 

@@ -3,8 +3,6 @@ using Domain;
 using Domain.Rpg;
 using Domain.Vhorse;
 using Services;
-using Services.Server;
-using RpgControl;
 
 public class VhorseMouseInputs : RpgMouseInputs {
     /// <summary>

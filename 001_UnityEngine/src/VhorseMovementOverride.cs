@@ -1,10 +1,7 @@
 using UnityEngine;
 
 using Domain;
-using Domain.Player;
 using Domain.Rpg;
-using Domain.Design;
-using Events.Core;
 
 public class VhorseMovementOverride : IMovementOverride
 	{

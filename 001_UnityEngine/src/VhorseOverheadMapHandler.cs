@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Xml.Serialization;
 using Domain;
 using Services;
-using MEC;
 
 using Domain.Rpg;
 

@@ -1,6 +1,5 @@
 using Domain;
 using Services;
-using Services.Server;
 
 public class VhorseOverlayMessageQueue : RpgOverlayMessageQueue {
     /// <summary>

@@ -5,7 +5,6 @@ using Domain.Vhorse;
 using Services;
 using System.IO;
 using System.Xml.Serialization;
-using MEC;
 
 public class VhorsePlayerBidsScreenHandler : TypePageScreenHandler<AnimalBids>
 {

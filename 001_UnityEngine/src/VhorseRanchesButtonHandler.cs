@@ -5,7 +5,6 @@ using Domain;
 using Domain.Rpg;
 using Services.Rpg;
 using Services;
-using Domain.Rpg.Skills;
 using Common;
 using Domain.Vhorse;
 

@@ -3,7 +3,6 @@ using Domain;
 using Domain.Rpg;
 using Services.Rpg;
 using Services;
-using Domain.Rpg.Skills;
 using Common;
 using Services.Vhorse;
 

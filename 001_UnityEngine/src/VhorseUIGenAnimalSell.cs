@@ -1,4 +1,3 @@
-using Vellevia;
 using Common;
 using UnityEngine;
 using Domain;

@@ -1,5 +1,4 @@
 using System;
-using Vellevia;
 using Common;
 using UnityEngine;
 using Domain;

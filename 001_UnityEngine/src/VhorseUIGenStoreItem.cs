@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 
 using Domain;
-using HutongGames.PlayMaker;
 using Services;
 
 

@@ -1,5 +1,6 @@
 using Domain.Vhorse;
 using Services;
+using Services.Vhorse;
 using Domain;
 using System.Collections.Generic;
 using Domain.Rpg;

@@ -5,10 +5,7 @@ using System.Collections.Generic;
 using Domain;
 using Services;
 using Assets.Scripts;
-using UnityEngine.UI;
 using Domain.Rpg;
-using Domain.Rpg.Zones;
-using BenTools.Data;
 using BenTools.Mathematics;
 
 public class WorldAddCentersAndEdgesZoneGen : IZoneGenerator

@@ -3,7 +3,6 @@ using System;
 using Domain;
 using Services;
 using Assets.Scripts;
-using UnityEngine.UI;
 using Domain.Rpg;
 
 public class WorldAddPlantsZoneGen: IZoneGenerator

@@ -2,7 +2,6 @@ using UnityEngine;
 using Domain;
 using Services;
 using Assets.Scripts;
-using UnityEngine.UI;
 using Domain.Rpg;
 
 public class WorldAddRoadDipsZoneGen: IZoneGenerator

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Domain;
 using Services;
 using Assets.Scripts;
-using UnityEngine.UI;
 using Domain.Rpg;
 using BenTools.Mathematics;
 

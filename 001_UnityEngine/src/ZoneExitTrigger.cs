@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Domain;
 using Domain.Rpg;
-using Drawing;
 
 public class ZoneExitTrigger : BaseBehaviour
 {

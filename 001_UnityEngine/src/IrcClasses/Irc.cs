@@ -9,7 +9,6 @@ using UnityEngine;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using System.Linq;
-using Tools;
 
 namespace IrcClasses
 {

@@ -3,7 +3,6 @@ using Domain;
 using IrcClasses;
 using UnityEngine;
 
-using Tools;
 
 namespace IrcClasses
 {

@@ -10,7 +10,7 @@ namespace Services.Guilds
     /// The generic parameters fix the concrete record types, so each repository is looked up by its
     /// concrete type while callers only see the base domain types.
     /// </summary>
-    public class GuildDataService<F,G,M,T,A> : Domain.IGuildDataService, Domain.IService
+    public partial class GuildDataService<F,G,M,T,A> : Domain.IGuildDataService, Domain.IService
         where F:FullGuild, new()
         where G:Guild, new()
         where M:GuildMember, new()

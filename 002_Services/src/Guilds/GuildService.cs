@@ -4,7 +4,6 @@ using Domain;
 using System.Collections;
 using System.Linq;
 
-using Services.Jobs;
 using Domain.Guilds;
 using Common;
 

@@ -4,6 +4,7 @@ using Domain;
 using Domain.Rpg;
 using Common;
 using Domain.Pelnevik;
+using Domain.Vhorse;
 
 namespace Services.Pelnevik
 {

@@ -4,6 +4,8 @@ using Common;
 using Domain;
 using Domain.Rpg;
 using Domain.Pelnevik;
+using Domain.Vhorse;
+using Services.Vhorse;
 
 namespace Services.Pelnevik
 {
@@ -64,7 +66,7 @@ namespace Services.Pelnevik
                     // charid is replaced by the visited character's id, so the caller's value is
                     // ignored here.
                     charid = chorse.VisitingRanchOfThisCharId;
-                    PelnevikCharacterPublicView pview = animS.LoadViewingChar(gs, chorse.VisitingRanchOfThisUserDatabaseId, charid);
+                    VhorseCharacterPublicView pview = animS.LoadViewingChar(gs, chorse.VisitingRanchOfThisUserDatabaseId, charid);
                     animals = animS.LoadUserAnimals(gs, chorse.VisitingRanchOfThisUserDatabaseId, charid);
 
                     IList<Animal> anmls = new List<Animal>();

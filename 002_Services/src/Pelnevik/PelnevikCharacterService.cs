@@ -4,6 +4,7 @@ using System.Linq;
 
 using Common;
 using Domain.Pelnevik;
+using Domain.Vhorse;
 using Domain.Rpg;
 using Services.Rpg;
 
@@ -13,7 +14,7 @@ namespace Services.Pelnevik
     /// Character service for this game, adding the current riding animal to the base RPG character
     /// handling.
     /// </summary>
-    public class PelnevikCharacterService : RpgCharacterService<PelnevikCharacter, PelnevikCharacterStub>
+    public class PelnevikCharacterService : RpgCharacterService<VhorseCharacter, PelnevikCharacterStub>
     {
         public override Character CreateSimpleCharacter(GameState gs, Character ch)
         {
@@ -151,7 +152,7 @@ namespace Services.Pelnevik
         /// Writes the public appearance row for the current character; does nothing unless gs.ch is
         /// this game's character type.
         /// </summary>
-        public void SaveCharacterAppearance(GameState gs)
+        public virtual void SaveCharacterAppearance(GameState gs)
         {
             IQueryRepository<PelnevikCharacterAppearance> charAppRepo = gs.repoFact.Find<PelnevikCharacterAppearance>() as IQueryRepository<PelnevikCharacterAppearance>;
 

@@ -4,8 +4,10 @@ using Domain.Rpg;
 using Common;
 
 using Domain.Pelnevik;
+using Domain.Vhorse;
 using Services.Guilds;
 using Services.Rpg;
+using Services.Vhorse;
 
 
 namespace Services.Pelnevik
@@ -27,45 +29,46 @@ namespace Services.Pelnevik
 
             // Each Inject sets the instance that GetInstance of that type returns; several
             // services are registered under a concrete class rather than an interface.
-            fact.Inject<IUserService>(new PelnevikUserService());
-            fact.Inject<ICharacterService>(new PelnevikCharacterService());
+            fact.Inject<IUserService>(new VhorseUserService());
+            fact.Inject<ICharacterService>(new VhorseCharacterService());
             fact.Inject<IFriendService>(new PelnevikFriendService());
 
             fact.Inject<IGameDataService>(new PelnevikGameDataService());
             fact.Inject<IGameStateService>(new PelnevikGameStateService());
             fact.Inject<IAnimalDataService>(new AnimalDataService());
-            fact.Inject<IPelnevikEventDataService>(new PelnevikEventDataService());
+            fact.Inject<IVhorseEventDataService>(new VhorseEventDataService());
 
             fact.Inject<AnimalBreedingService>(new AnimalBreedingService());
             fact.Inject<AnimalTrainingService>(new AnimalTrainingService());
             fact.Inject<AnimalNamingService>(new AnimalNamingService());
             fact.Inject<AnimalMovingService>(new AnimalMovingService());
             fact.Inject<AnimalMarketService>(new AnimalMarketService());
-            fact.Inject<PelnevikEventService>(new PelnevikEventService());
-            fact.Inject<IUserDataService>(new PelnevikUserDataService());
+            fact.Inject<VhorseEventService>(new VhorseEventService());
+            fact.Inject<IUserDataService>(new VhorseUserDataService());
 
             fact.Inject<ClientUserAnimalService>(new ClientUserAnimalService());
 
-            fact.Inject<IGuildDataService>(new PelnevikGuildDataService());
-            fact.Inject<GuildService>(new PelnevikGuildService());
+            fact.Inject<IGuildDataService>(new VhorseGuildDataService());
+            fact.Inject<GuildService>(new VhorseGuildService());
             fact.Inject<IAnimalUpdateService>(new AnimalUpdateService());
 
             fact.Inject<IAddMonsterService>(new PelnevikAddMonsterService());
             fact.Inject<IAnimalService>(new AnimalService());
-            fact.Inject<IWorldGenService>(new PelnevikWorldGenService());
-            fact.Inject<IWorldService>(new PelnevikWorldService());
-            fact.Inject<MonsterService>(new PelnevikMonsterService());
+            fact.Inject<IWorldGenService>(new VhorseWorldGenService());
+            fact.Inject<IWorldService>(new VhorseWorldService());
+            fact.Inject<MonsterService>(new MonsterService());
             fact.Inject<ICharacterSkinService>(new CharacterSkinService());
 
 
-            fact.Inject<IAnimalBidService>(new PelnevikBidService());
+            fact.Inject<IAnimalBidService>(new VhorseBidService());
 
             fact.Inject<IBuddyService>(new PelnevikBuddyService());
 
             // The character service is also registered under its own class, so callers can reach
             // members the interface lacks, such as LoadViewingChar; this is a second instance,
             // separate from the ICharacterService one.
-            fact.Inject<PelnevikCharacterService>(new PelnevikCharacterService());
+            fact.Inject<PelnevikCharacterService>(new VhorseCharacterService());
+            fact.Inject<VhorseCharacterService>(new VhorseCharacterService());
         }
     }
 }

@@ -3,12 +3,13 @@ using System.Collections.Generic;
 using Domain;
 using Domain.Rpg;
 using Domain.Pelnevik;
+using Domain.Vhorse;
 using Services.Rpg;
 using Common;
 
 namespace Services.Pelnevik
 {
-    public class PelnevikGameDataService : RpgGameDataService<PelnevikGameData>
+    public class PelnevikGameDataService : RpgGameDataService<VhorseGameData>
     {
         /// <summary>
         /// Prepares game data for editing: sorts and renumbers the type lists, then fills starter

@@ -3,6 +3,7 @@ using Common;
 using Domain.Rpg;
 using Services.Rpg;
 using Domain.Pelnevik;
+using Domain.Vhorse;
 
 namespace Services.Pelnevik
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Domain.Vhorse;
 using Common;
 using Domain;
-using Domain.Async;
 using System.Text;
 
 namespace Services.Vhorse

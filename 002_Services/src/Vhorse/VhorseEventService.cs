@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Common;
 using Domain;
-using Domain.Content;
 using Domain.Vhorse;
 using Services.Vhorse;
 

@@ -16,7 +16,7 @@ namespace Services.Vhorse
 		public override void SetupServiceOverrides(IObjectFactory fact, IRepositoryFactory repoFact, IGameSettings settings)
 		{
 			// Set the services	
-			VhorseFactorySetupService service = new VhorseFactorySetupService();
+			Services.Pelnevik.PelnevikFactorySetupService service = new Services.Pelnevik.PelnevikFactorySetupService();
 			service.Setup(fact, repoFact, settings);
 		}
 		

@@ -1,6 +1,7 @@
 using Domain;
 using Domain.Vhorse;
 using System;
+using Services.Pelnevik;
 
 namespace Services.Vhorse.Commands
 {

@@ -2,6 +2,7 @@ using Common;
 using Domain;
 using Domain.Rpg;
 using Domain.Vhorse;
+using Services.Pelnevik;
 
 namespace Services.Vhorse.Commands
 {

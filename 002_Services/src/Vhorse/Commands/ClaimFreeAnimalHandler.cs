@@ -1,6 +1,7 @@
 using Common;
 using Domain;
 using Domain.Vhorse;
+using Services.Pelnevik;
 
 namespace Services.Vhorse.Commands
 {

@@ -3,6 +3,7 @@ using Domain.Rpg;
 using Domain.Vhorse;
 using Services.Vhorse.ClientServer;
 using System;
+using Services.Pelnevik;
 
 namespace Services.Vhorse.Commands
 {

@@ -2,6 +2,7 @@ using Domain;
 using Domain.Rpg;
 using Domain.Vhorse;
 using Services.Vhorse.ClientServer;
+using Services.Pelnevik;
 
 namespace Services.Vhorse.Commands
 {

@@ -1,5 +1,6 @@
 using Domain;
 using Domain.Vhorse;
+using Services.Pelnevik;
 
 namespace Services.Vhorse.Commands
 {

@@ -1,0 +1,7 @@
+namespace Domain.ClientServer
+{
+	public enum LoadSaveAction
+	{
+		Save,
+	}
+}

@@ -1,0 +1,4 @@
+namespace Domain.ClientServer
+{
+	public delegate void ResponseHandler(IBaseConnection conn, string txt);
+}

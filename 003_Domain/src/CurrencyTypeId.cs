@@ -1,0 +1,10 @@
+namespace Domain
+{
+	public static class CurrencyTypeId
+	{
+		/// <summary>
+		/// Play money.
+		/// </summary>
+		public const int Primary = 2;
+	}
+}

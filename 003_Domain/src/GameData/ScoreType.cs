@@ -1,0 +1,11 @@
+namespace Domain
+{
+	/// <summary>
+	/// A score the game keeps per character; achievements track one by Name.
+	/// </summary>
+	public class ScoreType
+	{
+		public int Id { get; set; }
+		public string Name { get; set; }
+	}
+}

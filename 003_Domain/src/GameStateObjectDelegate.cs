@@ -1,0 +1,4 @@
+namespace Domain
+{
+	public delegate void GameStateObjectDelegate(GameState gs, object obj);
+}

@@ -1,0 +1,8 @@
+using Domain.Rpg;
+
+namespace Domain.Genrpg
+{
+	public class GenrpgCharacter : RpgCharacter
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace Domain.Genrpg
+{
+	public class GenrpgUser : User
+	{
+	}
+}

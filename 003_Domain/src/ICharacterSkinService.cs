@@ -1,0 +1,7 @@
+namespace Domain
+{
+	public interface ICharacterSkinService
+	{
+		bool ChangeSkinType(GameState gs, int skintypeid);
+	}
+}

@@ -1,0 +1,22 @@
+namespace Domain
+{
+	/// <summary>
+	/// The game's side of the play screen: passing a turn, replaying the last moves, and where a
+	/// dragged piece started and is now (screen position and board cell).
+	/// </summary>
+	public interface IGameUIHandler
+	{
+		int ClickedReplayTimes { get; set; }
+		MyPointF StartPos { get; set; }
+		MyPoint StartGrid { get; set; }
+		MyPoint CurrentGrid { get; set; }
+
+		void PassMove(GameState gs, BaseGame game);
+		void SetupReplayData(GameState gs, BaseGame game);
+		void OnReplayTurn(GameState gs, BaseGame game);
+		/// <summary>
+		/// Shows the next move of a replay; false when none is left.
+		/// </summary>
+		bool ShowNextMove(GameState gs, BaseGame game);
+	}
+}

@@ -1,0 +1,7 @@
+namespace Domain
+{
+	public interface ILongId
+	{
+		long Id { get; set; }
+	}
+}

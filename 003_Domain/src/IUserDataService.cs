@@ -1,0 +1,7 @@
+namespace Domain
+{
+	public interface IUserDataService
+	{
+		DataUserFull LoadFullUser(GameState gs, long dbId, string charId = "");
+	}
+}

@@ -1,0 +1,6 @@
+namespace Domain.Pelnevik
+{
+	public class PelnevikDataUserFull : DataUserFull
+	{
+	}
+}

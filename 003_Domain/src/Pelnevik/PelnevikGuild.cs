@@ -1,0 +1,8 @@
+using Domain.Guilds;
+
+namespace Domain.Pelnevik
+{
+	public class PelnevikGuild : Guild
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using Domain.Vhorse;
+
+namespace Domain.Pelnevik
+{
+	public class PelnevikMonsterGenData : VhorseMonsterGenData
+	{
+	}
+}

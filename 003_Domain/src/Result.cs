@@ -1,0 +1,25 @@
+namespace Domain
+{
+	public class Result
+	{
+		public bool Ok { get; set; }
+		public string Msg { get; set; }
+		public object Data { get; set; }
+		public string Name { get; set; }
+
+		public Result()
+		{
+		}
+
+		public Result(string msg)
+		{
+			Msg = msg;
+		}
+
+		public Result(string msg, bool ok)
+		{
+			Msg = msg;
+			Ok = ok;
+		}
+	}
+}

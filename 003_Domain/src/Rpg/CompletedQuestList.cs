@@ -1,0 +1,10 @@
+namespace Domain.Rpg
+{
+	/// <summary>
+	/// The quests a character has completed; Id is the character's id.
+	/// </summary>
+	public class CompletedQuestList
+	{
+		public string Id { get; set; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace Domain
+{
+	public class SpeciesType
+	{
+		public int Id { get; set; }
+		public string Name { get; set; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace Domain
+{
+	public enum StandardCurrency
+	{
+		Tokens = 1,
+		Money = 2,
+	}
+}

@@ -1,0 +1,7 @@
+namespace Domain
+{
+	public enum TutorialId
+	{
+		GettingStarted = 1,
+	}
+}

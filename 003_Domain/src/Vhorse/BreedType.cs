@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+
+namespace Domain.Vhorse
+{
+	/// <summary>
+	/// A breed: its species and class, look (colour, skins, body shapes, scale), starting stats,
+	/// event suitabilities and where and how often it is found wild.
+	/// </summary>
+	public class BreedType
+	{
+		public int Id { get; set; }
+		public string Name { get; set; }
+		public int SpeciesTypeId { get; set; }
+		public int VhorseClassTypeId { get; set; }
+		public int AnimalColorTypeId { get; set; }
+
+		/// <summary>
+		/// Height in hands.
+		/// </summary>
+		public float Height { get; set; }
+		public float ArtScale { get; set; }
+		public string HornNameId { get; set; }
+
+		/// <summary>
+		/// The user a private breed belongs to; 0 for a public breed.
+		/// </summary>
+		public long PBOwnerId { get; set; }
+
+		/// <summary>
+		/// Zone type where the breed is found wild, with its weight among the wild breeds there.
+		/// </summary>
+		public int ZoneTypeId { get; set; }
+		public float WildCatchChance { get; set; }
+
+		public IList<BreedStat> Stats { get; set; }
+		public IList<BreedSkin> SkinTypes { get; set; }
+		public IList<BreedMesh> Meshes { get; set; }
+		public IList<BreedEventSuitability> Suitabilities { get; set; }
+
+		public BreedType()
+		{
+			ArtScale = 1.0f;
+			Stats = new List<BreedStat>();
+			SkinTypes = new List<BreedSkin>();
+			Meshes = new List<BreedMesh>();
+			Suitabilities = new List<BreedEventSuitability>();
+		}
+
+		/// <summary>
+		/// The breed's entry for the stat; null when it has none.
+		/// </summary>
+		public BreedStat GetStat(int animalStatTypeId)
+		{
+			if (Stats == null)
+			{
+				return null;
+			}
+			foreach (BreedStat stat in Stats)
+			{
+				if (stat != null && stat.AnimalStatTypeId == animalStatTypeId)
+				{
+					return stat;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The breed's body shape of that mesh type; null when it has none.
+		/// </summary>
+		public BreedMesh GetMesh(int animalMeshTypeId)
+		{
+			if (Meshes == null)
+			{
+				return null;
+			}
+			foreach (BreedMesh mesh in Meshes)
+			{
+				if (mesh != null && mesh.AnimalMeshTypeId == animalMeshTypeId)
+				{
+					return mesh;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The breed's suitability for that event group; null when it has none.
+		/// </summary>
+		public BreedEventSuitability GetSuitability(int eventGroupTypeId)
+		{
+			if (Suitabilities == null)
+			{
+				return null;
+			}
+			foreach (BreedEventSuitability suit in Suitabilities)
+			{
+				if (suit != null && suit.EventGroupTypeId == eventGroupTypeId)
+				{
+					return suit;
+				}
+			}
+			return null;
+		}
+	}
+}

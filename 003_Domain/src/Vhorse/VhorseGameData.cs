@@ -1,0 +1,11 @@
+using Domain.Pelnevik;
+
+namespace Domain.Vhorse
+{
+	/// <summary>
+	/// The game data the horse game loads; its members are those of PelnevikGameData.
+	/// </summary>
+	public class VhorseGameData : PelnevikGameData
+	{
+	}
+}

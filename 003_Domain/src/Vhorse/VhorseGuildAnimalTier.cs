@@ -1,0 +1,7 @@
+namespace Domain.Vhorse
+{
+	public enum VhorseGuildAnimalTier
+	{
+		Unknown = 0,
+	}
+}

@@ -1,0 +1,6 @@
+namespace Domain.Vhorse
+{
+	public class VhorseUser : User
+	{
+	}
+}

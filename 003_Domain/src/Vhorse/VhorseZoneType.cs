@@ -1,0 +1,10 @@
+namespace Domain.Vhorse
+{
+	/// <summary>
+	/// Zone type ids the horse game uses for its own zones.
+	/// </summary>
+	public enum VhorseZoneType
+	{
+		UserTrainingCourse = 100,
+	}
+}
