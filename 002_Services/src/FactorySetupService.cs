@@ -20,6 +20,7 @@ namespace Services
 			fact.Inject<IUserService>(new UserService());
 			fact.Inject<IUserDataService>(new StubUserDataService());
 			fact.Inject<ICharacterService>(new Services.Rpg.RpgCharacterService<Character, CharacterStub>());
+			fact.Inject<IFriendService>(new Services.Rpg.RpgFriendService<Friend>());
 			fact.Inject<ITutorialService>(new ServerTutorialService());
 			fact.Inject<IGameService>(new GameService());
 			fact.Inject<IQueueService>(new QueueService());

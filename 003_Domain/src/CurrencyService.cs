@@ -54,13 +54,14 @@ namespace Domain
 
 		/// <summary>
 		/// The token price of the shop item selling this quantity of the entity with this key (e.g.
-		/// 30 days of subscription, or 4 catches of currency 50001); 0 when no token item sells it.
+		/// 30 days of subscription, or 4 catches of currency 50001). When no token item sells it, it
+		/// cannot be bought, so the cost is more than any balance.
 		/// </summary>
 		public long GetTokenCost(GameState gs, int entityTypeId, int entityKey, int quantity)
 		{
 			if (gs == null || gs.data == null || gs.data.ShopItems == null)
 			{
-				return 0;
+				return long.MaxValue;
 			}
 			foreach (ShopItem item in gs.data.ShopItems)
 			{
@@ -70,7 +71,7 @@ namespace Domain
 					return item.CurrencyQuantity;
 				}
 			}
-			return 0;
+			return long.MaxValue;
 		}
 
 		/// <summary>

@@ -26,7 +26,6 @@ namespace Services.Rpg
 			fact.Inject<IUserService>((IUserService)Activator.CreateInstance(typeof(RpgUserService<>).MakeGenericType(userType)));
 			fact.Inject<ICharacterService>((ICharacterService)Activator.CreateInstance(typeof(RpgCharacterService<,>).MakeGenericType(charType, typeof(CharacterStub))));
 			fact.Inject<IUserDataService>(new RpgUserDataService());
-			fact.Inject<IFriendService>(new RpgFriendService<Friend>());
 
 			fact.Inject<IGameDataService>(new RpgGameDataService<RpgGameData>());
 			fact.Inject<IGameStateService>(new RpgGameStateService());

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -60,45 +59,21 @@ namespace Services.Rpg
 		}
 
 		/// <summary>
-		/// Rows that name generators and lookups find by NameId get one made from their Name when
-		/// it is empty: lower case, without spaces ("Iron Sword" gives "ironsword").
+		/// Item types are found by NameId (art, generated item names); one without a NameId gets
+		/// one made from its Name: lower case, without spaces ("Iron Sword" gives "ironsword").
 		/// </summary>
 		public void FixItemNameGeneratorNames(GameState gs)
 		{
-			if (gs == null || gs.data == null)
+			RpgGameData data = gs == null ? null : gs.data as RpgGameData;
+			if (data == null || data.ItemTypes == null)
 			{
 				return;
 			}
-			foreach (PropertyInfo listProp in gs.data.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+			foreach (ItemType itemType in data.ItemTypes)
 			{
-				if (listProp.PropertyType == typeof(string) || !typeof(IEnumerable).IsAssignableFrom(listProp.PropertyType))
+				if (itemType != null && string.IsNullOrEmpty(itemType.NameId) && !string.IsNullOrEmpty(itemType.Name))
 				{
-					continue;
-				}
-				IEnumerable rows = listProp.GetValue(gs.data, null) as IEnumerable;
-				if (rows == null)
-				{
-					continue;
-				}
-				foreach (object row in rows)
-				{
-					if (row == null)
-					{
-						continue;
-					}
-					PropertyInfo nameProp = row.GetType().GetProperty("Name");
-					PropertyInfo nameIdProp = row.GetType().GetProperty("NameId");
-					if (nameProp == null || nameIdProp == null || nameProp.PropertyType != typeof(string)
-						|| nameIdProp.PropertyType != typeof(string) || !nameIdProp.CanWrite)
-					{
-						continue;
-					}
-					string name = nameProp.GetValue(row, null) as string;
-					if (string.IsNullOrEmpty(name) || !string.IsNullOrEmpty(nameIdProp.GetValue(row, null) as string))
-					{
-						continue;
-					}
-					nameIdProp.SetValue(row, name.Replace(" ", "").ToLowerInvariant(), null);
+					itemType.NameId = itemType.Name.Replace(" ", "").ToLowerInvariant();
 				}
 			}
 		}
@@ -114,7 +89,7 @@ namespace Services.Rpg
 			}
 			foreach (PropertyInfo prop in gs.data.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
 			{
-				if (typeof(IList<TRow>).IsAssignableFrom(prop.PropertyType) || prop.PropertyType == typeof(IList<TRow>))
+				if (typeof(IList<TRow>).IsAssignableFrom(prop.PropertyType))
 				{
 					IList<TRow> list = prop.GetValue(gs.data, null) as IList<TRow>;
 					if (list == null && prop.CanWrite)

@@ -46,7 +46,7 @@ namespace Services.Vhorse
                     CharacterTutorial ct = tutServ.GetCurrentTutorial(gs);
                     // Level 5 on any untied animal with this character completes the feeding step
                     // of the taming tutorial.
-                    if(ct.TutorialId == Tutorials.LearningToTame
+                    if(ct != null && ct.TutorialId == Tutorials.LearningToTame
                         && ct.CurrentTutorialStepId == TutorialSteps.FeedingYourAnimal
                         && animalLevel >= 5)
                     {

@@ -15,6 +15,7 @@ namespace Domain
 			{ "GuildTier", "GuildId" },
 			{ "GuildApplication", "GuildId" },
 			{ "PelnevikGuildAnimal", "GuildId" },
+			{ "VhorseGuildAnimal", "GuildId" },
 			// The owner side of the friendship.
 			{ "Buddy", "UserId" },
 			{ "Animal", "OwnerId" },
