@@ -1,5 +1,6 @@
 using Domain;
 using Domain.Rpg;
+using Assets.Scripts.GameNetwork;
 using Services.Genrpg.ClientServer;
 using UnityEngine;
 using Domain.Genrpg;

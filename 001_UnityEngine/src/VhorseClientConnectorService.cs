@@ -1,5 +1,6 @@
 using Domain;
 using Domain.Vhorse;
+using Assets.Scripts.GameNetwork;
 using Services.Vhorse.ClientServer;
 
 /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Domain;
+using Common;
 
 namespace Services
 {
@@ -108,6 +109,28 @@ namespace Services
 		/// </summary>
 		public virtual void UpdateDataBeforeSave(GameData data)
 		{
+		}
+
+		/// <summary>
+		/// Answers with the game's data as this side holds it, read from the data file when the
+		/// state has none yet. Needs no user: the client asks for it before and while logging in.
+		/// </summary>
+		public Result LoadGameDataComm(GameState gs, Command comm)
+		{
+			if (Params.GSBad(gs) || gs.settings == null)
+			{
+				return Params.GSFailure(gs);
+			}
+			if (gs.data == null)
+			{
+				gs.data = GetGameData(gs.fact, gs.repoFact, gs.settings, false);
+			}
+			return new Result()
+			{
+				Ok = true,
+				Name = "LoadGameData",
+				Data = gs.data,
+			};
 		}
 
 		public virtual void FullRefreshGameData(GameState gs)

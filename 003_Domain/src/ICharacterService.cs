@@ -16,5 +16,10 @@ namespace Domain
 		/// Carries the progress held in gs.ch over to the freshly loaded copy of the same character.
 		/// </summary>
 		void UpdateFromLocalData(GameState gs, Character ch);
+
+		/// <summary>
+		/// Makes the user's character (the current one when charId is empty) gs.ch and returns it.
+		/// </summary>
+		Character LoadMyCharacter(GameState gs, string charId = "");
 	}
 }

@@ -162,9 +162,9 @@ namespace Services.Rpg.ClientServer
 		/// Makes the player's server state with its user and character: taken from currState when
 		/// the client hands its own (copied) state in, else loaded from the state's repository
 		/// through the character and user services (the character by the client id, the user by
-		/// args["userid"]). World and zone come from
-		/// currState or are loaded by args["worldid"] and args["zoneid"]. Returns the character as
-		/// C; no player state is made when the user or character can't be found.
+		/// args["userid"]). World and zone come from currState or are loaded by args["worldid"]
+		/// and args["zoneid"]. Returns the character as C; no player state is made when the user
+		/// or character can't be found.
 		/// </summary>
 		public virtual C InnerLoadClient(string clientId, GameState currState = null, Dictionary<string, string> args = null)
 		{
