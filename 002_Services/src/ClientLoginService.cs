@@ -375,6 +375,7 @@ namespace Services
                     // This has to be done first because there is a lot of dependence on having the data
                     // loaded (ch.GubbinVoidSums, ie)
                     if (gs.ch != null) charserv.UpdateFromLocalData(gs, ch);
+                    gs.ch = ch;
 
                     // If it has a current tutorial we don't want to start the tutorial and
                     // clobber the current state

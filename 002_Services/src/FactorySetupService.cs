@@ -32,9 +32,9 @@ namespace Services
 		/// The game's own class for a kind of object, found by name (GamePrefix followed by the
 		/// name of baseType, e.g. GenrpgUser), or baseType when the game has none.
 		/// </summary>
-		protected Type GetGameClass(IGameSettings settings, Type baseType)
+		protected Type GetGameClass(IGameSettings settings, Type baseType, string suffix)
 		{
-			string name = settings.Find("GamePrefix") + baseType.Name;
+			string name = settings.Find("GamePrefix") + suffix;
 			foreach (Type type in typeof(FactorySetupService).Assembly.GetTypes())
 			{
 				if (type.Name == name && baseType.IsAssignableFrom(type) && !type.IsAbstract)

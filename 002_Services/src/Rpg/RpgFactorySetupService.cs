@@ -21,8 +21,8 @@ namespace Services.Rpg
 			}
 			base.Setup(fact, repoFact, settings);
 
-			Type userType = GetGameClass(settings, typeof(User));
-			Type charType = GetGameClass(settings, typeof(RpgCharacter));
+			Type userType = GetGameClass(settings, typeof(User), "User");
+			Type charType = GetGameClass(settings, typeof(RpgCharacter), "Character");
 			fact.Inject<IUserService>((IUserService)Activator.CreateInstance(typeof(RpgUserService<>).MakeGenericType(userType)));
 			fact.Inject<ICharacterService>((ICharacterService)Activator.CreateInstance(typeof(RpgCharacterService<,>).MakeGenericType(charType, typeof(CharacterStub))));
 			fact.Inject<IUserDataService>(new RpgUserDataService());
@@ -34,6 +34,7 @@ namespace Services.Rpg
 			fact.Inject<IWorldService>(new WorldService());
 			fact.Inject<IWorldGenService>(new WorldGenService());
 			fact.Inject<IZoneService>(new ZoneService());
+			fact.Inject<MapService>(new MapService());
 			fact.Inject<IZoneGenService>(new ZoneGenService());
 			fact.Inject<IMonsterGenService>(new ServerMonsterGenService());
 			fact.Inject<IAddMonsterService>(new AddMonsterService());
