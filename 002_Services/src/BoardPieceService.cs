@@ -70,6 +70,22 @@ namespace Services
 		}
 
 		/// <summary>
+		/// Removes every drawn piece at once.
+		/// </summary>
+		public virtual void ClearData(GameState gs)
+		{
+			List<IBoardPiece> current = new List<IBoardPiece>(_pieces.Values);
+			_pieces.Clear();
+			foreach (IBoardPiece boardPiece in current)
+			{
+				if (boardPiece != null)
+				{
+					boardPiece.OnRemove(gs, true);
+				}
+			}
+		}
+
+		/// <summary>
 		/// Shows how much damage the piece would take; pieces of the base kind show none.
 		/// </summary>
 		public virtual void ShowPotentialDamage(GameState gs, BasePiece piece, float amount)

@@ -26,6 +26,8 @@ namespace Services
 			fact.Inject<IQueueService>(new QueueService());
 			fact.Inject<ILogService>(new LogService());
 			fact.Inject<MessageService>(new ServerMessageService());
+			fact.Inject<IShopService>(new ShopService());
+			fact.Inject<IScoreService>(new ScoreService());
 		}
 
 		/// <summary>

@@ -79,11 +79,11 @@ namespace Services
 			settings.Add("TestGameName", prefix + " Test");
 			settings.Add("LiveGameName", prefix);
 
-			// Team colours of the board game, by team id.
-			settings.Add("TeamColorName1", "Red");
-			settings.Add("TeamColorName2", "Blue");
-			settings.Add("TeamColorName3", "Green");
-			settings.Add("TeamColorName4", "Yellow");
+			// Team colours of the board game, by team id (0 to 3).
+			settings.Add("TeamColorName0", "Red");
+			settings.Add("TeamColorName1", "Blue");
+			settings.Add("TeamColorName2", "Green");
+			settings.Add("TeamColorName3", "Yellow");
 
 			SetupDefaultNetworkHostingData(settings, game, settings.Find("NetworkName"));
 		}

@@ -18,6 +18,15 @@ namespace Domain
 		public IList<CharacterTutorial> Tutorials { get; set; }
 		public IList<SkinType> SkinTypes { get; set; }
 		public List<Command> UpdateCommands { get; set; }
+		/// <summary>
+		/// The board games this character plays online, and the game requests sent and received.
+		/// </summary>
+		public IList<BaseGameStub> CurrentGames { get; set; }
+		public IList<GameRequest> Requests { get; set; }
+		/// <summary>
+		/// How many of each shop item the character has bought.
+		/// </summary>
+		public List<CharacterShopPurchase> ShopPurchases { get; set; }
 
 		public Character()
 		{
@@ -26,6 +35,9 @@ namespace Domain
 			Tutorials = new List<CharacterTutorial>();
 			SkinTypes = new List<SkinType>();
 			UpdateCommands = new List<Command>();
+			CurrentGames = new List<BaseGameStub>();
+			Requests = new List<GameRequest>();
+			ShopPurchases = new List<CharacterShopPurchase>();
 		}
 	}
 }

@@ -53,8 +53,8 @@ namespace Domain
 		}
 
 		/// <summary>
-		/// The token price of the shop item selling this quantity of the entity with this key (e.g.
-		/// 30 days of subscription, or 4 catches of currency 50001). When no token item sells it, it
+		/// The token price of the shop item selling this quantity of the entity of this type and key
+		/// (e.g. 30 days of subscription, or 4 catches of currency 50001). When no token item sells it, it
 		/// cannot be bought, so the cost is more than any balance.
 		/// </summary>
 		public long GetTokenCost(GameState gs, int entityTypeId, int entityKey, int quantity)
@@ -65,7 +65,7 @@ namespace Domain
 			}
 			foreach (ShopItem item in gs.data.ShopItems)
 			{
-				if (item != null && item.CurrencyTypeId == (int)StandardCurrency.Tokens
+				if (item != null && item.CurrencyTypeId == (int)StandardCurrency.Tokens && item.EntityTypeId == entityTypeId
 					&& item.EntityKey == entityKey && item.Quantity == quantity)
 				{
 					return item.CurrencyQuantity;

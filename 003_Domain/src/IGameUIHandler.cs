@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Domain
 {
 	/// <summary>
@@ -10,6 +12,21 @@ namespace Domain
 		MyPointF StartPos { get; set; }
 		MyPoint StartGrid { get; set; }
 		MyPoint CurrentGrid { get; set; }
+
+		/// <summary>
+		/// The moves of a replay still to be shown, in order.
+		/// </summary>
+		IList<GameMove> MovesBeingShown { get; }
+
+		/// <summary>
+		/// A piece (possibly null, or without a piece) was pressed at the screen position.
+		/// </summary>
+		void HandleStartDrag(IBoardPiece piece, MyPointF screenPos, GameState gs, BaseGame game, float screenWidth, float screenHeight);
+
+		/// <summary>
+		/// The dragged piece is now at the screen position.
+		/// </summary>
+		void HandleMove(IBoardPiece piece, MyPointF screenPos, GameState gs, BaseGame game, float screenWidth, float screenHeight);
 
 		void PassMove(GameState gs, BaseGame game);
 		void SetupReplayData(GameState gs, BaseGame game);

@@ -12,9 +12,12 @@ namespace Domain
 			return (float)(min + (max - min) * rand.NextDouble());
 		}
 
-		public static double FloatRange(double min, double max, MyRandom rand)
+		/// <summary>
+		/// A value in [min, max) for bounds given as doubles; callers keep it as a float.
+		/// </summary>
+		public static float FloatRange(double min, double max, MyRandom rand)
 		{
-			return min + (max - min) * rand.NextDouble();
+			return (float)(min + (max - min) * rand.NextDouble());
 		}
 
 		/// <summary>

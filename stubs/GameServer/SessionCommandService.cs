@@ -2,11 +2,13 @@
 // Accounts: SignUp makes an e-mail account ("Username" network; the network id is the e-mail in
 // lower case) with the code's own checks for name, password and e-mail, and its first character;
 // Login checks the password as stored (kept as the client hands it over); LoginFacebook is
-// refused, there is no Facebook here. LoadCharData hands out the account's character. The lists
-// this server keeps nothing for are answered empty: friends (no social network here), game
-// requests, app requests and current games; completed quests as stored, else none. Ping is
-// answered. Nothing is granted: a new account gets only what the code's services give it. In the
-// games with animals the state also holds the character's animals, which the server checks count.
+// refused, there is no Facebook here. LoadCharData hands out the account's character. There is
+// no social network here: a user's friends are the user's accepted buddies (the board game adds
+// the players met in it, see SessionCommandService.Combinat.cs, which also keeps the board game's
+// current games and game requests). App requests are answered empty; completed quests as stored,
+// else none. Ping is answered. Nothing is granted: a new account gets only what the code's
+// services give it. In the games with animals the state also holds the character's animals, which
+// the server checks count.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -17,7 +19,7 @@ using Domain.Vhorse;
 
 namespace GameServer
 {
-	public class SessionCommandService
+	public partial class SessionCommandService
 	{
 		public Result SignUpComm(GameState gs, Command comm)
 		{
@@ -148,13 +150,13 @@ namespace GameServer
 			{
 				return Params.Failure(gs, comm);
 			}
-			gs.friends = new FriendList();
+			gs.friends = LoadBuddyFriends(gs);
 			return new Result() { Ok = true, Data = gs.friends };
 		}
 
 		public Result UpdateRequestListComm(GameState gs, Command comm)
 		{
-			return Params.Bad(gs, comm) ? Params.Failure(gs, comm) : new Result() { Ok = true };
+			return Params.Bad(gs, comm) ? Params.Failure(gs, comm) : RequestListResult(gs);
 		}
 
 		public Result LoadCompletedAppRequestsComm(GameState gs, Command comm)
@@ -164,7 +166,7 @@ namespace GameServer
 
 		public Result UpdateCurrentGamesComm(GameState gs, Command comm)
 		{
-			return Params.Bad(gs, comm) ? Params.Failure(gs, comm) : new Result() { Ok = true };
+			return Params.Bad(gs, comm) ? Params.Failure(gs, comm) : CurrentGamesResult(gs);
 		}
 
 		/// <summary>

@@ -38,6 +38,12 @@ namespace Services.Rpg
 			fact.Inject<IZoneGenService>(new ZoneGenService());
 			fact.Inject<IMonsterGenService>(new ServerMonsterGenService());
 			fact.Inject<IAddMonsterService>(new AddMonsterService());
+			fact.Inject<IItemGenService>(new ServerItemGenService());
+			fact.Inject<IProjectileService>(new ServerProjectileService());
+			fact.Inject<ISpellService>(new SpellService());
+			fact.Inject<IStatService>(new StatService());
+			fact.Inject<IQuestService>(new QuestService());
+			fact.Inject<InventoryService>(new InventoryService());
 			fact.Inject<ILocationGenService>(new LocationGenService());
 			fact.Inject<IWorldSimLogService>(new ServerWorldSimLogService());
 			fact.Inject<IGameUIHandler>(new RpgUIHandler());

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Domain;
 
 namespace Services.Rpg
@@ -12,6 +13,24 @@ namespace Services.Rpg
 		public MyPointF StartPos { get; set; }
 		public MyPoint StartGrid { get; set; }
 		public MyPoint CurrentGrid { get; set; }
+
+		/// <summary>
+		/// Always empty: there are no moves to replay.
+		/// </summary>
+		public IList<GameMove> MovesBeingShown { get; private set; }
+
+		public RpgUIHandler()
+		{
+			MovesBeingShown = new List<GameMove>();
+		}
+
+		public virtual void HandleStartDrag(IBoardPiece piece, MyPointF screenPos, GameState gs, BaseGame game, float screenWidth, float screenHeight)
+		{
+		}
+
+		public virtual void HandleMove(IBoardPiece piece, MyPointF screenPos, GameState gs, BaseGame game, float screenWidth, float screenHeight)
+		{
+		}
 
 		public virtual void PassMove(GameState gs, BaseGame game)
 		{

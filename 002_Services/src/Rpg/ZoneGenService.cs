@@ -18,9 +18,10 @@ namespace Services.Rpg
 		public const int DefaultZoneSize = 513;
 
 		/// <summary>
-		/// World object grid cells per side: one per terrain block of the largest world.
+		/// Terrain patches per side of the largest world, which is also the number of object
+		/// cells per side of one patch (128 samples apart). The streaming managers scan this many.
 		/// </summary>
-		public static int GridSize = 64;
+		public static int GridSize = 128;
 
 		public virtual bool Generating(GameState gs)
 		{

@@ -7,5 +7,9 @@ namespace Domain
 	{
 		public int Id { get; set; }
 		public string Name { get; set; }
+		/// <summary>
+		/// The currency whose quantity is the score; 0 when it counts none.
+		/// </summary>
+		public int CurrencyTypeId { get; set; }
 	}
 }

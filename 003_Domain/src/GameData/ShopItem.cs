@@ -14,6 +14,10 @@ namespace Domain
 		/// 1 currency packs, 2 equipment, 3 avatar looks.
 		/// </summary>
 		public int ShopCategory { get; set; }
+		/// <summary>
+		/// What kind of thing is bought: 1 a currency, 2 an item, 24 days of subscription.
+		/// </summary>
+		public int EntityTypeId { get; set; }
 		public long EntityKey { get; set; }
 		public int Quantity { get; set; }
 		public int CurrencyTypeId { get; set; }

@@ -27,6 +27,15 @@ namespace Domain.Rpg
 			return MonsterStat.GetValue(Stats, statGroup, statId);
 		}
 
+		public void SetStat(int statGroup, int statId, long val)
+		{
+			if (Stats == null)
+			{
+				Stats = new List<MonsterStat>();
+			}
+			MonsterStat.SetValue(Stats, statGroup, statId, val);
+		}
+
 		public void SetWorldMonster(IWorldMonster wm)
 		{
 			_worldMonster = wm;

@@ -14,6 +14,7 @@ namespace Domain.Rpg
 		/// The value of one stat (see CStatGroupEnum); 0 when the monster does not have it.
 		/// </summary>
 		long GetStat(int statGroup, int statId);
+		void SetStat(int statGroup, int statId, long val);
 		/// <summary>
 		/// Links the data back to the object that shows it in the zone.
 		/// </summary>

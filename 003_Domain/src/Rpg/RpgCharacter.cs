@@ -21,12 +21,26 @@ namespace Domain.Rpg
 		public int FactionId { get; set; }
 		public float MoveSpeed { get; set; }
 		public List<MonsterStat> Stats { get; set; }
+		public Inventory Inventory { get; set; }
 
 		private IWorldMonster _worldMonster;
 
 		public RpgCharacter()
 		{
 			Stats = MonsterStat.CreateStartStats();
+			Inventory = new Inventory();
+		}
+
+		/// <summary>
+		/// The items the character carries and wears.
+		/// </summary>
+		public Inventory GetItems()
+		{
+			if (Inventory == null)
+			{
+				Inventory = new Inventory();
+			}
+			return Inventory;
 		}
 
 		/// <summary>
@@ -59,6 +73,15 @@ namespace Domain.Rpg
 		public long GetStat(int statGroup, int statId)
 		{
 			return MonsterStat.GetValue(Stats, statGroup, statId);
+		}
+
+		public void SetStat(int statGroup, int statId, long val)
+		{
+			if (Stats == null)
+			{
+				Stats = new List<MonsterStat>();
+			}
+			MonsterStat.SetValue(Stats, statGroup, statId, val);
 		}
 
 		public void SetWorldMonster(IWorldMonster wm)

@@ -23,6 +23,7 @@ namespace Domain.Rpg
 			EquipSlots = new List<EquipSlot>();
 			MonsterTypes = new List<MonsterType>();
 			ClassTypes = new List<ClassType>();
+			Spells = new List<Spell>();
 		}
 
 		/// <summary>
@@ -41,5 +42,6 @@ namespace Domain.Rpg
 		public IList<EquipSlot> EquipSlots { get; set; }
 		public IList<MonsterType> MonsterTypes { get; set; }
 		public IList<ClassType> ClassTypes { get; set; }
+		public IList<Spell> Spells { get; set; }
 	}
 }

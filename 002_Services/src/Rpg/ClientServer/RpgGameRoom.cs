@@ -11,9 +11,11 @@ namespace Services.Rpg.ClientServer
 	/// Room for one zone. Each connected player gets a server GameState of their own (FindPlayer),
 	/// with the game's user U and character C (G names the game; the room itself needs nothing of
 	/// it). Commands are queued (AddCommand) and run in ProcessRoom: the room's own commands
-	/// (Connect, LoadZoneData, AddPlayerToZone, ExitZone, Ping, UpdatePlayerPosition,
-	/// AddProjectile) here, all others through the CommandDispatcher on the player's state. Results go back as text through the player's connection; results of
-	/// commands queued by the server itself go to every player who has loaded the zone.
+	/// (Connect, LoadZoneData, AddPlayerToZone, ExitZone, Ping, UpdatePlayerPosition) here, all
+	/// others through the CommandDispatcher on the player's state. Results go back as text through
+	/// the player's connection; the successful results of AddProjectile, ProjectileHitMonster and
+	/// MonsterHitItem also go to the others in the zone, and results of commands queued by the
+	/// server itself go to every player who has loaded the zone.
 	/// </summary>
 	public class RpgGameRoom<U, C, G> : ICommandResultRoom
 		where U : User
@@ -378,7 +380,11 @@ namespace Services.Rpg.ClientServer
 					UpdatePlayerPosition(client, qc.Comm);
 					break;
 				case "AddProjectile":
-					SendToZone(new Result() { Ok = true, Name = "AddProjectile", Data = qc.Comm.Data }, client.ClientId);
+					RunForZone(client, qc.Comm, false);
+					break;
+				case "ProjectileHitMonster":
+				case "MonsterHitItem":
+					RunForZone(client, qc.Comm, true);
 					break;
 				default:
 					RunDispatched(client.gs, qc.Comm, client);
@@ -412,6 +418,32 @@ namespace Services.Rpg.ClientServer
 					}
 				}
 				SavePendingChanges(gs);
+			}
+		}
+
+		/// <summary>
+		/// Runs a command whose success the whole zone sees: its successful results go to every
+		/// player in the zone (the sender too when includeSender), failures only to the sender.
+		/// </summary>
+		private void RunForZone(RoomClient client, Command comm, bool includeSender)
+		{
+			IList<Result> results = client.gs.fact.GetInstance<CommandDispatcher>().Execute(client.gs, comm);
+			foreach (Result res in results)
+			{
+				if (res == null)
+				{
+					continue;
+				}
+				if (!res.Ok)
+				{
+					Reply(client, res);
+					continue;
+				}
+				if (includeSender)
+				{
+					Reply(client, res);
+				}
+				SendToZone(res, client.ClientId);
 			}
 		}
 

@@ -1,0 +1,77 @@
+using Domain;
+using Domain.Rpg;
+
+namespace Services.Rpg
+{
+	/// <summary>
+	/// The server's world items: a StubWorldObject holds each one's position.
+	/// </summary>
+	public class ServerItemGenService : BaseItemGenService<BaseWorldItem, StubWorldObject, Item>
+	{
+		public override void CreateWorldItem(GameState gs, ItemWorldGenData iwd, GameStateObjectDelegate handler)
+		{
+			InnerCreateWorldItem(gs, iwd, handler);
+		}
+
+		protected override void LoadArtInstance(GameState gs, FullItemGenData fid)
+		{
+			if (fid == null)
+			{
+				return;
+			}
+			fid.ArtInstance = new StubWorldObject();
+			AfterLoadArtInstance(gs, fid);
+		}
+
+		protected override void SetupWorldItem(GameState gs, FullItemGenData fid)
+		{
+			if (fid == null)
+			{
+				return;
+			}
+			BaseWorldItem wi = new BaseWorldItem();
+			wi.WorldObject = fid.ArtInstance as StubWorldObject;
+			wi.GenData = fid.Iwd;
+			fid.WorldItem = wi;
+		}
+
+		protected override void SetInitialState(GameState gs, IWorldItem wi, float x, float y, float rotDegrees)
+		{
+			StubWorldObject stub = wi != null ? wi.WorldObject as StubWorldObject : null;
+			if (stub == null)
+			{
+				return;
+			}
+			stub.X = x;
+			stub.Z = y;
+			stub.Rot = rotDegrees;
+			stub.StartX = x;
+			stub.StartZ = y;
+			SetActive(gs, wi, true);
+		}
+
+		protected override void SetActive(GameState gs, IWorldItem wi, bool active)
+		{
+			if (wi == null)
+			{
+				return;
+			}
+			if (active)
+			{
+				wi.StartUpdates(gs);
+			}
+			else
+			{
+				wi.StopUpdates(gs);
+			}
+		}
+
+		protected override void DestroyWorldObject(GameState gs, StubWorldObject art)
+		{
+		}
+
+		protected override void StartCleanupProcess(GameState gs)
+		{
+		}
+	}
+}
