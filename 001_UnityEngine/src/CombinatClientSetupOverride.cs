@@ -10,7 +10,8 @@ public class CombinatClientSetupOverride : UnitySetupOverride
 
 	/// <summary>
 	/// After the base setup, the game's own board piece and cell services are registered before the
-	/// UI starts. Overlay messages are queued only for Unity game states.
+	/// UI starts. Overlay messages are queued, and pieces are pressed and dragged with the mouse,
+	/// only for Unity game states.
 	/// </summary>
 	public override void SetupBeforeUI(GameState gs)
 	{
@@ -26,6 +27,7 @@ public class CombinatClientSetupOverride : UnitySetupOverride
 		if (ugs != null)
 		{
 			ugs.AddComponent<OverlayMessageQueue>();
+			ugs.AddComponent<MobileMouseClick>();
 		}
 	}
 }

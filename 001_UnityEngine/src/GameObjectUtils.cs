@@ -10,7 +10,7 @@ using System.Reflection;
 using Vector3 = UnityEngine.Vector3;
 
 //This file holds a very disparate collection of helpful game object functions.
-public class GameObjectUtils
+public static class GameObjectUtils
 {
     //Most common case is how it should be: up for the player/world is along the y axis
     private static Vector3 _upAxis = new Vector3(0, 1, 0);
@@ -42,7 +42,7 @@ public class GameObjectUtils
     /// the dictionary, and Unity's overloaded equality makes the result compare equal to null.
     /// </summary>
     private static IDictionary<string, GameObject> _objCache = new Dictionary<string, GameObject>();
-    public static GameObject FindSingleton(string name)
+    public static GameObject FindSingleton(this string name)
     {
         if (string.IsNullOrEmpty(name))
         {
@@ -82,7 +82,7 @@ public class GameObjectUtils
     }
 
 
-    public static GameObject FindChild(GameObject obj, string name)
+    public static GameObject FindChild(this GameObject obj, string name)
     {
         //First, do BFS - small number of direct children
         if (obj == null || string.IsNullOrEmpty(name))
@@ -273,7 +273,7 @@ public class GameObjectUtils
         return b.ToString();
     }
 
-    public static T GetComponentNamed<T>(GameObject go, string name) where T : Component
+    public static T GetComponentNamed<T>(this GameObject go, string name = "") where T : Component
     {
         if (go == null)
         {
@@ -694,7 +694,7 @@ public class GameObjectUtils
         }
     }
 
-    public static void SetLayerRecursive(GameObject go, string layerName)
+    public static void SetLayerRecursive(this GameObject go, string layerName)
     {
         if (go == null)
         {
@@ -716,7 +716,7 @@ public class GameObjectUtils
     }
 
     //Set layer from int value - Deprecated - try to use string form
-    public static void SetLayerRecursive(GameObject go, int layer)
+    public static void SetLayerRecursive(this GameObject go, int layer)
     {
         if (go == null)
         {

@@ -19,7 +19,7 @@ public class RpgShopButtonHandler : BaseBehaviour
 			return;
 		}
 
-		ShopScreenHandler ssh = GameObjectUtils.FindInParents<ShopScreenHandler>(transform.gameObject);
+		RpgShopScreenHandler ssh = GameObjectUtils.FindInParents<RpgShopScreenHandler>(transform.gameObject);
 		if (ssh == null) { return; }
 
 		// Get the desired upgradeids from the game object's name

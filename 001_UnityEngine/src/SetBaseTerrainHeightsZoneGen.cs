@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Domain;
 using Domain.Rpg;
+using Services;
 
 public class SetBaseTerrainHeightsZoneGen : IZoneGenerator
 {

@@ -263,7 +263,7 @@ public class SetTerrainPatchSplatmapsZoneGen : IZoneGenerator
 		// example, seed 100 with slot 3 gives 133.
 		MyRandom rand = new MyRandom(gs.zd.zone.Seed + mat.SplatmapIndex * 11);
 		
-		MeshRenderer renderer = GameObjectUtils.GetComponentNamed<MeshRenderer>(go);
+		MeshRenderer renderer = GameObjectUtils.GetComponentNamed<MeshRenderer>(go, string.Empty);
 		if (renderer == null)
 		{
 			GameObject.Destroy(go);

@@ -5,7 +5,7 @@ using Domain;
 using UnityEngine;
 using Services;
 
-public class UITools {
+public static class UITools {
     public static Color ErrorColor = new Color(1.0f, 0.5f, 0.5f, 1.0f);
 
     private static Dictionary<string, GameObject> _resourceCache = new Dictionary<string, GameObject>();
@@ -136,7 +136,7 @@ public class UITools {
         return GetPanel(GameObjectUtils.FindSingleton("UIRoot" + name));
     }
 
-    public static GameObject GetPanel(GameObject go) {
+    public static GameObject GetPanel(this GameObject go) {
         if (go == null) {
             return null;
         }

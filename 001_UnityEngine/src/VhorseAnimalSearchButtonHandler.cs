@@ -36,8 +36,8 @@ public class VhorseAnimalSearchButtonHandler : BaseBehaviour
 		
 		// A typed id skips every other filter and loads that animal directly.
 		if (hid > 0) {
-			IAnimalDataService asd = gs.fact.GetInstance<IAnimalDataService>();
-			asd.LoadFull(gs,hid);
+			IAnimalDataService ads = gs.fact.GetInstance<IAnimalDataService>();
+			ads.LoadFull(gs,hid);
 			return;
 			
 		}

@@ -151,7 +151,7 @@ using Services;
                 item = uiFactory.Create(gs, "Button", ob, "RotateHorseLeft", new Rect(sW * 0.47f, 0 - 0.29f * sH, 40, 40), string.Empty, "VhorseAvatarButtonHandler", "ButtonRotateRightsm", default(Color), UIWidget.Pivot.Center, "ButtonRightArrow", null);
 
             // The new-style close button is added last so it is drawn above the other controls.
-            BaseUIGen.AddNewCloseButton(gs, ob, string.Empty);
+            AddNewCloseButton(gs, ob, string.Empty);
 
             return ob;
         }

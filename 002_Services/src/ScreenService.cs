@@ -9,6 +9,9 @@ namespace Services
 	/// the screens of GetNonScreenUIList (HUD and the like) are shown and hidden by name but never
 	/// go on the stack, so removing all screens leaves them alone. The host says how a screen
 	/// object is found, named, shown, hidden, faded and given its data.
+	/// Screens are built visible: a screen asked for before it existed (the UI factory asks for
+	/// each screen before it builds it) is hidden when the next screen is shown, unless it is
+	/// shown itself or is non-screen UI.
 	/// </summary>
 	public abstract class ScreenService<T> : IScreenService where T : class
 	{
@@ -20,6 +23,7 @@ namespace Services
 		private Dictionary<string, T> _screens = new Dictionary<string, T>();
 		private List<ScreenStackItem<T>> _stack = new List<ScreenStackItem<T>>();
 		private List<string> _shownNonScreens = new List<string>();
+		private List<string> _notYetHidden = new List<string>();
 
 		/// <summary>
 		/// The screen last handed data; "popups" are the screens stacked above it.
@@ -82,6 +86,10 @@ namespace Services
 			screen = FindObjectByName(gs, screenName);
 			if (screen == null || string.IsNullOrEmpty(GetObjectName(gs, screen)))
 			{
+				if (!_notYetHidden.Contains(screenName))
+				{
+					_notYetHidden.Add(screenName);
+				}
 				return null;
 			}
 			_screens[screenName] = screen;
@@ -106,6 +114,7 @@ namespace Services
 				_localized = true;
 				LocalizeUI(gs);
 			}
+			HideScreensNotShown(gs, screenName);
 
 			if (IsNonScreenUI(gs, screenName))
 			{
@@ -278,6 +287,29 @@ namespace Services
 		}
 
 		private static readonly string[] NoUserScreens = new string[] { "Login", "SignUp", "Loading", "Message", "MessageBox", "PrivacyPolicy", "Help", "Credits" };
+
+		/// <summary>
+		/// Hides the screens asked for before they existed, except the one about to be shown, those
+		/// on the stack and non-screen UI. Names with no screen are forgotten.
+		/// </summary>
+		private void HideScreensNotShown(GameState gs, string showing)
+		{
+			List<string> names = new List<string>(_notYetHidden);
+			_notYetHidden.Clear();
+			foreach (string name in names)
+			{
+				if (name == showing || IsNonScreenUI(gs, name))
+				{
+					continue;
+				}
+				T screen = FindScreen(gs, name);
+				if (screen != null && FindStackIndex(screen) < 0)
+				{
+					SetShowing(gs, screen, false);
+				}
+			}
+			_notYetHidden.Clear();
+		}
 
 		private bool IsNonScreenUI(GameState gs, string screenName)
 		{

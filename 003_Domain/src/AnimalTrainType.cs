@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Domain
 {
-	public class AnimalTrainType
+	public class AnimalTrainType : IName
 	{
 		public int Id { get; set; }
 		public string Name { get; set; }

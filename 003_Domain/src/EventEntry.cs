@@ -5,7 +5,7 @@ namespace Domain
 	/// <summary>
 	/// One animal entered in an event, with the score it got on entry.
 	/// </summary>
-	public class EventEntry
+	public class EventEntry : IName
 	{
 		public long Id { get; set; }
 		public long EventId { get; set; }

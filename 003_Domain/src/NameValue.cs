@@ -1,6 +1,6 @@
 namespace Domain
 {
-	public class NameValue : IId
+	public class NameValue : IId, IName
 	{
 		public int Id { get; set; }
 		public string Name { get; set; }

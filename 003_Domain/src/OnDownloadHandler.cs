@@ -1,4 +1,4 @@
 namespace Domain
 {
-	public delegate void OnDownloadHandler(GameState gs, string url, object obj, object data);
+	public delegate void OnDownloadHandler(GameState gs, string url, object obj, object data = null);
 }

@@ -6,7 +6,7 @@ namespace Domain.Vhorse
 	/// One animal (horse) with its family, owner, coat layers, stats and event record. Flags holds
 	/// the AnimalFlag bits.
 	/// </summary>
-	public class Animal
+	public class Animal : IName
 	{
 		public long Id { get; set; }
 		public string Name { get; set; }
