@@ -941,8 +941,13 @@ public static class GameObjectUtils
 
         try
         {
-            // The type name must be fully qualified and defined in this assembly.
+            // The type must be defined in this assembly; a name without its namespace finds the
+            // class of that name, such as the handlers declared in namespace UnityEngine.
             Type viewType = Assembly.GetExecutingAssembly().GetType(nm);
+            if (viewType == null)
+            {
+                viewType = Array.Find(Assembly.GetExecutingAssembly().GetTypes(), t => t.Name == nm);
+            }
             if (viewType == null)
             {
                 return null;

@@ -11,7 +11,7 @@ public class RpgMessageBoxButtonHandler : BaseBehaviour
 	/// </summary>
 	protected override void InnerOnClick(string nm)
 	{
-		RpgMessageBoxScreenHandler sh = GameObjectUtils.GetComponentNamed<ScreenHandler>(gameObject, string.Empty) as RpgMessageBoxScreenHandler;
+		RpgMessageBoxScreenHandler sh = GameObjectUtils.FindInParents<RpgMessageBoxScreenHandler>(gameObject);
 		if (sh == null) { return; }
 		if (gs.fact == null) { return; }
 

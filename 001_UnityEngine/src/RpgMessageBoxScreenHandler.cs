@@ -29,6 +29,9 @@ public class RpgMessageBoxScreenHandler : ScreenHandler
 			return;
 		}
 
+		SetText("BoxTitle", data.header);
+		SetText("BoxText", data.text);
+
 		GameObject go = GameObjectUtils.FindChild(gameObject, "OkButton");
 		// Only one button set is shown. okButton shows just Ok, and otherwise Yes and No are
 		// shown.

@@ -102,7 +102,7 @@ public class VhorseHUDScreenHandler : RpgHUDScreenHandler {
 		SetText("LevelText", "Lv: "+lvl);
 
 
-		SetText("NoteText", string.Empty + gs.ch.CharacterNotifications.Count);
+		SetText("NoteText", gs.ch != null ? string.Empty + gs.ch.CharacterNotifications.Count : string.Empty);
 
 
 		ITutorialService its = gs.fact.GetInstance<ITutorialService>();
