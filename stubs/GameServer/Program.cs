@@ -53,13 +53,36 @@ namespace GameServer
 				Console.Error.WriteLine("No game data for " + prefix);
 				return 1;
 			}
+			HttpListener listener = Listen(port);
+			Console.WriteLine("GameServer for " + prefix + " listening on http://127.0.0.1:" + port + "/ (database " + Path.GetFullPath(db) + ")");
+			Serve(server, listener);
+			return 0;
+		}
+
+		public static HttpListener Listen(int port)
+		{
 			HttpListener listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
-			Console.WriteLine("GameServer for " + prefix + " listening on http://127.0.0.1:" + port + "/ (database " + Path.GetFullPath(db) + ")");
-			while (true)
+			return listener;
+		}
+
+		/// <summary>
+		/// Answers requests until the listener is stopped.
+		/// </summary>
+		public static void Serve(CommandServer server, HttpListener listener)
+		{
+			while (listener.IsListening)
 			{
-				HttpListenerContext ctx = listener.GetContext();
+				HttpListenerContext ctx;
+				try
+				{
+					ctx = listener.GetContext();
+				}
+				catch (HttpListenerException)
+				{
+					return;
+				}
 				Console.WriteLine(ctx.Request.HttpMethod + " " + ctx.Request.Url.PathAndQuery);
 				try
 				{

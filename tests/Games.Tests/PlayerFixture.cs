@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using GameServer;
+using Services;
+using UnityEngine;
+using UnityPlayer;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Games.Tests
+{
+	/// <summary>
+	/// Starts a game the way a user does, through the player and the engine stand-in's frame loop,
+	/// on a fresh data folder; Do runs one player command and gives the screens shown after it.
+	/// </summary>
+	public class PlayerRun
+	{
+		public string DataFolder;
+		public string Screens;
+
+		public PlayerRun(string start, string dataFolder = null, params string[] settings)
+		{
+			EngineLoop.Reset();
+			DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "games-tests", Guid.NewGuid().ToString("N"));
+			List<KeyValuePair<string, string>> kv = new List<KeyValuePair<string, string>>();
+			foreach (string s in settings)
+			{
+				int eq = s.IndexOf('=');
+				kv.Add(new KeyValuePair<string, string>(s.Substring(0, eq), s.Substring(eq + 1)));
+			}
+			Assert.Null(Player.Start(start, DataFolder, kv));
+			Screens = Player.Settle();
+		}
+
+		public string Do(string line)
+		{
+			Screens = Player.Run(line);
+			return Screens;
+		}
+
+		public Domain.GameState GS
+		{
+			get { return Domain.GameState.GS; }
+		}
+	}
+
+	/// <summary>
+	/// The game server stand-in on a free port of 127.0.0.1 with its own SQLite file, serving while
+	/// the test runs. SiteUrl is the setting to hand the player for a game.
+	/// </summary>
+	public class ServerRun : IDisposable
+	{
+		public int Port;
+		public CommandServer Server;
+		private HttpListener _listener;
+
+		public ServerRun(string prefix)
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			string db = Path.Combine(Path.GetTempPath(), "games-tests", Guid.NewGuid().ToString("N") + ".db");
+			Directory.CreateDirectory(Path.GetDirectoryName(db));
+			Server = new CommandServer(new DbRepositoryFactory(db), prefix);
+			_listener = GameServer.Program.Listen(Port);
+			Thread t = new Thread(() => GameServer.Program.Serve(Server, _listener));
+			t.IsBackground = true;
+			t.Start();
+		}
+
+		public string SiteUrl(string prefix)
+		{
+			return "DevSiteUrl=http://127.0.0.1:" + Port + "/" + prefix;
+		}
+
+		public void Dispose()
+		{
+			_listener.Stop();
+		}
+	}
+}
