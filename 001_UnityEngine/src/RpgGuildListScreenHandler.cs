@@ -42,8 +42,7 @@ public class RpgGuildListButtonHandler : BaseBehaviour
 				ClientCommandService css = gs.fact.GetInstance<ClientCommandService>();
 				Command cmd = new Command();
 				cmd.Name = "LoadFullUser";
-				// The owner id is sent under the variable name "guildid".
-				cmd.SetVar("guildid", id.ToString());
+				cmd.SetVar("userid", id.ToString());
 				css.GetData(gs, cmd, false);
 				return;
 			}

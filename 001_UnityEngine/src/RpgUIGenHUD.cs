@@ -56,6 +56,10 @@ public class RpgUIGenHUD : BaseUIGen
     left -= x + space;
     uiName = "Inventory";
     thisControl = factory.Create(gs, "Button", screen, uiName + "Button", new Rect(left, top, x, height2), string.Empty, "RpgHUDButtonHandler", "ButtonRefresh");
+    left -= x + space;
+    // The shop is opened by the ShopButton the HUD handler takes over from its base.
+    uiName = "Shop";
+    thisControl = factory.Create(gs, "Button", screen, uiName + "Button", new Rect(left, top, x, height2), string.Empty, "RpgHUDButtonHandler", "ButtonStore");
 
     x = width2;
     height2 = width2;

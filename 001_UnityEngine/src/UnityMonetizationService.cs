@@ -14,7 +14,7 @@ public class UnityMonetizationService : BaseMonetizationService
     }
 
     /// <summary>
-    /// Always returns an empty list, whatever the state contains.
+    /// The products of the game data that the platform store sells.
     /// </summary>
     public override IList<MonetizationItem> GetProducts(GameState gs)
     {
@@ -23,6 +23,21 @@ public class UnityMonetizationService : BaseMonetizationService
         if (gs == null || gs.data == null || gs.data.MonetizationItems == null)
         {
             return result;
+        }
+
+        IList<MonetizationItem> products = base.GetProducts(gs);
+        var ids = new List<string>();
+        foreach (MonetizationItem item in products)
+        {
+            ids.Add(item.ProductId);
+        }
+        IList<string> forSale = StoreBilling.ProductsForSale(ids);
+        foreach (MonetizationItem item in products)
+        {
+            if (forSale.Contains(item.ProductId))
+            {
+                result.Add(item);
+            }
         }
 
         return result;

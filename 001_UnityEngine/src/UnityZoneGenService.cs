@@ -482,14 +482,15 @@ public class UnityZoneGenService : ZoneGenService
 		float depth = 5.0f;
 		float smallD = 0.002f;
 		// The trigger's position is clamped just inside the zone so it never lands exactly on the
-		// border. The height is sampled at the unclamped percentages.
+		// border, and the height is sampled there (on the north and east walls themselves it would
+		// fall off the height grid).
 		float pct = MathUtils.Clamp(smallD, exit.XPct, (1.0f - smallD));
 		float pct2 = MathUtils.Clamp(smallD, exit.YPct, (1.0f - smallD));
 		float xpos = gs.zd.size.X * pct;
         float zpos = gs.zd.size.Z * pct2;
 
         // The trigger box is 30 units tall. Its y is set half a depth below the ground.
-        float ypos = gs.zd.GetInterpolatedHeight((exit.XPct) * gs.zd.hwid, exit.YPct * gs.zd.hwid) - (depth / 2);
+        float ypos = gs.zd.GetInterpolatedHeight(xpos, zpos) - (depth / 2);
 
         string exitwall = exit.ExitWall;
         float howwide = height;

@@ -30,6 +30,11 @@ public class VhorseAnimalSearchButtonHandler : BaseBehaviour
 			return;
 		}
 		
+		if (nm == "ClearButton") {
+			guiObj.ClearData();
+			return;
+		}
+
 		IScreenService screenService = gs.fact.GetInstance<IScreenService>();
 		
 		int hid = screenService.GetInt(gs,"AnimalSearch","AnimalIdInput");

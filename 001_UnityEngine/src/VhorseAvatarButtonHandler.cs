@@ -189,9 +189,9 @@ public class VhorseAvatarButtonHandler : BaseBehaviour
                                     animation1.Play("Anim_stand_001");
                                 }
                             }
-                            if (skin3.Slot == "haircolor")
+                            GameObject haircolor = GameObjectUtils.FindChild(vas.human2, "Hat_eq");
+                            if (skin3.Slot == "haircolor" && haircolor != null)
                             {
-                                GameObject haircolor = GameObjectUtils.FindChild(vas.human2, "Hat_eq");
                                 Renderer renHat = haircolor.GetComponent<Renderer>();
                                 Material[] materials1 = new Material[renHat.materials.Length];
                                 Inventory inv1 = vhc.GetItems();
@@ -215,9 +215,9 @@ public class VhorseAvatarButtonHandler : BaseBehaviour
 
 
                             }
-                            if (skin3.Slot == "eye")
+                            GameObject eye = GameObjectUtils.FindChild(vas.human2, "left_eye");
+                            if (skin3.Slot == "eye" && eye != null)
                             {
-                                GameObject eye = GameObjectUtils.FindChild(vas.human2, "left_eye");
                                 Renderer renEye = eye.GetComponent<Renderer>();
                                 // Eye styles are materials loaded by NameId from AvatarMaterials.
                                 // If the load fails, the current material is kept for both eyes.

@@ -28,6 +28,7 @@ public class VhorseFriendsButtonHandler:BaseBehaviour
 			IUserDataService rs = gs.fact.GetInstance<IUserDataService>();
 			rs.LoadFullUser(gs, userid, string.Empty);
 			screen.SetText(gs, "Friends", "ErrorText", "Loading user...");
+			return;
 		}
 		// view ranch stuff
 		str = nm.Substring(0,10);
@@ -45,6 +46,7 @@ public class VhorseFriendsButtonHandler:BaseBehaviour
 			ch.ZoneId = 10000;
 			ch.VisitingRanchOfThisUserDatabaseId = userid;
 			worldserv.OneMoveClientToZone(gs, ch.WorldId, ch.ZoneId, "Ranch" + userid, string.Empty, string.Empty, string.Empty);
+			return;
 		}		
 		// Visit Buddy
 		str = nm.Substring(0,11);

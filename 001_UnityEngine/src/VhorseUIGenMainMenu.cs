@@ -119,6 +119,9 @@ public class VhorseUIGenMainMenu : BaseUIGen
 		ui = factory.Create(gs, "Button", screenUI, "QuitButton", new Rect(cx+uw-(uw/2), ux, uw-10, h), "Quit", ch, string.Empty, default(Color), UIWidget.Pivot.Center, string.Empty, string.Empty);
 		ux -= sy;
 
+		// The free-horse claim (NewGameButton with no animals) reports here.
+		factory.Create(gs, "Label", screenUI, "HowToPlayText", new Rect(cx, ux, w * 2, h), string.Empty);
+
 		return screenUI;
 	}
 }

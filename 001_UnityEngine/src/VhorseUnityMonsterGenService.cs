@@ -161,6 +161,11 @@ public class VhorseUnityMonsterGenService : UnityMonsterGenService
 			childHead = GameObjectUtils.FindChild(avatar, "head1");
 		}
 
+		// A rider model without its parts (art not loaded) is left as it is.
+		if(childHead == null)
+		{
+			return;
+		}
 		var headMeshRenderer = childHead.GetComponent<SkinnedMeshRenderer>();
 		childHead.name = "head1";
 		headMeshRenderer.enabled = true;

@@ -18,6 +18,10 @@ CREATE TABLE IF NOT EXISTS GenrpgCharacters (Id TEXT PRIMARY KEY, Data TEXT);
 -- The public database row of each user, keyed by the user's DatabaseId.
 CREATE TABLE IF NOT EXISTS DataUsers (Id INTEGER PRIMARY KEY AUTOINCREMENT, UserId TEXT, Name TEXT, Data TEXT);
 CREATE TABLE IF NOT EXISTS VhorseDataUsers (Id INTEGER PRIMARY KEY AUTOINCREMENT, UserId TEXT, Name TEXT, Data TEXT);
+-- Vhorse's retirement owner (VhorseUserService.RetirementOwnerId, 3) holds retired and core animals,
+-- so its row is kept and new users get the ids after it.
+INSERT OR IGNORE INTO VhorseDataUsers (Id, UserId, Name, Data) VALUES (3, '', 'Retirement',
+	'{"$type":"Domain.Vhorse.VhorseDataUser, Services","Id":3,"UserId":"","Name":"Retirement"}');
 
 -- Friends: UserId owns the row.
 CREATE TABLE IF NOT EXISTS Buddys (Id INTEGER PRIMARY KEY AUTOINCREMENT, UserId TEXT, BuddyId TEXT, Data TEXT);

@@ -214,6 +214,7 @@ namespace Services
             gs.Dispatch("hud");
 
             IScreenService ss = gs.fact.GetInstance<IScreenService>();
+            ss.RemoveAllScreens(gs, true, false, "Logout");
             ss.ShowScreen(gs, "Login", true, errorMsg);
         }
 

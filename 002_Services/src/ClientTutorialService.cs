@@ -1,12 +1,14 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Domain;
 
 namespace Services
 {
 	/// <summary>
 	/// Tutorials on the client. While a step waits for buttons, only those buttons can be clicked,
-	/// and clicking one finishes the step. Each step's message is shown when the step starts, and
-	/// arrows and the message are hidden when the tutorial ends. The platform draws them.
+	/// and clicking one finishes the step. Each step's message and arrows are shown when the step
+	/// starts, and hidden when the tutorial ends. The platform draws them.
 	/// </summary>
 	public abstract class ClientTutorialService : TutorialService
 	{
@@ -52,19 +54,31 @@ namespace Services
 		}
 
 		/// <summary>
-		/// Shows the message of the step now current, centred, with no arrows.
+		/// Shows the message of the step now current, centred, and the arrows it names in place of
+		/// the last step's; the HUD shows the new step.
 		/// </summary>
 		public override bool StartCurrentTutorialStep(GameState gs)
 		{
 			CharacterTutorial ct = GetCurrentTutorial(gs);
 			TutorialStep step = GetCurrentStep(gs, ct);
 			HideAllArrows(gs);
+			gs.Dispatch("HUD");
 			if (step == null)
 			{
 				HideMessage(gs);
 				return false;
 			}
 			ShowMessage(gs, step.Message, -1, -1);
+			foreach (TutorialStepAction arrow in GetCurrentActions(gs, TutorialStepActionTypes.Arrow))
+			{
+				string[] xy = (arrow.Args ?? string.Empty).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+				float x, y;
+				if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) &&
+					float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+				{
+					ShowArrow(gs, arrow.Name, x, y);
+				}
+			}
 			return true;
 		}
 
@@ -73,6 +87,7 @@ namespace Services
 			base.OnFinishTutorial(gs, tut);
 			HideAllArrows(gs);
 			HideMessage(gs);
+			gs.Dispatch("HUD");
 		}
 	}
 }

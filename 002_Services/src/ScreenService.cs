@@ -32,6 +32,11 @@ namespace Services
 
 		private bool _localized = false;
 
+		/// <summary>
+		/// Screens last removed with a fade-out, which may still be fading.
+		/// </summary>
+		private List<T> _fadingOut = new List<T>();
+
 		#region Host methods
 
 		public abstract IList<string> GetNonScreenUIList(GameState gs);
@@ -329,9 +334,14 @@ namespace Services
 			return -1;
 		}
 
+		/// <summary>
+		/// A screen shown again while it may still be fading out is faded in, which ends the
+		/// fade-out, so that it does not hide itself when that fade-out would have finished.
+		/// </summary>
 		private void Show(GameState gs, T screen, bool instant)
 		{
-			if (instant)
+			bool fading = _fadingOut.Remove(screen);
+			if (instant && !fading)
 			{
 				SetShowing(gs, screen, true);
 			}
@@ -343,12 +353,14 @@ namespace Services
 
 		private void Hide(GameState gs, T screen, bool instant)
 		{
+			_fadingOut.Remove(screen);
 			if (instant)
 			{
 				SetShowing(gs, screen, false);
 			}
 			else
 			{
+				_fadingOut.Add(screen);
 				FadeOut(gs, screen);
 			}
 		}

@@ -124,6 +124,13 @@ namespace Services
 					gs.user.SubscriptionEnds = start.AddDays(count);
 				}
 			}
+			if (giveHere && !gs.IsServer)
+			{
+				// A client with no server keeps the purchase itself.
+				gs.fact.GetInstance<ICharacterService>().Save(gs.ch, gs.repoFact);
+			}
+			// The client's HUD shows the new balance.
+			gs.Dispatch("HUD");
 			return new Result() { Ok = true, Msg = "You bought " + si.Name };
 		}
 

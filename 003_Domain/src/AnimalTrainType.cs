@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Domain
 {
-	public class AnimalTrainType : IName
+	public class AnimalTrainType : IName, IId
 	{
 		public int Id { get; set; }
 		public string Name { get; set; }

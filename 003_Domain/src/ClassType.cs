@@ -6,7 +6,7 @@ namespace Domain
 	/// A class of breeds (for horses: riding types such as ponies or drafts), with stat modifiers
 	/// added to those of the breed.
 	/// </summary>
-	public class ClassType : IName
+	public class ClassType : IName, IId
 	{
 		public int Id { get; set; }
 		public string Name { get; set; }

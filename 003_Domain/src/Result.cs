@@ -7,8 +7,12 @@ namespace Domain
 		public object Data { get; set; }
 		public string Name { get; set; }
 
+		/// <summary>
+		/// The message starts empty: handlers read any other message as a refusal.
+		/// </summary>
 		public Result()
 		{
+			Msg = "";
 		}
 
 		public Result(string msg)

@@ -3,12 +3,13 @@ namespace Domain
 	// Fixed ids of game data rows that the client code names.
 	public static class SystemDatabaseIds
 	{
+		// As the Vhorse game data numbers its rider slots (the store treats slot 4 as the shirt's).
 		public enum EquipSlotsId
 		{
 			Head = 1,
-			Body = 2,
-			Legs = 3,
-			Foots = 4,
+			Legs = 2,
+			Foots = 3,
+			Body = 4,
 			Hair = 5,
 		}
 

@@ -1,7 +1,9 @@
 namespace Domain
 {
 	/// <summary>
-	/// What a step waits for: a command or button by Name (Args narrows it), or "none".
+	/// What a step waits for: a command or button by Name (Args narrows it), or "none". An Arrow
+	/// action is no wait but an arrow the step shows: Name its direction, Args the point it points
+	/// at as "x y" on the 1024 x 768 design screen.
 	/// </summary>
 	public class TutorialStepAction
 	{

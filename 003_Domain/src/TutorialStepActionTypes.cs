@@ -7,5 +7,6 @@ namespace Domain
 		Button = 2,
 		CombatMove = 3,
 		CombatMoveBlock = 4,
+		Arrow = 5,
 	}
 }

@@ -87,6 +87,24 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>
+		/// A server state for a room of the game, on a factory of its own set up for the game (as
+		/// SetupLocalServer sets one up for a local room), sharing the game's data and store.
+		/// </summary>
+		public GameState NewRoomState(string prefix)
+		{
+			lock (_lock)
+			{
+				prefix = FindPrefix(String.IsNullOrEmpty(prefix) ? _defaultPrefix : prefix);
+				GameState gs = NewState(GetGame(prefix));
+				gs.fact = new ObjectFactory();
+				gs.settings = new GameSettings();
+				new SetupService().SetupGame(gs.fact, _repoFact, gs.settings, prefix, "Dev");
+				gs.fact.Inject<SessionCommandService>(new SessionCommandService());
+				return gs;
+			}
+		}
+
 		private ServerGame GetGame(string prefix)
 		{
 			prefix = FindPrefix(prefix);

@@ -4,8 +4,9 @@
 // is the first part of the path (http://127.0.0.1:8080/Genrpg), or the --prefix game when the
 // path is empty. The work is done by CommandServer, with the project's own services.
 //
-// Start: dotnet run --project stubs/GameServer -- [--port 8080] [--db FILE] [--prefix Vhorse]
-// The SQLite file defaults to gameserver.db beside the program.
+// Start: dotnet run --project stubs/GameServer -- [--port 8080] [--realtime-port 8081] [--db FILE] [--prefix Vhorse]
+// The SQLite file defaults to gameserver.db beside the program. The rooms of the --prefix game are
+// served on the realtime port (RealtimeServer), by default the next one after the site's.
 using System;
 using System.Collections.Specialized;
 using System.IO;
@@ -21,12 +22,17 @@ namespace GameServer
 		public static int Main(string[] args)
 		{
 			int port = 8080;
+			int realtimePort = 0;
 			string db = Path.Combine(AppContext.BaseDirectory, "gameserver.db");
 			string prefix = "Vhorse";
 			for (int i = 0; i < args.Length; i++)
 			{
 				string next = i + 1 < args.Length ? args[i + 1] : null;
 				if (args[i] == "--port" && int.TryParse(next, out port) && port > 0 && port < 65536)
+				{
+					i++;
+				}
+				else if (args[i] == "--realtime-port" && int.TryParse(next, out realtimePort) && realtimePort > 0 && realtimePort < 65536)
 				{
 					i++;
 				}
@@ -42,7 +48,7 @@ namespace GameServer
 				}
 				else
 				{
-					Console.Error.WriteLine("Usage: GameServer [--port N] [--db FILE] [--prefix Vhorse|Genrpg|Combinat]");
+					Console.Error.WriteLine("Usage: GameServer [--port N] [--realtime-port N] [--db FILE] [--prefix Vhorse|Genrpg|Combinat]");
 					return 1;
 				}
 			}
@@ -54,7 +60,10 @@ namespace GameServer
 				return 1;
 			}
 			HttpListener listener = Listen(port);
+			RealtimeServer realtime = new RealtimeServer(server, prefix);
+			realtime.Start(realtimePort > 0 ? realtimePort : port + 1);
 			Console.WriteLine("GameServer for " + prefix + " listening on http://127.0.0.1:" + port + "/ (database " + Path.GetFullPath(db) + ")");
+			Console.WriteLine("Rooms of " + prefix + " on 127.0.0.1:" + realtime.Port);
 			Serve(server, listener);
 			return 0;
 		}

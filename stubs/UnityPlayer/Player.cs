@@ -41,6 +41,7 @@ namespace UnityPlayer
 				_settings.AddRange(settings);
 			}
 			_urlsShown = Application.OpenedURLs.Count;
+			UIDriver.TakeShownTexts();
 			EngineLoop.SceneLoader = scene => LoadScene(scene);
 
 			if (start.EndsWith("Main"))
@@ -58,17 +59,26 @@ namespace UnityPlayer
 
 		/// <summary>
 		/// The scene "&lt;Prefix&gt;Main" is one object named "__Init" carrying "&lt;Prefix&gt;InitProject";
-		/// the setting overrides are applied once its setup has run.
+		/// the setting overrides are applied once its setup has run. The scenes of the games with a
+		/// 3D world (Genrpg, Vhorse) also hold the objects their code finds by name and never makes:
+		/// the main camera and the terrain root "StartTerrain".
 		/// </summary>
 		public static string LoadScene(string scene)
 		{
-			string initName = scene.EndsWith("Main") ? scene.Substring(0, scene.Length - "Main".Length) + "InitProject" : null;
-			Type init = initName == null ? null : Scripts.GetType(initName);
+			string prefix = scene.EndsWith("Main") ? scene.Substring(0, scene.Length - "Main".Length) : null;
+			Type init = prefix == null ? null : Scripts.GetType(prefix + "InitProject");
 			if (init == null || !typeof(MonoBehaviour).IsAssignableFrom(init))
 			{
 				string error = "no scene named " + scene;
 				Debug.LogError(error);
 				return error;
+			}
+			if (prefix == "Genrpg" || prefix == "Vhorse")
+			{
+				GameObject cam = new GameObject("MainCamera");
+				cam.tag = "MainCamera";
+				cam.AddComponent<Camera>();
+				new GameObject("StartTerrain");
 			}
 			new GameObject("__Init").AddComponent(init);
 			ApplySettings();
@@ -110,7 +120,12 @@ namespace UnityPlayer
 			{
 				sb.AppendLine("(opened URL " + Application.OpenedURLs[_urlsShown++] + ")");
 			}
+			foreach (string text in UIDriver.TakeShownTexts())
+			{
+				sb.AppendLine("(shown: " + text + ")");
+			}
 			sb.Append(UIDriver.Describe());
+			sb.Append(UIDriver.DescribeScene());
 			return sb.ToString();
 		}
 
@@ -155,6 +170,13 @@ namespace UnityPlayer
 					}
 					error = UIDriver.Select(words[1], words[2], Rest(line, 3));
 					break;
+				case "drag":
+					if (words.Length != 3)
+					{
+						return "usage: drag <Object|x,y> <Object|x,y>\n";
+					}
+					error = UIDriver.Drag(words[1], words[2]);
+					break;
 				case "key":
 					KeyCode key;
 					if (words.Length != 2 || !Enum.TryParse(words[1], true, out key))
@@ -169,16 +191,35 @@ namespace UnityPlayer
 					{
 						return "usage: frames <N>\n";
 					}
-					EngineLoop.RunFrames(count);
+					RunFramesInTime(count);
 					return Shown();
 				default:
-					return "unknown command: " + command + " (show, click, type, check, select, key, frames, quit)\n";
+					return "unknown command: " + command + " (show, click, type, check, select, drag, key, frames, quit)\n";
 			}
 			if (error != null)
 			{
 				return "error: " + error + "\n";
 			}
 			return Settle();
+		}
+
+		/// <summary>
+		/// Runs the frames as long as they take in a Unity player (a frame each EngineLoop.FrameTime
+		/// seconds), so that what the game times by the clock (a replay's steps) moves on meanwhile.
+		/// </summary>
+		private static void RunFramesInTime(int count)
+		{
+			System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+			for (int i = 1; i <= count; i++)
+			{
+				EngineLoop.RunFrame();
+				UIDriver.NoteSceneTexts();
+				int wait = (int)(i * EngineLoop.FrameTime * 1000f - watch.ElapsedMilliseconds);
+				if (wait > 0)
+				{
+					System.Threading.Thread.Sleep(wait);
+				}
+			}
 		}
 
 		/// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using GameServer;
 using Services;
@@ -26,6 +27,7 @@ namespace Games.Tests
 		public PlayerRun(string start, string dataFolder = null, params string[] settings)
 		{
 			EngineLoop.Reset();
+			ReloadScripts();
 			DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "games-tests", Guid.NewGuid().ToString("N"));
 			List<KeyValuePair<string, string>> kv = new List<KeyValuePair<string, string>>();
 			foreach (string s in settings)
@@ -35,6 +37,46 @@ namespace Games.Tests
 			}
 			Assert.Null(Player.Start(start, DataFolder, kv));
 			Screens = Player.Settle();
+		}
+
+		private static Dictionary<FieldInfo, object> _firstValues;
+
+		/// <summary>
+		/// As Unity reloads the scripting domain for each play, the game scripts' static fields (the
+		/// shared game state, caches of scene objects) go back to the values they had before the
+		/// first start in this process; a collection comes back as a new empty one, as each starts.
+		/// </summary>
+		private static void ReloadScripts()
+		{
+			Domain.GameState.GS = null;
+			if (_firstValues == null)
+			{
+				_firstValues = new Dictionary<FieldInfo, object>();
+				foreach (Type type in Player.Scripts.GetTypes())
+				{
+					if (type.ContainsGenericParameters)
+					{
+						continue;
+					}
+					foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (!f.IsLiteral && !f.IsInitOnly)
+						{
+							_firstValues[f] = f.GetValue(null);
+						}
+					}
+				}
+				return;
+			}
+			foreach (KeyValuePair<FieldInfo, object> first in _firstValues)
+			{
+				object value = first.Value;
+				if (value is System.Collections.ICollection && !(value is Array))
+				{
+					value = Activator.CreateInstance(value.GetType());
+				}
+				first.Key.SetValue(null, value);
+			}
 		}
 
 		public string Do(string line)
@@ -57,6 +99,8 @@ namespace Games.Tests
 	{
 		public int Port;
 		public CommandServer Server;
+		public Domain.IRepositoryFactory Repo;
+		public RealtimeServer Realtime;
 		private HttpListener _listener;
 
 		public ServerRun(string prefix)
@@ -67,11 +111,14 @@ namespace Games.Tests
 			probe.Stop();
 			string db = Path.Combine(Path.GetTempPath(), "games-tests", Guid.NewGuid().ToString("N") + ".db");
 			Directory.CreateDirectory(Path.GetDirectoryName(db));
-			Server = new CommandServer(new DbRepositoryFactory(db), prefix);
+			Repo = new DbRepositoryFactory(db);
+			Server = new CommandServer(Repo, prefix);
 			_listener = GameServer.Program.Listen(Port);
 			Thread t = new Thread(() => GameServer.Program.Serve(Server, _listener));
 			t.IsBackground = true;
 			t.Start();
+			Realtime = new RealtimeServer(Server, prefix);
+			Realtime.Start(0);
 		}
 
 		public string SiteUrl(string prefix)
@@ -79,9 +126,18 @@ namespace Games.Tests
 			return "DevSiteUrl=http://127.0.0.1:" + Port + "/" + prefix;
 		}
 
+		/// <summary>
+		/// The setting that points the player at the game's rooms (its realtime port).
+		/// </summary>
+		public string RealtimePort()
+		{
+			return "DevRealtimePort=" + Realtime.Port;
+		}
+
 		public void Dispose()
 		{
 			_listener.Stop();
+			Realtime.Stop();
 		}
 	}
 }

@@ -23,13 +23,13 @@ namespace Games.Tests
 			Guild guild = new Guild() { Name = "Riders", OwnerId = gs.user.DatabaseId };
 			Result refused = srv.Run1(gs, "CreateGuild", guild);
 			Assert.False(refused.Ok);
-			srv.Pay(gs, 0, 1500, true);
+			srv.Pay(gs, 0, 550, true);
 
 			IList<Result> created = srv.Run(gs, "CreateGuild", guild);
 			Assert.Equal("ShowGuild", created[0].Name);
 			Assert.Equal(500, gs.user.Tokens);
 			Assert.Contains(created, r => r.Name == "AddCurrency");
-			long id = ((Guild)created[0].Data).Id;
+			long id = ((FullGuild)created[0].Data).Data.Id;
 
 			FullGuild full = (FullGuild)srv.Run1(gs, "ShowGuild", null, "guildid=" + id).Data;
 			Assert.Equal("Riders", full.Data.Name);

@@ -26,9 +26,12 @@ namespace Games.Tests
 			AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { Directory.Delete(DbDir, true); } catch (IOException) { } };
 		}
 
-		public ServerFixture(string prefix)
+		/// <summary>
+		/// repo: the store of a running server (ServerRun.Repo) to set up its users; null for a new one.
+		/// </summary>
+		public ServerFixture(string prefix, IRepositoryFactory repo = null)
 		{
-			repoFact = new DbRepositoryFactory(Path.Combine(DbDir, Guid.NewGuid().ToString("N") + ".db"));
+			repoFact = repo ?? new DbRepositoryFactory(Path.Combine(DbDir, Guid.NewGuid().ToString("N") + ".db"));
 			new SetupService().SetupGame(fact, repoFact, settings, prefix, "Dev");
 			data = fact.GetInstance<IGameDataService>().GetGameData(fact, repoFact, settings, false);
 		}

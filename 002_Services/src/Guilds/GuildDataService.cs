@@ -181,10 +181,11 @@ namespace Services.Guilds
 
         public bool SaveGuildApplication(GameState gs, GuildApplication a)
         {
-            // Only GuildId, UserId and Message are copied into a fresh A, so any other field set
-            // on the incoming application is not saved. The argument a is read before the null
-            // checks below.
+            // Only Id, GuildId, UserId and Message are copied into a fresh A, so any other field
+            // set on the incoming application is not saved; the Id makes a resent application
+            // update its row. The argument a is read before the null checks below.
             var sa = new A();
+            sa.Id = a.Id;
             sa.GuildId = a.GuildId;
             sa.UserId = a.UserId;
             sa.Message = a.Message;

@@ -99,7 +99,7 @@ namespace Services.Guilds
 					return new Result("Guild Created!", true)
 					{
 						Name = "ShowGuild",
-						Data = newGuild,
+						Data = dataServ.LoadFullGuild(gs, newGuild.Id),
 					};
 				}
 			}
@@ -136,13 +136,13 @@ namespace Services.Guilds
 			{
 				return null;
 			}
-			else if(!currServ.AddCurrency(gs, 1, -cost, 0, 18, 0, cost, "Create", false, true, true, ""))
-			{
-				return null;
-			}
 			
 			IGuildDataService dataServ = gs.fact.GetInstance<IGuildDataService>();
 			if(!dataServ.SaveGuild(gs, guild))//the save is the best place to find out if the guild name is unique or not
+			{
+				return null;
+			}
+			if(!currServ.AddCurrency(gs, 1, -cost, 0, 18, 0, cost, "Create", false, true, true, ""))
 			{
 				return null;
 			}

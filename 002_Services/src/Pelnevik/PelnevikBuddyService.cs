@@ -177,6 +177,7 @@ namespace Services.Pelnevik
 
             IList<Buddy> blist = LoadMyBuddys(gs);
             PelnevikCharacterService cs = gs.fact.GetInstance<PelnevikCharacterService>();
+            IUserService us = gs.fact.GetInstance<IUserService>();
 
             foreach (Buddy buddy in blist)
             {
@@ -188,6 +189,8 @@ namespace Services.Pelnevik
                         // ZoneId is left as loaded.
                         buddy.ZoneId = cs.LoadZoneIdofChar(gs, buddy.BuddyId);
                     }
+                    User other = us.LoadStubBy(gs, "DatabaseId", buddy.BuddyId) as User;
+                    if (other != null) buddy.BuddyName = other.Name;
 
                     rlist.Add(buddy);
                 }          

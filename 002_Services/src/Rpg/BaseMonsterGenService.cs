@@ -260,6 +260,17 @@ namespace Services.Rpg
 			{
 				mon.Name = fmd.Mtype.Name;
 			}
+			// A new monster starts with the full life and mana of its level.
+			BaseMonster bm = mon as BaseMonster;
+			if (bm != null)
+			{
+				bm.Level = fmd.Md.Level;
+			}
+			IStatService statService = gs.fact != null ? gs.fact.GetInstance<IStatService>() : null;
+			if (statService != null)
+			{
+				statService.CalcStats(gs, mon, true);
+			}
 			return mon;
 		}
 

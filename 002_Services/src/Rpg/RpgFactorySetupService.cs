@@ -30,6 +30,7 @@ namespace Services.Rpg
 			fact.Inject<IGameDataService>(new RpgGameDataService<RpgGameData>());
 			fact.Inject<IGameStateService>(new RpgGameStateService());
 			fact.Inject<IGuildDataService>(new GuildDataService<FullGuild, Guild, GuildMember, GuildTier, GuildApplication>());
+			fact.Inject<GuildService>(new GuildService());
 
 			fact.Inject<IWorldService>(new WorldService());
 			fact.Inject<IWorldGenService>(new WorldGenService());

@@ -21,7 +21,8 @@ namespace Services.Rpg
 			base.SetupSettingsOverrides(settings);
 
 			settings.Add("GuildName", "Guild");
-			settings.Add(Services.Guilds.GuildService.GuildStartCost, "1000");
+			// The create screen tells players a club costs 50.
+			settings.Add(Services.Guilds.GuildService.GuildStartCost, "50");
 
 			// Resources folders of the art each kind of object is loaded from.
 			settings.AddAssetPath("creatureprefabs", "Creatures/");

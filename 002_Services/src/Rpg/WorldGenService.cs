@@ -49,6 +49,7 @@ namespace Services.Rpg
 					Zone zone = CreateZone(world, FirstZoneId + gy * perSide + gx,
 						ztype, world.Seed + worldRand.Next() % 100000000,
 						gx * zoneCells, gy * zoneCells, zoneCells);
+					SetLocationType(data, zone.Locations[0], worldRand);
 					grid[gx, gy] = zone;
 					zones.Data.Add(zone);
 				}
@@ -135,6 +136,21 @@ namespace Services.Rpg
 				YSize = CenterPlotSize,
 			});
 			return zone;
+		}
+
+		/// <summary>
+		/// Makes the location one of the game's location types (a town, a camp), named after it
+		/// and its zone.
+		/// </summary>
+		protected void SetLocationType(RpgGameData data, Location loc, MyRandom rand)
+		{
+			if (data == null || data.LocationTypes == null || data.LocationTypes.Count < 1)
+			{
+				return;
+			}
+			LocationType ltype = data.LocationTypes[rand.Next() % data.LocationTypes.Count];
+			loc.LocationTypeId = ltype.Id;
+			loc.Name = loc.Name + " " + ltype.Name;
 		}
 
 		/// <summary>

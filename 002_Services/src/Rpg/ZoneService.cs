@@ -43,13 +43,18 @@ namespace Services.Rpg
 		}
 
 		/// <summary>
-		/// The zone from the state's zone list when it holds this world, else from the stored list.
+		/// The state's zone when it is that one, else the zone from the state's zone list when it
+		/// holds this world, else from the stored list.
 		/// </summary>
 		public virtual Zone GetZone(GameState gs, int worldId, int zoneId)
 		{
 			if (gs == null || worldId < 1)
 			{
 				return null;
+			}
+			if (gs.zone != null && gs.zone.WorldId == worldId && gs.zone.Id == zoneId)
+			{
+				return gs.zone;
 			}
 			if (gs.zoneList != null && gs.zoneList.WorldId == worldId)
 			{

@@ -1731,6 +1731,8 @@ namespace Services.Vhorse
                 animalNew.Age = 180;
                 animalNew.ChId = gs.ch.Id;
                 dserv.Save(gs, animalNew);
+                // The new animal's id is known only once it is saved.
+                ch.CurrentRidingAnimalId = animalNew.Id;
 
                 AnimalFull loaded = dserv.LoadFull(gs, animalNew.Id);
 

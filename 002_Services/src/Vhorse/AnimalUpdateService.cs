@@ -14,6 +14,10 @@ namespace Services.Vhorse
             if (Params.Bad(gs, comm))
                 return Params.Failure(gs, comm);
 
+            // Events whose finish time has passed are settled on the turn, before the user's
+            // animals are loaded, so the turn sees their prize stats.
+            gs.fact.GetInstance<VhorseEventService>().ScoreEvents(gs);
+
             // List of all animals for user
             IAnimalDataService animalServ = gs.fact.GetInstance<IAnimalDataService>();
             // Loads the user's animals for the current character; the later loop still skips any

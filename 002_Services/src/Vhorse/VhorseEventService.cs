@@ -232,6 +232,9 @@ namespace Services.Vhorse
                             amt = (long) (purse*share);
                         }
                         amt *= 3;
+                        // The entry keeps its place (from 1) and prize for the animal's event list.
+                        full.Entries[i].Place = i + 1;
+                        full.Entries[i].Prize = amt;
                         if (u != null && amt > 0)
                         {
                             user.SendCurrencyToUser(gs, u.Id, CurrencyTypeId.Primary, amt, "EventPrize");

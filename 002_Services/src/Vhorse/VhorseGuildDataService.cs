@@ -1,4 +1,5 @@
 using Domain;
+using Domain.Guilds;
 using Domain.Pelnevik;
 using Domain.Vhorse;
 using Services.Pelnevik;
@@ -19,6 +20,29 @@ namespace Services.Vhorse
 		public bool DeleteGuildAnimal(GameState gs, VhorseGuildAnimal a)
 		{
 			return base.DeleteGuildAnimal(gs, a as PelnevikGuildAnimal);
+		}
+
+		/// <summary>
+		/// The club with its applicants' names, which the applications list shows.
+		/// </summary>
+		public override FullGuild LoadFullGuild(GameState gs, long Id)
+		{
+			FullGuild fg = base.LoadFullGuild(gs, Id);
+			if (fg == null || fg.Applications == null)
+			{
+				return fg;
+			}
+			IUserService userServ = gs.fact.GetInstance<IUserService>();
+			foreach (GuildApplication app in fg.Applications)
+			{
+				VhorseGuildApplication vapp = app as VhorseGuildApplication;
+				User user = vapp != null && userServ != null ? userServ.LoadStubBy(gs, "DatabaseId", vapp.UserId.ToString()) as User : null;
+				if (user != null)
+				{
+					vapp.Name = user.Name;
+				}
+			}
+			return fg;
 		}
 
 		/// <summary>

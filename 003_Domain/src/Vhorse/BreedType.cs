@@ -6,7 +6,7 @@ namespace Domain.Vhorse
 	/// A breed: its species and class, look (colour, skins, body shapes, scale), starting stats,
 	/// event suitabilities and where and how often it is found wild.
 	/// </summary>
-	public class BreedType : IName
+	public class BreedType : IName, IId
 	{
 		public int Id { get; set; }
 		public string Name { get; set; }

@@ -5,7 +5,7 @@ namespace Domain.Vhorse
 	/// <summary>
 	/// A kind of event, with what counts toward its score: stats, suitabilities, breed and class.
 	/// </summary>
-	public class EventType : IName
+	public class EventType : IName, IId
 	{
 		public int Id { get; set; }
 		public string Name { get; set; }

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Input: keys and mouse buttons pressed and released by the player (or a test), seen by the scripts frame by frame (down, held, up).
+// Stands in for UnityEngine.Input: keys and mouse buttons pressed and released by the player (or a test), seen by the scripts frame by frame (down, held, up); the held left button is also the one touch.
 using System;
 using System.Collections.Generic;
 
@@ -22,14 +22,17 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; set; }
 
+		/// <summary>
+		/// The player has no touch screen: the left mouse button held down is the one finger on it.
+		/// </summary>
 		public static int touchCount
 		{
-			get { return 0; }
+			get { return GetMouseButton(0) ? 1 : 0; }
 		}
 
 		public static Touch[] touches
 		{
-			get { return new Touch[0]; }
+			get { return GetMouseButton(0) ? new Touch[] { new Touch { position = mousePosition } } : new Touch[0]; }
 		}
 
 		/// <summary>

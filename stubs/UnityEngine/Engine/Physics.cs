@@ -1,4 +1,7 @@
-// Stands in for Unity's physics: colliders, rigid bodies, joints and the character controller keep their settings, and Physics queries find nothing (there is no physics world).
+// Stands in for Unity's physics: colliders, rigid bodies, joints and the character controller keep their settings; a character controller that moves gets the trigger messages of the trigger colliders it enters and leaves; a raycast along a Ray (mouse picking) hits the nearest enabled collider's box in the scene, the other Physics queries find nothing (there is no physics world).
+using System;
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class Collider : Component
@@ -103,10 +106,55 @@ namespace UnityEngine
 
 		public float stepOffset { get; set; } = 0.3f;
 
+		/// <summary>
+		/// The trigger colliders this controller's box overlaps, for OnTriggerEnter/OnTriggerExit.
+		/// </summary>
+		private readonly List<Collider> _touching = new List<Collider>();
+
 		public CollisionFlags Move(Vector3 motion)
 		{
 			transform.position = transform.position + motion;
+			if (motion != Vector3.zero)
+			{
+				UpdateTriggers();
+			}
 			return CollisionFlags.None;
+		}
+
+		/// <summary>
+		/// As Unity does for a moving character controller: when its box starts (stops) overlapping
+		/// an enabled trigger collider of the active scene, both objects get OnTriggerEnter
+		/// (OnTriggerExit) with the other's collider.
+		/// </summary>
+		private void UpdateTriggers()
+		{
+			List<Collider> now = new List<Collider>();
+			Bounds mine = bounds;
+			foreach (Collider col in (Collider[])EngineLoop.FindSceneObjects(typeof(Collider), false, null))
+			{
+				if (col.enabled && col.isTrigger && col.gameObject != gameObject && mine.Intersects(col.bounds))
+				{
+					now.Add(col);
+				}
+			}
+			foreach (Collider col in now)
+			{
+				if (!_touching.Contains(col))
+				{
+					col.gameObject.SendMessage("OnTriggerEnter", this, SendMessageOptions.DontRequireReceiver);
+					gameObject.SendMessage("OnTriggerEnter", col, SendMessageOptions.DontRequireReceiver);
+				}
+			}
+			foreach (Collider col in _touching)
+			{
+				if (!now.Contains(col) && !col.destroyed)
+				{
+					col.gameObject.SendMessage("OnTriggerExit", this, SendMessageOptions.DontRequireReceiver);
+					gameObject.SendMessage("OnTriggerExit", col, SendMessageOptions.DontRequireReceiver);
+				}
+			}
+			_touching.Clear();
+			_touching.AddRange(now);
 		}
 
 		internal override Vector3 LocalCenter()
@@ -147,10 +195,62 @@ namespace UnityEngine
 			return false;
 		}
 
+		/// <summary>
+		/// The nearest enabled collider of the active scene whose box the ray enters within
+		/// maxDistance.
+		/// </summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = new RaycastHit();
-			return false;
+			float nearest = maxDistance;
+			foreach (Collider col in (Collider[])EngineLoop.FindSceneObjects(typeof(Collider), false, null))
+			{
+				float distance;
+				if (col.enabled && HitsBox(ray, col.bounds, out distance) && distance <= nearest)
+				{
+					nearest = distance;
+					hitInfo.collider = col;
+					hitInfo.point = ray.origin + ray.direction * distance;
+				}
+			}
+			return hitInfo.collider != null;
+		}
+
+		/// <summary>
+		/// Slab test: the distance along the ray where it enters the box. As in Unity, a box the ray
+		/// starts inside is not hit.
+		/// </summary>
+		private static bool HitsBox(Ray ray, Bounds box, out float distance)
+		{
+			float enter = 0f;
+			float exit = float.MaxValue;
+			Vector3 min = box.min;
+			Vector3 max = box.max;
+			for (int axis = 0; axis < 3; axis++)
+			{
+				float o = Axis(ray.origin, axis);
+				float d = Axis(ray.direction, axis);
+				if (Math.Abs(d) < 1e-8f)
+				{
+					if (o < Axis(min, axis) || o > Axis(max, axis))
+					{
+						distance = 0f;
+						return false;
+					}
+					continue;
+				}
+				float t1 = (Axis(min, axis) - o) / d;
+				float t2 = (Axis(max, axis) - o) / d;
+				enter = Math.Max(enter, Math.Min(t1, t2));
+				exit = Math.Min(exit, Math.Max(t1, t2));
+			}
+			distance = enter;
+			return enter > 0f && enter <= exit;
+		}
+
+		private static float Axis(Vector3 v, int axis)
+		{
+			return axis == 0 ? v.x : axis == 1 ? v.y : v.z;
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)

@@ -88,12 +88,23 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// A blank asset named after the path: a prefab (GameObject) when no type is asked for, and
-		/// for a component type a prefab carrying that component.
+		/// The fonts the project's text meshes load by name, without a type, from its Resources
+		/// folder (Unity font assets, not had here).
+		/// </summary>
+		private static readonly string[] _fontAssets = { "Arial", "DefaultTextMeshFont" };
+
+		/// <summary>
+		/// A blank asset named after the path: a prefab (GameObject) when no type is asked for (a
+		/// font for the project's font names), and for a component type a prefab carrying that
+		/// component.
 		/// </summary>
 		private static Object Placeholder(string path, Type type)
 		{
 			string name = Path.GetFileName(path);
+			if (type == typeof(Object) && Array.IndexOf(_fontAssets, name) >= 0)
+			{
+				type = typeof(Font);
+			}
 			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
 				GameObject prefab = new GameObject(name, false);
@@ -128,10 +139,15 @@ namespace UnityEngine
 
 		private static readonly List<GameObject> _assetObjects = new List<GameObject>();
 
+		/// <summary>
+		/// Types a blank prefab does not carry when asked for: the base types, and the game's own
+		/// scripts (art carries engine and asset parts; the game adds its scripts itself).
+		/// </summary>
 		internal static bool IsBaseComponentType(Type type)
 		{
 			return type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour)
-				|| type == typeof(Transform) || type == typeof(Collider) || type == typeof(Renderer);
+				|| type == typeof(Transform) || type == typeof(Collider) || type == typeof(Renderer)
+				|| type.Assembly != typeof(Resources).Assembly;
 		}
 
 		/// <summary>

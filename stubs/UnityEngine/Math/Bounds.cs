@@ -28,6 +28,15 @@ namespace UnityEngine
 			get { return center + extents; }
 		}
 
+		public bool Intersects(Bounds bounds)
+		{
+			Vector3 a = min;
+			Vector3 b = max;
+			Vector3 c = bounds.min;
+			Vector3 d = bounds.max;
+			return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
+		}
+
 		public void Encapsulate(Vector3 point)
 		{
 			Vector3 lo = Vector3.Min(min, point);

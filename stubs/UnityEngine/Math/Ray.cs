@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Ray and RaycastHit: a half-line from a point, and what a physics query hit (there is no physics, so nothing is hit).
+// Stands in for UnityEngine.Ray and RaycastHit: a half-line from a point, and what a physics query hit: the collider and the point.
 namespace UnityEngine
 {
 	public struct Ray

@@ -1,4 +1,4 @@
-// Stands in for the person at the screen and NGUI's event camera: lists what the shown NGUI screens (active "UIRoot<Screen>" objects) show, and clicks, types, checks and selects on them as UICamera would deliver it. The player and the tests share it.
+// Stands in for the person at the screen and NGUI's event camera: lists what the shown NGUI screens (active "UIRoot<Screen>" objects) show and where the scene's pressable objects are, clicks, types, checks and selects on the screens as UICamera would deliver it, and drags with the mouse. The player and the tests share it.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -58,7 +58,8 @@ public static class UIDriver
 	}
 
 	/// <summary>
-	/// Every shown screen with its labels, inputs, checkboxes, popup lists and buttons.
+	/// Every shown screen with its labels, inputs (the one with the keyboard focus marked), checkboxes,
+	/// popup lists and buttons (a list row marked where the list's highlight lies).
 	/// </summary>
 	public static string Describe()
 	{
@@ -92,19 +93,27 @@ public static class UIDriver
 		{
 			return;
 		}
+		// A copy of a blank prefab (missing art, e.g. a horse shown on a screen) is named, not
+		// asked for widgets, which a blank prefab would make on request.
+		if (go.placeholder)
+		{
+			sb.AppendLine("  model " + go.name);
+			return;
+		}
 		UIInput input = go.GetComponent<UIInput>();
 		UICheckbox check = go.GetComponent<UICheckbox>();
 		UIPopupList popup = go.GetComponent<UIPopupList>();
 		Collider col = go.GetComponent<Collider>();
 		if (input != null)
 		{
+			// The label is what shows (and what the game reads back); the game may set it directly.
 			string value = input.text;
-			if (value.Length == 0 && input.label != null && input.label.text != input.InitialText)
+			if (input.label != null)
 			{
-				value = input.label.text;
+				value = input.label.text == input.InitialText ? string.Empty : input.label.text;
 			}
 			string shown = input.isPassword ? new string('*', value.Length) : value;
-			sb.AppendLine("  input " + go.name + ": \"" + shown + "\"" + (value.Length == 0 && !string.IsNullOrEmpty(input.InitialText) ? " (prompt: " + input.InitialText + ")" : string.Empty));
+			sb.AppendLine("  input " + go.name + ": \"" + shown + "\"" + (value.Length == 0 && !string.IsNullOrEmpty(input.InitialText) ? " (prompt: " + input.InitialText + ")" : string.Empty) + (input.selected ? " (focused)" : string.Empty));
 			return;
 		}
 		if (check != null)
@@ -120,7 +129,7 @@ public static class UIDriver
 		if (col != null && go.GetComponent<MonoBehaviour>() != null)
 		{
 			UILabel caption = go.GetComponentInChildren<UILabel>();
-			sb.AppendLine("  button " + go.name + ": " + (caption == null ? string.Empty : caption.text) + Disabled(col));
+			sb.AppendLine("  button " + go.name + ": " + (caption == null ? string.Empty : caption.text) + Disabled(col) + (Highlighted(go) ? " (selected)" : string.Empty));
 			return;
 		}
 		UILabel label = go.GetComponent<UILabel>();
@@ -132,6 +141,26 @@ public static class UIDriver
 		{
 			DescribeTree(child.gameObject, sb);
 		}
+	}
+
+	/// <summary>
+	/// True when a list's highlight bar (an active sibling "...SelectedBG") lies on this row.
+	/// </summary>
+	private static bool Highlighted(GameObject row)
+	{
+		Transform parent = row.transform.parent;
+		if (parent == null)
+		{
+			return false;
+		}
+		foreach (Transform sibling in parent)
+		{
+			if (sibling.gameObject.activeSelf && sibling.name.EndsWith("SelectedBG") && sibling.localPosition.y == row.transform.localPosition.y)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	private static string Disabled(Collider col)
@@ -259,6 +288,176 @@ public static class UIDriver
 		return null;
 	}
 
+	private static readonly Dictionary<TextMesh, string> _textsSeen = new Dictionary<TextMesh, string>();
+	private static readonly List<string> _textsShown = new List<string>();
+
+	/// <summary>
+	/// Notes the texts that came up on the scene's text meshes (the active direct children of the
+	/// active "&lt;Layer&gt;Cont" containers, such as the overlay messages) since the last look, each
+	/// once however many copies show it; gives the texts showing now.
+	/// </summary>
+	public static string NoteSceneTexts()
+	{
+		StringBuilder now = new StringBuilder();
+		foreach (GameObject root in EngineLoop.Roots())
+		{
+			if (!root.activeSelf || !root.name.EndsWith("Cont"))
+			{
+				continue;
+			}
+			List<string> cameUp = new List<string>();
+			foreach (Transform child in root.transform)
+			{
+				TextMesh mesh = child.gameObject.activeSelf ? child.gameObject.GetComponent<TextMesh>() : null;
+				if (mesh == null)
+				{
+					continue;
+				}
+				string text = (mesh.text ?? string.Empty).Replace("\n", " ");
+				string last;
+				if (!_textsSeen.TryGetValue(mesh, out last) || last != text)
+				{
+					_textsSeen[mesh] = text;
+					if (text.Length > 0 && !cameUp.Contains(text))
+					{
+						cameUp.Add(text);
+						_textsShown.Add(text);
+					}
+				}
+				now.Append(text).Append('|');
+			}
+		}
+		return now.ToString();
+	}
+
+	/// <summary>
+	/// The texts noted as they came up since the last call, in order.
+	/// </summary>
+	public static List<string> TakeShownTexts()
+	{
+		List<string> list = new List<string>(_textsShown);
+		_textsShown.Clear();
+		return list;
+	}
+
+	/// <summary>
+	/// The pressable objects of the scene outside the NGUI screens (active children carrying a
+	/// collider of the active "&lt;Layer&gt;Cont" containers, and the creatures of a 3D world, the
+	/// active children carrying a collider of "MonsterRoot" that show on the screen) with their
+	/// screen position and the texts shown on them, and the images the tutorial shows over the game
+	/// (active children of "TutorialCont", its arrows) with theirs; empty when there are none.
+	/// </summary>
+	public static string DescribeScene()
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (GameObject root in EngineLoop.Roots())
+		{
+			bool world = root.name == "MonsterRoot";
+			if (!root.activeSelf || (!root.name.EndsWith("Cont") && !world))
+			{
+				continue;
+			}
+			foreach (Transform child in root.transform)
+			{
+				GameObject go = child.gameObject;
+				Vector3 pos;
+				if (root.name == "TutorialCont" && go.activeSelf && go.GetComponent<Renderer>() != null && ScreenPoint(go, out pos))
+				{
+					sb.AppendLine("  tutorial image at " + Mathf.RoundToInt(pos.x) + "," + Mathf.RoundToInt(pos.y));
+					continue;
+				}
+				if (go.activeSelf && go.GetComponent<Collider>() != null && ScreenPoint(go, out pos)
+					&& (!world || (pos.z > 0f && pos.x >= 0f && pos.x <= Screen.width && pos.y >= 0f && pos.y <= Screen.height)))
+				{
+					List<string> texts = new List<string>();
+					foreach (TextMesh mesh in go.GetComponentsInChildren<TextMesh>())
+					{
+						if (!string.IsNullOrEmpty(mesh.text) && !texts.Contains(mesh.text))
+						{
+							texts.Add(mesh.text);
+						}
+					}
+					string where = world ? " (stands at " + Mathf.RoundToInt(go.transform.position.x) + "," + Mathf.RoundToInt(go.transform.position.z) + ")" : string.Empty;
+					sb.AppendLine("  " + go.name + " at " + Mathf.RoundToInt(pos.x) + "," + Mathf.RoundToInt(pos.y) + where + (texts.Count > 0 ? ": " + string.Join(" ", texts) : string.Empty));
+				}
+			}
+		}
+		return sb.Length == 0 ? string.Empty : "[Scene]\n" + sb.ToString();
+	}
+
+	/// <summary>
+	/// Where the object shows on the screen (pixels from the bottom left), through an enabled camera
+	/// that draws its layer.
+	/// </summary>
+	public static bool ScreenPoint(GameObject go, out Vector3 pos)
+	{
+		pos = Vector3.zero;
+		foreach (Camera cam in (Camera[])EngineLoop.FindSceneObjects(typeof(Camera), false, null))
+		{
+			if (cam.enabled && (cam.cullingMask & (1 << go.layer)) != 0)
+			{
+				pos = cam.WorldToScreenPoint(go.transform.position);
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Presses the left mouse button on a point, moves the mouse to another in steps, a frame each,
+	/// and releases it there. A point is "x,y" in pixels from the bottom left, or the name of an
+	/// active scene object (where it shows). Returns an error text, or null when dragged.
+	/// </summary>
+	public static string Drag(string from, string to, int steps = 10)
+	{
+		string error;
+		Vector3 start = ParsePoint(from, out error);
+		if (error != null)
+		{
+			return error;
+		}
+		Vector3 end = ParsePoint(to, out error);
+		if (error != null)
+		{
+			return error;
+		}
+		Input.mousePosition = start;
+		Input.PressMouseButton(0);
+		EngineLoop.RunFrame();
+		NoteSceneTexts();
+		for (int i = 1; i <= steps; i++)
+		{
+			Input.mousePosition = start + (end - start) * ((float)i / steps);
+			EngineLoop.RunFrame();
+			NoteSceneTexts();
+		}
+		Input.ReleaseMouseButton(0);
+		EngineLoop.RunFrame();
+		NoteSceneTexts();
+		return null;
+	}
+
+	private static Vector3 ParsePoint(string point, out string error)
+	{
+		error = null;
+		string[] xy = point.Split(',');
+		float x;
+		float y;
+		if (xy.Length == 2 && float.TryParse(xy[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x)
+			&& float.TryParse(xy[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y))
+		{
+			return new Vector3(x, y, 0f);
+		}
+		GameObject go = GameObject.Find(point);
+		Vector3 pos;
+		if (go == null || !ScreenPoint(go, out pos))
+		{
+			error = "nothing named " + point + " is shown";
+			return Vector3.zero;
+		}
+		return new Vector3(pos.x, pos.y, 0f);
+	}
+
 	/// <summary>
 	/// The key goes down in one frame and up in the next.
 	/// </summary>
@@ -266,8 +465,10 @@ public static class UIDriver
 	{
 		Input.PressKey(key);
 		EngineLoop.RunFrame();
+		NoteSceneTexts();
 		Input.ReleaseKey(key);
 		EngineLoop.RunFrame();
+		NoteSceneTexts();
 	}
 
 	/// <summary>
@@ -288,7 +489,7 @@ public static class UIDriver
 			}
 			EngineLoop.RunFrame();
 			frames++;
-			string now = Describe();
+			string now = Describe() + NoteSceneTexts();
 			if (now == last && EngineLoop.PendingLevel == null && !EngineLoop.HasRunningOperations)
 			{
 				quiet++;

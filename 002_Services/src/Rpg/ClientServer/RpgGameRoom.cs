@@ -51,6 +51,8 @@ namespace Services.Rpg.ClientServer
 		private Dictionary<string, StubWorldObject> _positions = new Dictionary<string, StubWorldObject>();
 		private object _lock = new object();
 		private bool _zonePopulated;
+		private DateTime _lastMonsterUpdate;
+		public const int MonsterUpdateMs = 1000;
 		private bool _shutdown;
 
 		private class RoomClient
@@ -336,7 +338,37 @@ namespace Services.Rpg.ClientServer
 					LocalTrace.TraceException(e, "Room " + Id + " command " + qc.Comm.Name);
 				}
 			}
+			if (now >= _lastMonsterUpdate.AddMilliseconds(MonsterUpdateMs))
+			{
+				_lastMonsterUpdate = now;
+				SendMonsterPositions();
+			}
 			SendResults();
+		}
+
+		/// <summary>
+		/// Tells the players in the zone where the zone's monsters stand (Data: monster id to
+		/// position), so that each client can show the ones near its player.
+		/// </summary>
+		private void SendMonsterPositions()
+		{
+			IDictionary<string, IWorldMonster> monsters = Monsters;
+			Dictionary<string, StubWorldObject> positions = new Dictionary<string, StubWorldObject>();
+			lock (monsters)
+			{
+				foreach (KeyValuePair<string, IWorldMonster> pair in monsters)
+				{
+					StubWorldObject pos = pair.Value != null ? pair.Value.WorldObject as StubWorldObject : null;
+					if (pos != null)
+					{
+						positions[pair.Key] = pos;
+					}
+				}
+			}
+			if (positions.Count > 0)
+			{
+				SendToZone(new Result() { Ok = true, Name = "MoveMonsters", Data = positions }, null);
+			}
 		}
 
 		private void RunCommand(QueuedCommand qc)
@@ -494,12 +526,17 @@ namespace Services.Rpg.ClientServer
 		}
 
 		/// <summary>
-		/// Everyone in the zone (the player too) is told of the new player; the new player is told
+		/// The zone service places the new player (at its entrance unless the room knows where it
+		/// stands); everyone in the zone (the player too) is told of it, and the new player is told
 		/// of the players already there.
 		/// </summary>
 		private void AddPlayerToZone(RoomClient client, Command comm)
 		{
 			MoveToZoneData mtz = SetupNewMoveToZoneData(client.gs, client.gs.ch as RpgCharacter, comm.GetVar("entrance"));
+			if (mtz != null && !client.gs.fact.GetInstance<IZoneService>().AddPlayerToZone(client.gs, mtz))
+			{
+				mtz = null;
+			}
 			if (mtz == null)
 			{
 				Reply(client, new Result("Couldn't add the player to the zone.", false) { Name = "AddPlayerToZone" });

@@ -1,0 +1,407 @@
+using System;
+using System.Linq;
+using Domain;
+using Domain.Vhorse;
+using Services;
+using Xunit;
+
+namespace Games.Tests
+{
+	/// <summary>
+	/// The Vhorse horse jobs through the player and the game server: claim (B2), search and browse
+	/// (B9), view (B10), move (C3), name (C4), train (C5), market (C6), buy (C7), bid (C8), accept
+	/// (C9), release (C10), breed (C11), foundation pair (C12), take a turn (C13); then the breeding
+	/// rules the server checks.
+	/// </summary>
+	public class VhorseHorseTests
+	{
+		[Fact]
+		public void ClaimsTheFreeFirstHorse()
+		{
+			using (ServerRun srv = new ServerRun("Vhorse"))
+			{
+				PlayerRun a = NewUser(srv, "Alicea");
+				Assert.Contains("HowToPlayText: You can go riding now!", a.Do("click MainMenu NewGameButton"));
+				Animal bessie = Stored(srv, a.GS.fullAnimals.Single().Data.Id);
+				Assert.Equal("Bessie", bessie.Name);
+				Assert.Equal(a.GS.user.DatabaseId, bessie.OwnerId);
+				Assert.Equal(bessie.Id, srv.Repo.Find<VhorseCharacter>().Load(a.GS.ch.Id).CurrentRidingAnimalId);
+			}
+		}
+
+		[Fact]
+		public void SearchesAndBrowsesStablesAndPasture()
+		{
+			using (ServerRun srv = new ServerRun("Vhorse"))
+			{
+				PlayerRun a = NewUser(srv, "Alicea");
+				long id = Claim(a);
+				Assert.Contains("ViewHorseLabel" + id + ": Bessie (Horse)", a.Do("click HUD StablesButton"));
+				Assert.DoesNotContain("ViewHorseLabel", a.Do("click HUD PastureButton"));
+
+				a.Do("click HUD SearchAnimalsButton");
+				a.Do("type AnimalSearch HorseNameInput Bess");
+				string s = a.Do("click AnimalSearch SearchAnimalButton");
+				Assert.Contains("Header: 1 Results", s);
+				Assert.Contains("bViewHorseLabel" + id + ": 15Yr 0Mo", s);
+				Assert.Contains("HorseNameInput: \"\"", a.Do("click AnimalSearch ClearButton"));
+				a.Do("type AnimalSearch AgeMinInput 16");
+				Assert.Contains("Header: 0 Results", a.Do("click AnimalSearch SearchAnimalButton"));
+			}
+		}
+
+		[Fact]
+		public void ViewsAHorseItsFoalsAndEventsAndTurnsIt()
+		{
+			using (ServerRun srv = new ServerRun("Vhorse"))
+			{
+				PlayerRun a = NewUser(srv, "Alicea");
+				long id = Claim(a);
+				string s = View(a, id);
+				Assert.Contains("Header: (" + id + ") Bessie (Horse)", s);
+				Assert.Contains("model Horse1(Clone)", s);
+				Assert.Contains("showDesc: Earnings: 0 W/P/S (total events): 0/0/0 (0)", s);
+				UnityEngine.Transform horse = UnityEngine.GameObject.Find("Horse1(Clone)").transform;
+				float before = horse.eulerAngles.y;
+				a.Do("click AnimalShow RotateHorseRight");
+				Assert.InRange((horse.eulerAngles.y - before + 360f) % 360f, 10f, 20f);
+				Event cup = new Event() { Name = "Spring Cup" };
+				srv.Repo.Find<Event>().Save(cup);
+				srv.Repo.Find<EventEntry>().Save(new EventEntry() { EventId = cup.Id, AnimalId = id });
+				Assert.Contains("EventName" + cup.Id + ": Spring Cup, A  (Pending)", a.Do("click AnimalShow EventsButton"));
+				Assert.Contains("Header: 0 Results", a.Do("click AnimalShow FoalsButton"));
+			}
+		}
+
+		[Fact]
+		public void MovesAHorseToPastureAndBack()
+		{
+			using (ServerRun srv = new ServerRun("Vhorse"))
+			{
+				PlayerRun a = NewUser(srv, "Alicea");
+				long id = Claim(a);
+				Assert.Contains("MoveButton: Move to Pasture", View(a, id));
+				Assert.Contains("MoveButton: Move to Stables", a.Do("click AnimalShow MoveButton"));
+				Assert.Contains("ViewHorseLabel" + id, a.Do("click HUD PastureButton"));
+				Assert.True(Stored(srv, id).HasFlag(AnimalFlag.Tied));
+			}
+		}
+
+		[Fact]
+		public void NamesAnUnnamedHorse()
+		{
+			using (ServerRun srv = new ServerRun("Vhorse"))
+			{
+				PlayerRun a = Give(srv, NewUser(srv, "Alicea"), 100000, 1);
+				long mare = Pair(a)[1];
+				View(a, mare);
+				a.Do("type AnimalShow AnimalNameInput ab");
+				Assert.Contains("NameMessage: Naming error, under 3 chars or over 40 chars?", a.Do("click AnimalShow SaveName"));
+				a.Do("type AnimalShow AnimalNameInput Starlight");
+				string s = a.Do("click AnimalShow SaveName");
+				Assert.Contains("Header: Starlight", s);
+				Assert.Contains("NameMessage: Animal name changed", s);
+				Assert.Equal("Starlight", Stored(srv, mare).Name);
+			}
+		}
+
+		[Fact]
+		public void TrainsAHorseAndSpendsALevelUpBoost()
+		{
+			using (ServerRun srv = new ServerRun("Vhorse"))
+			{
+				PlayerRun a = NewUser(srv, "Alicea");
+				long id = Claim(a);
+				View(a, id);
+				a.Do("click AnimalShow TypeText1");
+				Assert.Matches("bonnums1: \\+[0-9.]+\\+0\\.5", a.Do("click AnimalShow TrainAnimal"));
+				Animal trained = Stored(srv, id);
+				Assert.Equal(90, trained.Energy);
+				Assert.True(trained.GetStat(1).Bonus > 0);
+
+				string s = a.Do("click AnimalShow LevelAnimal2");
+				Assert.Contains("ErrorText: LevelUp Boost Spent", s);
+				Assert.Contains("ptsavail: Available LevelUp Boosts: 0", s);
+				Assert.Equal(1, Stored(srv, id).LevelPointsUsed);
+			}
+		}
+
+		[Fact]
+		public void PutsAHorseOnTheMarket()
+		{
+			using (ServerRun srv = new ServerRun("Vhorse"))
+			{
+				PlayerRun a = NewUser(srv, "Alicea");
+				long id = Claim(a);
+				View(a, id);
+				a.Do("type AnimalShow mktprice 300");
+				Assert.Contains("ErrorText: Please check For Sale to confirm", a.Do("click AnimalShow MarketButton"));
+				a.Do("check AnimalShow forsaleBox true");
+				Assert.Contains("ErrorText:  Animal on Marketplace.", a.Do("click AnimalShow MarketButton"));
+				Assert.Equal(300, Stored(srv, id).Price);
+			}
+		}
+
+		[Fact]
+		public void BuysAHorseOnSaleWhenItCanPay()
+		{
+			using (ServerRun srv = new ServerRun("Vhorse"))
+			{
+				PlayerRun a = NewUser(srv, "Alicea");
+				long id = Sell(a, Claim(a), 300);
+				PlayerRun b = NewUser(srv, "Bobby");
+				View(b, id);
+				Assert.Contains("ErrorText:  You can not afford this.", b.Do("click AnimalShow BuyButton"));
+
+				b = Give(srv, b, CurrencyType.SuperbucksId, 500);
+				View(b, id);
+				Assert.Contains("ErrorText: Animal Purchased!", b.Do("click AnimalShow BuyButton"));
+				Assert.Equal(b.GS.user.DatabaseId, Stored(srv, id).OwnerId);
+				Assert.Contains("MoneyText: 200 Money", b.Do("show"));
+				Assert.Contains("MoneyText: 300 Money", Resume(srv, a).Screens);
+			}
+		}
+
+		[Fact]
+		public void PlacesRemovesAndListsBids()
+		{
+			using (ServerRun srv = new ServerRun("Vhorse"))
+			{
+				PlayerRun a = NewUser(srv, "Alicea");
+				long id = Sell(a, Claim(a), 300);
+				PlayerRun b = Give(srv, NewUser(srv, "Bobby"), CurrencyType.SuperbucksId, 500);
+				View(b, id);
+				b.Do("type AnimalShow bidamount -5");
+				Assert.Contains("ErrorText: Error with bid amount!", b.Do("click AnimalShow BidButton"));
+				b.Do("type AnimalShow bidamount 900");
+				Assert.Contains("ErrorText: You can not afford this.", b.Do("click AnimalShow BidButton"));
+
+				View(b, id);
+				b.Do("type AnimalShow bidamount 200");
+				string s = b.Do("click AnimalShow BidButton");
+				Assert.Contains("ErrorText: Bid Placed! Coins are in escrow.", s);
+				Assert.Contains("MoneyText: 300 Money", s);
+				b.Do("click AnimalShow CloseButton");
+				b.Do("click HUD RanchButton");
+				Assert.Contains("bid1: Bid of 200 coins on Animal #" + id, b.Do("click PlayerShow BidsButton"));
+				Assert.Contains("[AnimalShow]", b.Do("click PlayerBids ViewHorseButton" + id));
+
+				s = View(b, id);
+				Assert.Contains("bidlabel: You have a bid for 200 coins", s);
+				s = b.Do("click AnimalShow RemoveBid1");
+				Assert.Contains("ErrorText: Bid Removed", s);
+				Assert.Contains("MoneyText: 500 Money", s);
+			}
+		}
+
+		[Fact]
+		public void AcceptsABidOnMyHorse()
+		{
+			using (ServerRun srv = new ServerRun("Vhorse"))
+			{
+				PlayerRun a = NewUser(srv, "Alicea");
+				long id = Claim(a);
+				PlayerRun b = Give(srv, NewUser(srv, "Bobby"), CurrencyType.SuperbucksId, 500);
+				long bobby = b.GS.user.DatabaseId;
+				View(b, id);
+				b.Do("type AnimalShow bidamount 250");
+				b.Do("click AnimalShow BidButton");
+
+				a = Resume(srv, a);
+				View(a, id);
+				Assert.Contains("bid1: Bid of 250 coins by Bobby", a.Do("click AnimalShow BidsButton"));
+				string s = a.Do("click AnimalBids AcceptBid1");
+				Assert.Contains("ErrorText: Animal Sold!", s);
+				Assert.Contains("MoneyText: 250 Money", s);
+				Assert.Empty(a.GS.fullAnimals);
+				Assert.Equal(bobby, Stored(srv, id).OwnerId);
+			}
+		}
+
+		[Fact]
+		public void ReleasesAHorseAfterItsIdIsTyped()
+		{
+			using (ServerRun srv = new ServerRun("Vhorse"))
+			{
+				PlayerRun a = NewUser(srv, "Alicea");
+				long id = Claim(a);
+				View(a, id);
+				a.Do("type AnimalShow releaseId " + (id + 1));
+				Assert.Contains("ErrorText: Please enter correct Animal ID to confirm", a.Do("click AnimalShow ReleaseButton"));
+				Assert.Equal(a.GS.user.DatabaseId, Stored(srv, id).OwnerId);
+				a.Do("type AnimalShow releaseId " + id);
+				Assert.Contains("ErrorText: Animal Released!", a.Do("click AnimalShow ReleaseButton"));
+				Assert.Empty(a.GS.fullAnimals);
+				Assert.Equal(AnimalConstants.CommunityOwnerId, Stored(srv, id).OwnerId);
+			}
+		}
+
+		[Fact]
+		public void BreedsAMareAndAStallionOnceOldEnough()
+		{
+			using (ServerRun srv = new ServerRun("Vhorse"))
+			{
+				PlayerRun a = Give(srv, NewUser(srv, "Alicea"), 100000, 1);
+				long[] pair = Pair(a);
+				a.Do("click HUD RanchButton");
+				Assert.Contains("ErrorText: You aren't a subscriber or don't have any breedings left!", Breed(a));
+				a = Give(srv, a, 100001, 1);
+				a.Do("click HUD RanchButton");
+				// Two-year-olds are not offered: no mother can be picked.
+				Assert.Contains("ErrorText: Missing mother", Breed(a));
+				a.Do("click AnimalBreed CloseButton");
+				a.Do("click PlayerShow CloseButton");
+				TakeTurns(a, 12);
+				a.Do("click HUD RanchButton");
+				Assert.Contains("ErrorText: Animals succesfully bred!", Breed(a));
+				Animal foal = a.GS.fullAnimals.Select(f => f.Data).Single(x => x.MotherId == pair[1]);
+				Assert.Equal(pair[0], foal.FatherId);
+				Assert.Equal(-12, Stored(srv, foal.Id).Age);
+				Assert.True(Stored(srv, pair[1]).BreedingVal > 0);
+			}
+		}
+
+		[Fact]
+		public void BuysAFoundationPairWithAFoundationPairToken()
+		{
+			using (ServerRun srv = new ServerRun("Vhorse"))
+			{
+				PlayerRun a = NewUser(srv, "Alicea");
+				a.Do("click HUD RanchButton");
+				a.Do("click PlayerShow FoundationPairButton");
+				Assert.Contains("ErrorText: You can't buy a foundation pair at the moment.\\nYou need 1 Foundation Pair to purchase this!",
+					a.Do("click BuyFoundies FoundationPairButton"));
+				a = Give(srv, a, 100000, 1);
+				long[] pair = Pair(a);
+				Assert.Contains("ViewHorseLabel" + pair[0] + ": Unnamed (Horse)", a.Do("click HUD StablesButton"));
+				Assert.Contains("bViewHorseLabel" + pair[1] + ": 2Yr 0Mo Thoroughbred Mare", a.Screens);
+			}
+		}
+
+		[Fact]
+		public void TakesATurnThatAgesTheHorses()
+		{
+			using (ServerRun srv = new ServerRun("Vhorse"))
+			{
+				PlayerRun a = NewUser(srv, "Alicea");
+				long id = Claim(a);
+				a.Do("click HUD TakeTurnButton");
+				Assert.Contains("Bessie [" + id + "] is 181 Mo. old; Energy: 100", a.Do("click TakeTurn TakeTurnButton"));
+				Assert.Equal(181, Stored(srv, id).Age);
+			}
+		}
+
+		[Fact]
+		public void BreedingRefusesYoungAnimalsAndWrongSexes()
+		{
+			ServerFixture fx = new ServerFixture("Vhorse");
+			GameState gs = fx.NewPlayer("Cal");
+			fx.Pay(gs, 0, 0, true);
+			Animal filly = fx.NewAnimal(gs, 1, true, 24);
+			Animal mare = fx.NewAnimal(gs, 1, true, 48);
+			Animal stallion = fx.NewAnimal(gs, 1, false, 48);
+			Assert.Equal("Mother: Animal is not old enough to breed", fx.Run1(gs, "BreedAnimals", null, "motherid=" + filly.Id, "fatherid=" + stallion.Id).Msg);
+			Assert.Equal("Mother: This mother is not female", fx.Run1(gs, "BreedAnimals", null, "motherid=" + stallion.Id, "fatherid=" + mare.Id).Msg);
+		}
+
+		private static PlayerRun NewUser(ServerRun srv, string name)
+		{
+			PlayerRun p = new PlayerRun("VhorseMain", null, srv.SiteUrl("Vhorse"));
+			p.Do("click Login SignUpButton");
+			p.Do("type SignUp 1ScreenNameInput " + name);
+			p.Do("type SignUp 2EmailInput " + name.ToLower() + "@example.com");
+			p.Do("type SignUp 4PasswordInput secret12");
+			p.Do("check SignUp OldEnoughCheckBox true");
+			Assert.Contains("[MainMenu]", p.Do("click SignUp SignUpButton"));
+			return p;
+		}
+
+		private static PlayerRun Resume(ServerRun srv, PlayerRun p)
+		{
+			PlayerRun again = new PlayerRun("VhorseMain", p.DataFolder, srv.SiteUrl("Vhorse"));
+			Assert.Contains("[MainMenu]", again.Screens);
+			return again;
+		}
+
+		/// <summary>
+		/// The test's own setup: adds currency to the character as the server stores it, then logs in
+		/// again.
+		/// </summary>
+		private static PlayerRun Give(ServerRun srv, PlayerRun p, long currencyTypeId, long quantity)
+		{
+			GameState gs = new GameState() { ch = srv.Repo.Find<VhorseCharacter>().Load(p.GS.ch.Id) };
+			new CurrencyService().AddCurrency(gs, currencyTypeId, quantity, 0, 0, 0, quantity, "test");
+			srv.Repo.Find<VhorseCharacter>().Save((VhorseCharacter)gs.ch);
+			return Resume(srv, p);
+		}
+
+		private static Animal Stored(ServerRun srv, long id)
+		{
+			return srv.Repo.Find<Animal>().Load(id.ToString());
+		}
+
+		private static long Claim(PlayerRun p)
+		{
+			p.Do("click MainMenu NewGameButton");
+			return p.GS.fullAnimals.Single().Data.Id;
+		}
+
+		/// <summary>
+		/// Opens the horse by its id from the search screen.
+		/// </summary>
+		private static string View(PlayerRun p, long id)
+		{
+			p.Do("click HUD SearchAnimalsButton");
+			p.Do("type AnimalSearch AnimalIdInput " + id);
+			string s = p.Do("click AnimalSearch SearchAnimalButton");
+			Assert.Contains("[AnimalShow]", s);
+			return s;
+		}
+
+		private static long Sell(PlayerRun p, long id, int price)
+		{
+			View(p, id);
+			p.Do("check AnimalShow forsaleBox true");
+			p.Do("type AnimalShow mktprice " + price);
+			p.Do("click AnimalShow MarketButton");
+			return id;
+		}
+
+		/// <summary>
+		/// Buys a Thoroughbred foundation pair from the ranch profile; the stallion's and the mare's
+		/// ids.
+		/// </summary>
+		private static long[] Pair(PlayerRun p)
+		{
+			p.Do("click HUD RanchButton");
+			p.Do("click PlayerShow FoundationPairButton");
+			p.Do("click BuyFoundies BreedText15");
+			Assert.Contains("ErrorText: Foundation Pair Created", p.Do("click BuyFoundies FoundationPairButton"));
+			p.Do("click BuyFoundies CloseButton");
+			p.Do("click PlayerShow CloseButton");
+			Animal[] pair = p.GS.fullAnimals.Select(f => f.Data).Where(x => x.MotherId == Services.Vhorse.AnimalBreedingService.FoundationMotherId).ToArray();
+			return new long[] { pair.Single(x => !x.HasFlag(AnimalFlag.Female)).Id, pair.Single(x => x.HasFlag(AnimalFlag.Female)).Id };
+		}
+
+		private static void TakeTurns(PlayerRun p, int turns)
+		{
+			p.Do("click HUD TakeTurnButton");
+			for (int i = 0; i < turns; i++)
+			{
+				p.Do("click TakeTurn TakeTurnButton");
+			}
+			p.Do("click TakeTurn CloseButton");
+		}
+
+		/// <summary>
+		/// From the ranch profile: picks the first mare and stallion on the breeding screen and breeds.
+		/// </summary>
+		private static string Breed(PlayerRun p)
+		{
+			p.Do("click PlayerShow BreedAnimalsButton");
+			p.Do("click AnimalBreed MaresText0");
+			p.Do("click AnimalBreed StallionsText0");
+			return p.Do("click AnimalBreed BreedAnimalsButton");
+		}
+	}
+}
