@@ -948,6 +948,11 @@ public static class GameObjectUtils
             {
                 viewType = Array.Find(Assembly.GetExecutingAssembly().GetTypes(), t => t.Name == nm);
             }
+            // The engine's own components (a "BoxCollider" named with a handler) by their name too.
+            if (viewType == null)
+            {
+                viewType = typeof(Component).Assembly.GetType("UnityEngine." + nm);
+            }
             if (viewType == null)
             {
                 return null;

@@ -194,7 +194,12 @@ public class RpgInventoryScreenHandler : ScreenHandler
 			}
 		}
 
-		menu.transform.parent = itemCont.transform;
+		// For a Texture, Create returns the panel it built into (itemCont itself), already the
+		// icon's parent.
+		if (menu != itemCont)
+		{
+			menu.transform.parent = itemCont.transform;
+		}
 
 		UIDownloadTexture dt = new UIDownloadTexture(gs, "IconContainer",
 			btnName, r2, icon, null, -2, menu);

@@ -53,6 +53,9 @@ public class VhorseClientSetupOverride:RpgClientSetupOverride
 			{
 				ugs.AddComponent<VhorseKeyboardInputs>();
 			}
+
+			// The chat, which the login connects and the logout disconnects.
+			new GameObject("IrcGui").AddComponent<IrcGui>();
 		}
 
 		

@@ -55,14 +55,14 @@ namespace Services
 
 		/// <summary>
 		/// Shows the message of the step now current, centred, and the arrows it names in place of
-		/// the last step's; the HUD shows the new step.
+		/// the last step's.
 		/// </summary>
 		public override bool StartCurrentTutorialStep(GameState gs)
 		{
 			CharacterTutorial ct = GetCurrentTutorial(gs);
 			TutorialStep step = GetCurrentStep(gs, ct);
 			HideAllArrows(gs);
-			gs.Dispatch("HUD");
+			ShowProgress(gs);
 			if (step == null)
 			{
 				HideMessage(gs);
@@ -87,7 +87,20 @@ namespace Services
 			base.OnFinishTutorial(gs, tut);
 			HideAllArrows(gs);
 			HideMessage(gs);
+			ShowProgress(gs);
+		}
+
+		/// <summary>
+		/// The HUD and an open quest list show where the player now is.
+		/// </summary>
+		protected void ShowProgress(GameState gs)
+		{
 			gs.Dispatch("HUD");
+			IScreenService ss = gs.fact.GetInstance<IScreenService>();
+			if (ss != null && ss.IsOpen(gs, "Quests"))
+			{
+				ss.ShowScreenData(gs, "Quests", null);
+			}
 		}
 	}
 }

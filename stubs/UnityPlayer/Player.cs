@@ -179,11 +179,13 @@ namespace UnityPlayer
 					break;
 				case "key":
 					KeyCode key;
-					if (words.Length != 2 || !Enum.TryParse(words[1], true, out key))
+					int held = 1;
+					if (words.Length < 2 || words.Length > 3 || !Enum.TryParse(words[1], true, out key)
+						|| (words.Length == 3 && (!int.TryParse(words[2], out held) || held < 1)))
 					{
-						return "usage: key <KeyCode>\n";
+						return "usage: key <KeyCode> [frames held]\n";
 					}
-					UIDriver.PressKey(key);
+					UIDriver.PressKey(key, held);
 					break;
 				case "frames":
 					int count;

@@ -9,7 +9,7 @@ namespace UnityPlayer
 	{
 		private const string Usage = "usage: UnityPlayer <Prefix>[Test|Live]Load | <Prefix>Main [--data DIR] [--set KEY=VALUE ...]\n"
 			+ "commands, one a line: show | click <Screen> <Button> | type <Screen> <Input> <text> | check <Screen> <Checkbox> true|false\n"
-			+ "  | select <Screen> <PopupList> <item> | drag <Object|x,y> <Object|x,y> (mouse press, move, release) | key <KeyCode> | frames <N> (run in time, 60 a second) | quit";
+			+ "  | select <Screen> <PopupList> <item> | drag <Object|x,y> <Object|x,y> (mouse press, move, release) | key <KeyCode> [frames held] | frames <N> (run in time, 60 a second) | quit";
 
 		public static int Main(string[] args)
 		{

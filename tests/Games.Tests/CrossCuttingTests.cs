@@ -20,7 +20,7 @@ namespace Games.Tests
 		}
 
 		/// <summary>
-		/// Nothing in the game hands out coins; the test gives them.
+		/// Nothing in Combinat hands out coins; the test gives them.
 		/// </summary>
 		private static void GiveMoney(PlayerRun p, long amount)
 		{
@@ -51,6 +51,35 @@ namespace Games.Tests
 			PlayerRun again = new PlayerRun("CombinatMain", p.DataFolder);
 			Assert.Contains("label MoneyText: 10  D", again.Screens);
 			Assert.Equal(600, Quantity(again, 3));
+		}
+
+		[Fact]
+		public void LoggedInTheServerSellsTooAndGivesTheGoods()
+		{
+			using (ServerRun srv = new ServerRun("Combinat"))
+			{
+				PlayerRun p = new PlayerRun("CombinatMain", null, srv.SiteUrl("Combinat"));
+				p.Do("click Login SignUpButton");
+				p.Do("type SignUp 1ScreenNameInput Shopper");
+				p.Do("type SignUp 2EmailInput shopper@example.com");
+				p.Do("type SignUp 4PasswordInput secret12");
+				p.Do("check SignUp OldEnoughCheckBox true");
+				p.Do("click SignUp SignUpButton");
+				ICharacterService chars = p.GS.fact.GetInstance<ICharacterService>();
+				GameState server = new GameState() { ch = chars.Load(p.GS.ch.Id, srv.Repo) };
+				CurrencyService money = new CurrencyService();
+				money.AddCurrency(server, 2, 50, 0, 0, 0, 50, "Test");
+				chars.Save(server.ch, srv.Repo);
+				GiveMoney(p, 50);
+
+				p.Do("click MainMenu ShopButton");
+				Assert.Contains("(shown: You bought Experience Boost)", p.Do("click Shop ShopButton1"));
+				Assert.Equal(0, Quantity(p, 2));
+				Assert.Equal(100, Quantity(p, 3));
+				server.ch = chars.Load(p.GS.ch.Id, srv.Repo);
+				Assert.Equal(0, money.GetQuantity(server, 2));
+				Assert.Equal(100, money.GetQuantity(server, 3));
+			}
 		}
 
 		[Fact]
@@ -88,12 +117,13 @@ namespace Games.Tests
 				string s = p.Do("click SignUp SignUpButton");
 				string step1 = "gettingstarted Step 1: Welcome to your ranch! Click Go Riding to get your first horse.";
 				Assert.Contains("label QuestText: " + step1, s);
-				Assert.Contains("[Quests]", s);
+				Assert.Contains("label StepText: Get your first horse", s);
 				Assert.Contains("tutorial image at 512,672", s);
 
 				// Go Riding with no horse claims one and moves the tutorial on, once.
 				s = p.Do("click MainMenu NewGameButton");
 				Assert.Contains("label QuestText: gettingstarted Step 2: Your horse is hungry.", s);
+				Assert.Contains("label StepText: Feed your horse", s);
 				Assert.Contains("tutorial image at 882,652", s);
 				Assert.DoesNotContain("512,672", s);
 				// With a horse it goes riding; the tutorial stays where it is.

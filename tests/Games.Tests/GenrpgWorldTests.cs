@@ -66,8 +66,8 @@ namespace Games.Tests
 
 		/// <summary>
 		/// Runs frames until the zone is built and the room has placed the player on its ground (the
-		/// room answers on the clock, a tenth of a second at a time). An exit parks the player at
-		/// the origin meanwhile.
+		/// room answers on the clock, a tenth of a second at a time), then until the screens settle.
+		/// An exit parks the player at the origin meanwhile.
 		/// </summary>
 		private static GameObject Arrive(GameState gs)
 		{
@@ -77,6 +77,7 @@ namespace Games.Tests
 				if (pl != null && !UnityZoneGenService.GeneratingZone && !UnityZoneGenService.MovingToZone && pl.transform.position.x != 0f
 					&& Math.Abs(pl.transform.position.y - gs.zd.SampleHeight(pl.transform.position.x, 0, pl.transform.position.z)) < 0.5f)
 				{
+					UIDriver.Settle();
 					return pl;
 				}
 				EngineLoop.RunFrame();
@@ -105,6 +106,8 @@ namespace Games.Tests
 			using (ServerRun srv = new ServerRun("Genrpg"))
 			{
 				PlayerRun p = SignUp(srv, "Gina");
+				// A new character gets a random zone number below 500; the world's zones are 2 to 530.
+				((RpgCharacter)p.GS.ch).ZoneId = 200;
 				StringWriter log = new StringWriter();
 				TextWriter oldOut = Debug.Output;
 				Debug.Output = log;
@@ -155,12 +158,25 @@ namespace Games.Tests
 				Assert.True(start.y > 0);
 				Assert.True(Vector3.Distance(GameObject.Find("MainCamera").transform.position, start) < 12f);
 				Assert.NotNull(GameObject.Find("TheSun").GetComponent<SunScript>());
+				Assert.True(RenderSettings.fog);
+				Assert.Same(CreateMinimapZoneGen.CurrentMap, GameObject.Find(OverheadMapHandler.MinimapTexture).GetComponent<Renderer>().material.mainTexture);
 				Assert.True(gs.fact.GetInstance<IMonsterGenService>().GetMonsters(gs).Count > 1);
 
 				// W walks forward (the player faces into the zone); a screen open stops the keys.
 				p.Do("key W");
 				Vector3 moved = player.transform.position;
 				Assert.True(Vector3.Distance(start, moved) > 0.1f);
+
+				// Turning (D) towards the zone's centre and walking there enters its location: the HUD
+				// shows the location's title.
+				Location loc = gs.zone.Locations[0];
+				Vector3 centre = new Vector3(loc.CenterY, 0, loc.CenterX);
+				float heading = Mathf.Atan2(centre.x - moved.x, centre.z - moved.z) * Mathf.Rad2Deg;
+				Hold(KeyCode.D, () => Math.Abs(((heading - player.transform.eulerAngles.y) % 360 + 540) % 360 - 180) < 1.5f, 400);
+				Hold(KeyCode.W, () => ZoneTitle() != gs.zone.Name, 2400);
+				Assert.Equal(loc.Name, ZoneTitle());
+				Assert.True(Vector3.Distance(centre, new Vector3(player.transform.position.x, 0, player.transform.position.z)) < 40f);
+				moved = player.transform.position;
 
 				s = p.Do("key N");
 				Assert.Contains("[ZoneMap]", s);
@@ -190,6 +206,13 @@ namespace Games.Tests
 			{
 				PlayerRun p = SignUp(srv, "Walker");
 				GameState gs = p.GS;
+				// A zone the world lacks: the move ends back at the menu with the server's reason.
+				((RpgCharacter)gs.ch).ZoneId = 600;
+				string s = p.Do("click MainMenu NewGameButton");
+				Assert.Contains("[MainMenu]", s);
+				Assert.Contains("ChatLogText: Couldn't find zone in this world.", s);
+				Assert.DoesNotContain("[Loading]", s);
+
 				// The first zone of the grid: exits east and north; the player comes in at the north.
 				((RpgCharacter)gs.ch).ZoneId = 2;
 				p.Do("click MainMenu NewGameButton");
@@ -202,7 +225,7 @@ namespace Games.Tests
 				// Backing up (S) from the north entrance walks into the north exit.
 				Hold(KeyCode.S, () => gs.zone.Id != 2, 900);
 				player = Arrive(gs);
-				string s = p.Do("show");
+				s = p.Do("show");
 				Assert.Equal(north.ToZoneId, gs.zone.Id);
 				Assert.Contains("label ZoneNameText: " + gs.zone.Name, s);
 				Assert.True(player.transform.position.z < 100, "enters at the south wall");

@@ -121,14 +121,13 @@ namespace IrcClasses
         }
 
         /// <summary>
-        /// Closing the socket ends a blocked ReadLine, and the abort stops the reader thread.
-        /// StartThread's check for "abort" keeps that exception out of the chat.
+        /// Closing the socket ends a blocked ReadLine, and so the reader thread (a thread cannot
+        /// be aborted on .NET). What the thread reports then is queued for an Update that no
+        /// longer comes.
         /// </summary>
         public void Dispose()
         {
             if(_Socket != null)_Socket.Close();
-
-            if(_thread != null)_thread.Abort();
         }
 
         /// <summary>

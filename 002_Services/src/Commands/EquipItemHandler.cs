@@ -3,7 +3,9 @@ using Domain;
 namespace Services.Commands
 {
 	/// <summary>
-	/// The server's answer to equipping an item: what was put on, or why it could not be.
+	/// The server's answer to equipping an item: what was put on. A refusal is not told here: the
+	/// client checks the slot before it asks, and the web server, given the changes of a zone room
+	/// on the device to store, lacks the items found there.
 	/// </summary>
 	public class EquipItemHandler : IResultHandler, ISetupDictionary
 	{
@@ -14,7 +16,7 @@ namespace Services.Commands
 
 		public bool HandleResult(GameState gs, Result res)
 		{
-			if (gs == null || res == null || string.IsNullOrEmpty(res.Msg))
+			if (gs == null || res == null || string.IsNullOrEmpty(res.Msg) || !res.Ok)
 			{
 				return false;
 			}

@@ -3,7 +3,7 @@ using Domain;
 namespace Services.Commands
 {
 	/// <summary>
-	/// The server's answer to unequipping an item: what was taken off, or why it could not be.
+	/// The server's answer to unequipping an item: what was taken off (a refusal is not told, as for EquipItem).
 	/// </summary>
 	public class UnequipItemHandler : IResultHandler, ISetupDictionary
 	{
@@ -14,7 +14,7 @@ namespace Services.Commands
 
 		public bool HandleResult(GameState gs, Result res)
 		{
-			if (gs == null || res == null || string.IsNullOrEmpty(res.Msg))
+			if (gs == null || res == null || string.IsNullOrEmpty(res.Msg) || !res.Ok)
 			{
 				return false;
 			}

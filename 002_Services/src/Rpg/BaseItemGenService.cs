@@ -170,7 +170,7 @@ namespace Services.Rpg
 			if (existing != null)
 			{
 				existing.GenData = iwd;
-				SetInitialState(gs, existing, iwd.X, iwd.Z, iwd.Rot);
+				SetInitialState(gs, existing, iwd.Z, iwd.X, iwd.Rot);
 				if (handler != null)
 				{
 					handler(gs, existing);
@@ -203,7 +203,7 @@ namespace Services.Rpg
 			{
 				_items[fid.Iwd.Item.Id] = wi;
 			}
-			SetInitialState(gs, wi, fid.Iwd.X, fid.Iwd.Z, fid.Iwd.Rot);
+			SetInitialState(gs, wi, fid.Iwd.Z, fid.Iwd.X, fid.Iwd.Rot);
 			StartCleanupProcess(gs);
 			if (fid.Handler != null)
 			{
@@ -233,6 +233,9 @@ namespace Services.Rpg
 
 		protected abstract void SetupWorldItem(GameState gs, FullItemGenData fid);
 
+		/// <summary>
+		/// Places the item as the zone's grid is read: x along the world's z, y along its x.
+		/// </summary>
 		protected abstract void SetInitialState(GameState gs, IWorldItem wi, float x, float y, float rotDegrees);
 
 		protected abstract void SetActive(GameState gs, IWorldItem wi, bool active);

@@ -42,11 +42,11 @@ namespace Services.Rpg
 			{
 				return;
 			}
-			stub.X = x;
-			stub.Z = y;
+			stub.X = y;
+			stub.Z = x;
 			stub.Rot = rotDegrees;
-			stub.StartX = x;
-			stub.StartZ = y;
+			stub.StartX = y;
+			stub.StartZ = x;
 			SetActive(gs, wi, true);
 		}
 

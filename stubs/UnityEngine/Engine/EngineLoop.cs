@@ -353,7 +353,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// One frame: time and input step, Start for new scripts, FixedUpdate, Update, coroutines,
-		/// LateUpdate, end-of-frame coroutines, deferred destroys, then a level asked for is loaded.
+		/// LateUpdate, OnGUI, end-of-frame coroutines, deferred destroys, then a level asked for is
+		/// loaded.
 		/// </summary>
 		public static void RunFrame()
 		{
@@ -430,6 +431,20 @@ namespace UnityEngine
 					}
 				}
 			}
+
+			GUI.BeginFrame();
+			foreach (MonoBehaviour mb in _behaviours.ToArray())
+			{
+				if (mb.started && !mb.destroyed && mb.isActiveAndEnabled)
+				{
+					mb.LookUpCalls();
+					if (mb.onGuiCall != null)
+					{
+						Messages.Run(mb.onGuiCall);
+					}
+				}
+			}
+			GUI.EndFrame();
 
 			foreach (Coroutine co in _coroutines.ToArray())
 			{

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.MonoBehaviour: a script component with Unity's messages (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy) and coroutines, driven by EngineLoop.
+// Stands in for UnityEngine.MonoBehaviour: a script component with Unity's messages (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy) and coroutines, driven by EngineLoop.
 using System;
 using System.Collections;
 
@@ -11,6 +11,7 @@ namespace UnityEngine
 		internal Action updateCall;
 		internal Action lateUpdateCall;
 		internal Action fixedUpdateCall;
+		internal Action onGuiCall;
 		internal bool callsLooked;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
@@ -47,6 +48,7 @@ namespace UnityEngine
 			updateCall = Messages.MakeCall(this, "Update");
 			lateUpdateCall = Messages.MakeCall(this, "LateUpdate");
 			fixedUpdateCall = Messages.MakeCall(this, "FixedUpdate");
+			onGuiCall = Messages.MakeCall(this, "OnGUI");
 		}
 
 		internal void CallAwake()

@@ -201,12 +201,21 @@ namespace UnityEngine
 		/// </summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
+			return Raycast(ray, out hitInfo, maxDistance, -1);
+		}
+
+		/// <summary>
+		/// As the ray version, among the colliders on the layers of the mask (NGUI's event camera
+		/// picks with it).
+		/// </summary>
+		internal static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
 			hitInfo = new RaycastHit();
 			float nearest = maxDistance;
 			foreach (Collider col in (Collider[])EngineLoop.FindSceneObjects(typeof(Collider), false, null))
 			{
 				float distance;
-				if (col.enabled && HitsBox(ray, col.bounds, out distance) && distance <= nearest)
+				if (col.enabled && (layerMask & (1 << col.gameObject.layer)) != 0 && HitsBox(ray, col.bounds, out distance) && distance <= nearest)
 				{
 					nearest = distance;
 					hitInfo.collider = col;

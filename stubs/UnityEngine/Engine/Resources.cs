@@ -94,6 +94,11 @@ namespace UnityEngine
 		private static readonly string[] _fontAssets = { "Arial", "DefaultTextMeshFont" };
 
 		/// <summary>
+		/// The GUI skins the project loads by name, without a type (the chat windows' skin).
+		/// </summary>
+		private static readonly string[] _skinAssets = { "IrcSkin" };
+
+		/// <summary>
 		/// A blank asset named after the path: a prefab (GameObject) when no type is asked for (a
 		/// font for the project's font names), and for a component type a prefab carrying that
 		/// component.
@@ -104,6 +109,10 @@ namespace UnityEngine
 			if (type == typeof(Object) && Array.IndexOf(_fontAssets, name) >= 0)
 			{
 				type = typeof(Font);
+			}
+			if (type == typeof(Object) && Array.IndexOf(_skinAssets, name) >= 0)
+			{
+				type = typeof(GUISkin);
 			}
 			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{

@@ -1,8 +1,24 @@
-// Stands in for NGUITools: NGUI's helpers for adding child objects and widgets, widget colliders, depths and (de)activating UI trees.
+// Stands in for NGUITools: NGUI's helpers for adding child objects and widgets, widget colliders, depths, (de)activating UI trees and finding the camera of a layer.
 using UnityEngine;
 
 public static class NGUITools
 {
+	/// <summary>
+	/// The first active camera of the scene that draws the layer, or null.
+	/// </summary>
+	public static Camera FindCameraForLayer(int layer)
+	{
+		int mask = 1 << layer;
+		foreach (Camera cam in (Camera[])EngineLoop.FindSceneObjects(typeof(Camera), false, null))
+		{
+			if (cam.enabled && (cam.cullingMask & mask) != 0)
+			{
+				return cam;
+			}
+		}
+		return null;
+	}
+
 	/// <summary>
 	/// A new child at the parent's origin, on the parent's layer.
 	/// </summary>

@@ -1,4 +1,4 @@
-// Stands in for the person at the screen and NGUI's event camera: lists what the shown NGUI screens (active "UIRoot<Screen>" objects) show and where the scene's pressable objects are, clicks, types, checks and selects on the screens as UICamera would deliver it, and drags with the mouse. The player and the tests share it.
+// Stands in for the person at the screen and NGUI's event camera: lists what the shown NGUI screens (active "UIRoot<Screen>" objects) and the immediate-mode GUI windows show and where the scene's pressable objects are, clicks, types, checks and selects on the screens as UICamera would deliver it (and on the windows), and drags with the mouse. The player and the tests share it.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -59,7 +59,9 @@ public static class UIDriver
 
 	/// <summary>
 	/// Every shown screen with its labels, inputs (the one with the keyboard focus marked), checkboxes,
-	/// popup lists and buttons (a list row marked where the list's highlight lies).
+	/// popup lists and buttons (a list row marked where the list's highlight lies); then the windows
+	/// the immediate-mode GUI drew in the last frame, with their texts (a line each), text fields
+	/// and buttons.
 	/// </summary>
 	public static string Describe()
 	{
@@ -72,6 +74,31 @@ public static class UIDriver
 		foreach (GameObject screen in screens)
 		{
 			sb.Append(DescribeScreen(screen));
+		}
+		foreach (GUI.DrawnWindow w in GUI.Windows)
+		{
+			sb.AppendLine("[Window " + w.Title + "]");
+			foreach (GUI.Control c in w.Controls)
+			{
+				if (c.Kind == "text")
+				{
+					foreach (string line in c.Text.Split('\n'))
+					{
+						if (line.Length > 0)
+						{
+							sb.AppendLine("  text: " + line);
+						}
+					}
+				}
+				else if (c.Kind == "field")
+				{
+					sb.AppendLine("  field " + c.Name + ": " + c.Text);
+				}
+				else
+				{
+					sb.AppendLine("  button " + c.Name);
+				}
+			}
 		}
 		return sb.ToString();
 	}
@@ -221,10 +248,15 @@ public static class UIDriver
 
 	/// <summary>
 	/// Presses and releases the button as NGUI's camera does (select, OnPress true, OnPress false,
-	/// OnClick). Returns an error text, or null when clicked.
+	/// OnClick); with no such screen, clicks the button of that text in the immediate-mode window of
+	/// that title. Returns an error text, or null when clicked.
 	/// </summary>
 	public static string Click(string screen, string button)
 	{
+		if (FindScreen(screen) == null && GUI.Press(screen, button))
+		{
+			return null;
+		}
 		string error;
 		GameObject go = Control(screen, button, typeof(Collider), "button", out error);
 		if (go == null)
@@ -243,10 +275,15 @@ public static class UIDriver
 	}
 
 	/// <summary>
-	/// Selects the input, puts the text in it and leaves it, as typing then moving on would.
+	/// Selects the input, puts the text in it and leaves it, as typing then moving on would; with no
+	/// such screen, types into the text field of that name in the immediate-mode window of that title.
 	/// </summary>
 	public static string Type(string screen, string inputName, string text)
 	{
+		if (FindScreen(screen) == null && GUI.Type(screen, inputName, text))
+		{
+			return null;
+		}
 		string error;
 		GameObject go = Control(screen, inputName, typeof(UIInput), "input", out error);
 		if (go == null)
@@ -406,7 +443,9 @@ public static class UIDriver
 	/// <summary>
 	/// Presses the left mouse button on a point, moves the mouse to another in steps, a frame each,
 	/// and releases it there. A point is "x,y" in pixels from the bottom left, or the name of an
-	/// active scene object (where it shows). Returns an error text, or null when dragged.
+	/// active scene object (where it shows). An NGUI object under the starting point gets OnPress
+	/// true as the button goes down and OnPress false as it goes up, as UICamera sends them.
+	/// Returns an error text, or null when dragged.
 	/// </summary>
 	public static string Drag(string from, string to, int steps = 10)
 	{
@@ -423,6 +462,11 @@ public static class UIDriver
 		}
 		Input.mousePosition = start;
 		Input.PressMouseButton(0);
+		GameObject pressed = UIObjectAt(start);
+		if (pressed != null)
+		{
+			pressed.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		}
 		EngineLoop.RunFrame();
 		NoteSceneTexts();
 		for (int i = 1; i <= steps; i++)
@@ -432,8 +476,39 @@ public static class UIDriver
 			NoteSceneTexts();
 		}
 		Input.ReleaseMouseButton(0);
+		if (pressed != null && pressed.activeInHierarchy)
+		{
+			pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		}
 		EngineLoop.RunFrame();
 		NoteSceneTexts();
+		return null;
+	}
+
+	/// <summary>
+	/// The NGUI object under a screen point, as UICamera finds it: through the enabled event
+	/// cameras (those carrying UICamera), highest depth first, the nearest enabled collider of the
+	/// layers the camera draws.
+	/// </summary>
+	private static GameObject UIObjectAt(Vector3 point)
+	{
+		List<Camera> cams = new List<Camera>();
+		foreach (Camera cam in (Camera[])EngineLoop.FindSceneObjects(typeof(Camera), false, null))
+		{
+			if (cam.enabled && cam.GetComponent<UICamera>() != null)
+			{
+				cams.Add(cam);
+			}
+		}
+		cams.Sort((a, b) => b.depth.CompareTo(a.depth));
+		foreach (Camera cam in cams)
+		{
+			RaycastHit hit;
+			if (Physics.Raycast(cam.ScreenPointToRay(point), out hit, Math.Abs(cam.farClipPlane - cam.nearClipPlane), cam.cullingMask))
+			{
+				return hit.collider.gameObject;
+			}
+		}
 		return null;
 	}
 
@@ -459,13 +534,17 @@ public static class UIDriver
 	}
 
 	/// <summary>
-	/// The key goes down in one frame and up in the next.
+	/// The key goes down in one frame, is held for the given number of frames and goes up in the
+	/// next.
 	/// </summary>
-	public static void PressKey(KeyCode key)
+	public static void PressKey(KeyCode key, int frames = 1)
 	{
 		Input.PressKey(key);
-		EngineLoop.RunFrame();
-		NoteSceneTexts();
+		for (int i = 0; i < Math.Max(1, frames); i++)
+		{
+			EngineLoop.RunFrame();
+			NoteSceneTexts();
+		}
 		Input.ReleaseKey(key);
 		EngineLoop.RunFrame();
 		NoteSceneTexts();

@@ -1,0 +1,296 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Domain;
+using Domain.Rpg;
+using Services;
+using UnityEngine;
+using Xunit;
+using Debug = UnityEngine.Debug;
+
+namespace Games.Tests
+{
+	/// <summary>
+	/// Genrpg play in a zone: the shop (F5), the inventory screen (F4), monsters, spells, projectiles
+	/// and item pickups (F6), each told in the chat log (F7); then the rules they rest on. The user
+	/// signs up on the game server; the zone's room runs in-process as the code has it.
+	/// </summary>
+	public class GenrpgPlayTests
+	{
+		private static PlayerRun EnterWorld(ServerRun srv, string name, long money)
+		{
+			PlayerRun p = new PlayerRun("GenrpgMain", null, srv.SiteUrl("Genrpg"));
+			p.Do("click Login SignUpButton");
+			p.Do("type SignUp 1ScreenNameInput " + name);
+			p.Do("type SignUp 2EmailInput " + name.ToLower() + "@example.com");
+			p.Do("type SignUp 4PasswordInput secret12");
+			p.Do("check SignUp OldEnoughCheckBox true");
+			Assert.Contains("Enter the World", p.Do("click SignUp SignUpButton"));
+			if (money > 0)
+			{
+				// The test's own grant: new characters have no money.
+				p.GS.fact.GetInstance<CurrencyService>().AddCurrency(p.GS, 2, money, 0, 0, 0, money, "test");
+			}
+			p.Do("click MainMenu NewGameButton");
+			for (int i = 0; i < 3000 && (UnityZoneGenService.MovingToZone || PlayerObject.Get() == null || PlayerObject.Get().transform.position.x == 0f); i++)
+			{
+				EngineLoop.RunFrame();
+			}
+			Assert.False(UnityZoneGenService.MovingToZone);
+			return p;
+		}
+
+		private static List<UnityWorldMonster> Monsters(GameState gs)
+		{
+			List<UnityWorldMonster> list = new List<UnityWorldMonster>();
+			foreach (IWorldMonster wm in gs.fact.GetInstance<IMonsterGenService>().GetMonsters(gs).Values)
+			{
+				UnityWorldMonster uwm = wm as UnityWorldMonster;
+				if (uwm != null && uwm.gameObject != PlayerObject.Get() && uwm.gameObject.activeInHierarchy)
+				{
+					list.Add(uwm);
+				}
+			}
+			return list;
+		}
+
+		private static string Chat()
+		{
+			Match m = Regex.Match(UIDriver.Describe(), "label ChatLogText: (.*)");
+			// The log wraps its lines at spaces.
+			return m.Success ? m.Groups[1].Value.Replace("\\n", " ") : string.Empty;
+		}
+
+		private static void Hold(KeyCode key, Func<bool> until, int max)
+		{
+			Input.PressKey(key);
+			for (int i = 0; i < max && !until(); i++)
+			{
+				EngineLoop.RunFrame();
+			}
+			Input.ReleaseKey(key);
+			EngineLoop.RunFrame();
+		}
+
+		/// <summary>
+		/// Runs frames (in time: the room answers on the clock) until the condition holds.
+		/// </summary>
+		private static void Wait(Func<bool> until)
+		{
+			for (int i = 0; i < 5000 && !until(); i++)
+			{
+				EngineLoop.RunFrame();
+				System.Threading.Thread.Sleep(1);
+			}
+		}
+
+		private static float Flat(Vector3 a, Vector3 b)
+		{
+			return Vector3.Distance(new Vector3(a.x, 0, a.z), new Vector3(b.x, 0, b.z));
+		}
+
+		/// <summary>
+		/// Turns the player (D) towards the object and walks (W) until it is near.
+		/// </summary>
+		private static void WalkTo(GameObject target, float near)
+		{
+			GameObject pl = PlayerObject.Get();
+			Func<float> off = () =>
+			{
+				Vector3 d = target.transform.position - pl.transform.position;
+				float heading = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg;
+				return Math.Abs(((heading - pl.transform.eulerAngles.y) % 360 + 540) % 360 - 180);
+			};
+			for (int tries = 0; tries < 10 && Flat(pl.transform.position, target.transform.position) > near; tries++)
+			{
+				Hold(KeyCode.D, () => off() < 2f, 400);
+				Hold(KeyCode.W, () => Flat(pl.transform.position, target.transform.position) <= near || off() > 10f, 3000);
+			}
+			Assert.True(Flat(pl.transform.position, target.transform.position) <= near);
+		}
+
+		[Fact]
+		public void ShopSellsWhenTheMoneyAllowsAndTheInventoryScreenEquipsAndUnequips()
+		{
+			Debug.Errors.Clear();
+			using (ServerRun srv = new ServerRun("Genrpg"))
+			{
+				PlayerRun p = EnterWorld(srv, "Shelby", 60);
+				RpgCharacter ch = (RpgCharacter)p.GS.ch;
+				string s = p.Do("click HUD ShopButton");
+				Assert.Contains("button ShopButton1: Buy", s);
+				Assert.Contains("label Label1: Rusty Sword: Worn in either hand.", s);
+
+				s = p.Do("click Shop ShopButton1");
+				Assert.Contains("You bought Rusty Sword", Chat());
+				Assert.Contains("You get Rusty Sword.", Chat());
+				Assert.Contains("label MoneyText: 10 ", s);
+				Item sword = Assert.Single(ch.GetItems().Items);
+				Assert.Equal("Rusty Sword", sword.Name);
+
+				p.Do("click Shop ShopButton2");
+				Assert.Contains("You don't have enough Money", Chat());
+				Assert.Single(ch.GetItems().Items);
+				p.Do("click Shop CloseButton");
+
+				// The inventory shows the sword in the bag; dragged on the head it stays there, on
+				// the main hand it is worn, back on the bag it is taken off.
+				s = p.Do("click HUD InventoryButton");
+				Assert.Contains("button Item" + sword.Id, s);
+				p.Do("drag Item" + sword.Id + " BackplateEquipSlot1");
+				Assert.Contains("Rusty Sword can't be worn on the Head", Chat());
+				Assert.Empty(ch.GetItems().Equipment);
+
+				s = p.Do("drag Item" + sword.Id + " BackplateEquipSlot3");
+				Assert.Contains("You equip Rusty Sword", Chat());
+				Assert.Equal(3, Assert.Single(ch.GetItems().Equipment).EquipSlotId);
+				Assert.Matches("label EquipSlotLabel3: Main Hand\\s+button Item" + sword.Id, s);
+
+				s = p.Do("drag Item" + sword.Id + " Backplate5");
+				Assert.Contains("You take off Rusty Sword", Chat());
+				Assert.Empty(ch.GetItems().Equipment);
+				Assert.DoesNotMatch("label EquipSlotLabel3: Main Hand\\s+button Item", s);
+				Assert.DoesNotContain("You don't have that item", Chat());
+			}
+			Assert.Empty(Debug.Errors);
+		}
+
+		private static void Shows(string part, string screens)
+		{
+			Assert.True(screens.Contains(part), "\"" + part + "\" not in:\n" + screens);
+		}
+
+		private static long Life(UnityWorldMonster mob)
+		{
+			return mob.DataObject.GetStat((int)CStatGroupEnum.Primary, (int)CPrimaryStatEnum.Life);
+		}
+
+		/// <summary>
+		/// Clicks on the monster as the camera shows it (the middle of its body).
+		/// </summary>
+		private static void ClickOn(PlayerRun p, GameObject go)
+		{
+			Camera cam = GameObject.Find("MainCamera").GetComponent<Camera>();
+			Vector3 pt = cam.WorldToScreenPoint(go.transform.position + Vector3.up);
+			string at = Mathf.RoundToInt(pt.x) + "," + Mathf.RoundToInt(pt.y);
+			p.Do("drag " + at + " " + at);
+		}
+
+		[Fact]
+		public void FiringAtAMonsterLowersItsHealthBarAndItsLootIsPickedUp()
+		{
+			Debug.Errors.Clear();
+			using (ServerRun srv = new ServerRun("Genrpg"))
+			{
+				PlayerRun p = EnterWorld(srv, "Monty", 0);
+				GameState gs = p.GS;
+				GameObject pl = PlayerObject.Get();
+				// The room tells where its monsters stand once a second.
+				System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+				while (watch.ElapsedMilliseconds < 1500)
+				{
+					EngineLoop.RunFrame();
+					System.Threading.Thread.Sleep(1);
+				}
+				List<UnityWorldMonster> all = new List<UnityWorldMonster>();
+				foreach (IWorldMonster wm in gs.fact.GetInstance<IMonsterGenService>().GetMonsters(gs).Values)
+				{
+					if (wm is UnityWorldMonster && ((UnityWorldMonster)wm).gameObject != pl)
+					{
+						all.Add((UnityWorldMonster)wm);
+					}
+				}
+				Assert.NotEmpty(all);
+				all.Sort((a, b) => Flat(a.transform.position, pl.transform.position).CompareTo(Flat(b.transform.position, pl.transform.position)));
+				UnityWorldMonster mob = all[0];
+				string name = mob.GetName(gs);
+				WalkTo(mob.gameObject, 12f);
+				// Near the player it is shown (the room tells where its monsters stand each second).
+				for (int i = 0; i < 5000 && !mob.gameObject.activeInHierarchy; i++)
+				{
+					EngineLoop.RunFrame();
+					System.Threading.Thread.Sleep(1);
+				}
+				Shows(name + "\n100/100 HP", p.Do("show"));
+
+				ClickOn(p, mob.gameObject);
+				for (int i = 0; i < 300 && Life(mob) == 100; i++)
+				{
+					EngineLoop.RunFrame();
+				}
+				string s = p.Do("show");
+				Assert.Contains("You cast Firebolt", Chat());
+				Assert.Contains("You hit " + name + " for 25.", Chat());
+				Shows(name + "\n75/100 HP", s);
+
+				for (int shots = 0; shots < 6 && mob.DataObject != null && mob.WorldObject != null; shots++)
+				{
+					long before = Life(mob);
+					ClickOn(p, mob.gameObject);
+					for (int i = 0; i < 300 && mob.WorldObject != null && Life(mob) == before; i++)
+					{
+						EngineLoop.RunFrame();
+					}
+				}
+				p.Do("show");
+				Assert.Contains(name + " dies.", Chat());
+				ItemType loot = gs.data.Get<ItemType>(gs.data.Get<MonsterType>(mob.DataObject.MonsterTypeId).LootItemTypeId);
+				Assert.Contains(loot.Name + " falls to the ground.", Chat());
+				UnityWorldItem dropped = Assert.Single(GameObject.Find("ItemRoot").GetComponentsInChildren<UnityWorldItem>());
+
+				WalkTo(dropped.gameObject, 1f);
+				Wait(() => Chat().Contains("You pick up"));
+				Assert.Contains("You pick up " + loot.Name + ".", Chat());
+				Assert.Equal(loot.Name, Assert.Single(((RpgCharacter)gs.ch).GetItems().Items).Name);
+				Assert.Empty(GameObject.Find("ItemRoot").GetComponentsInChildren<UnityWorldItem>());
+			}
+			Assert.Empty(Debug.Errors);
+		}
+
+		[Fact]
+		public void RulesHitsPickupsPurchasesAndSlotsOnTheServer()
+		{
+			ServerFixture srv = new ServerFixture("Genrpg");
+			GameState gs = srv.NewPlayer("Rulo");
+			RpgCharacter ch = (RpgCharacter)gs.ch;
+
+			// A projectile that hits lowers the monster's life by its spell's damage, once a monster.
+			MonsterGenData md = new MonsterGenData() { MonsterTypeId = 1, Level = 1, X = 50, Z = 60 };
+			Assert.True(srv.Run1(gs, "AddMonster", md).Ok);
+			IMonster mob = gs.fact.GetInstance<IMonsterGenService>().FindMonster(gs, md.Id).DataObject;
+			Assert.Equal(100, mob.GetStat((int)CStatGroupEnum.Primary, (int)CPrimaryStatEnum.Life));
+			Spell frost = gs.data.Get<Spell>(2);
+			ProjectileGenData pd = new ProjectileGenData() { Id = "p1", AttackerId = ch.Id, TargetId = md.Id, Spell = frost };
+			Assert.True(srv.Run1(gs, "AddProjectile", pd).Ok);
+			Result hit = srv.Run1(gs, "ProjectileHitMonster", null, "projectileid=p1", "monsterid=" + md.Id);
+			Assert.True(hit.Ok, hit.Msg);
+			Assert.Equal(100 - frost.Damage, ((ProjectileHitData)hit.Data).Life);
+			Assert.Equal(100 - frost.Damage, mob.GetStat((int)CStatGroupEnum.Primary, (int)CPrimaryStatEnum.Life));
+			Assert.False(srv.Run1(gs, "ProjectileHitMonster", null, "projectileid=p1", "monsterid=" + md.Id).Ok);
+			Assert.False(srv.Run1(gs, "ProjectileHitMonster", null, "projectileid=nope", "monsterid=" + md.Id).Ok);
+
+			// An item in the world can be picked up once.
+			Item cap = Item.Create(gs.data.Get<ItemType>(2), "cap1", 1);
+			gs.fact.GetInstance<IItemGenService>().CreateWorldItem(gs, new ItemWorldGenData() { Item = cap, X = 50, Z = 60 }, null);
+			Assert.True(srv.Run1(gs, "MonsterHitItem", null, "monsterid=" + ch.Id, "itemid=cap1").Ok);
+			Assert.Equal("That item is gone", srv.Run1(gs, "MonsterHitItem", null, "monsterid=" + ch.Id, "itemid=cap1").Msg);
+			Assert.Single(ch.GetItems().Items);
+
+			// Buying with too little money fails and gives nothing; with enough it sells.
+			Result buy = srv.Run1(gs, "BuyShopItem", null, "shopitemid=1");
+			Assert.Equal("You don't have enough Money", buy.Msg);
+			Assert.Single(ch.GetItems().Items);
+			gs.fact.GetInstance<CurrencyService>().AddCurrency(gs, 2, 50, 0, 0, 0, 50, "test");
+			Assert.True(srv.Run1(gs, "BuyShopItem", null, "shopitemid=1").Ok);
+			Item sword = ch.GetItems().Items.Find(i => i.Name == "Rusty Sword");
+			Assert.Equal(0, gs.fact.GetInstance<CurrencyService>().GetQuantity(gs, 2));
+
+			// An item equips only into a slot of its type: the sword into either hand, not the head.
+			Assert.Equal("Rusty Sword can't be worn on the Head", srv.Run1(gs, "EquipItem", null, "itemid=" + sword.Id, "slotid=1").Msg);
+			Assert.True(srv.Run1(gs, "EquipItem", null, "itemid=" + sword.Id, "slotid=4").Ok);
+			Assert.Equal(4, ch.GetItems().GetEquipById(gs, ch, sword.Id).EquipSlotId);
+			Assert.True(srv.Run1(gs, "UnequipItem", null, "itemid=" + sword.Id).Ok);
+			Assert.Equal("That item isn't worn", srv.Run1(gs, "UnequipItem", null, "itemid=" + sword.Id).Msg);
+		}
+	}
+}
