@@ -6,7 +6,7 @@ using Domain.Rpg;
 /// a road takes the mean height of its 3 x 3 neighbourhood, which removes the steps left where
 /// roads, bridges and ramps meet the ground.
 /// </summary>
-public class SmoothRoadEdgesZoneGen : IZoneGenerator
+public class SmoothRoadEdgesZoneGen : SmoothNearRoadsZoneGen
 {
 	public const float MaxDistance = 4f;
 
@@ -14,26 +14,13 @@ public class SmoothRoadEdgesZoneGen : IZoneGenerator
 	{
 	}
 
-	public void Generate(GameState gs)
+	protected override bool Smooths(float distToRoad)
 	{
-		if (gs == null || gs.zd == null || gs.zd.heights == null)
-		{
-			return;
-		}
-		int w = gs.zd.hwid;
-		int h = gs.zd.hhgt;
-		float[,] smoothed = (float[,])gs.zd.heights.Clone();
-		for (int x = 0; x < w; x++)
-		{
-			for (int y = 0; y < h; y++)
-			{
-				if (gs.zd.GetDistanceToRoad(x, y) > MaxDistance)
-				{
-					continue;
-				}
-				smoothed[x, y] = gs.zd.GetAverageHeightNear(x, y, 1);
-			}
-		}
-		gs.zd.heights = smoothed;
+		return distToRoad <= MaxDistance;
+	}
+
+	protected override float SmoothedHeight(GameState gs, int x, int y, float distToRoad)
+	{
+		return gs.zd.GetAverageHeightNear(x, y, 1);
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Domain
 {
@@ -28,18 +29,7 @@ namespace Domain
 		/// </summary>
 		public BreedStat GetStat(int animalStatTypeId)
 		{
-			if (Stats == null)
-			{
-				return null;
-			}
-			foreach (BreedStat stat in Stats)
-			{
-				if (stat != null && stat.AnimalStatTypeId == animalStatTypeId)
-				{
-					return stat;
-				}
-			}
-			return null;
+			return Stats?.FirstOrDefault(stat => stat != null && stat.AnimalStatTypeId == animalStatTypeId);
 		}
 	}
 }

@@ -100,7 +100,14 @@ namespace GameServer
 				catch (Exception e)
 				{
 					Console.Error.WriteLine(e);
-					Reply(ctx, 500, "Server error");
+					try
+					{
+						Reply(ctx, 500, "Server error");
+					}
+					catch (Exception)
+					{
+						// The listener stopped or the client left meanwhile: nobody to answer.
+					}
 				}
 			}
 		}

@@ -17,9 +17,7 @@ namespace Games.Tests
 	{
 		private static PlayerRun NewLocalGame(string button, params string[] settings)
 		{
-			PlayerRun p = new PlayerRun("CombinatMain", null, settings);
-			p.Do("check Login OldEnoughCheckBox true");
-			p.Do("click Login LocalPlayButtonLogin");
+			PlayerRun p = PlayerRun.PlayLocally(settings);
 			p.Do("click MainMenu NewGameButton");
 			Assert.Contains("button 1ComputerButton", p.Do("click PickSkin Cats"));
 			p.Do("click NewGame " + button);
@@ -163,29 +161,28 @@ namespace Games.Tests
 		{
 			using (ServerRun server = new ServerRun("Combinat"))
 			{
-				string site = server.SiteUrl("Combinat");
-				PlayerRun a = SignUp(site, "Alice");
+				PlayerRun a = PlayerRun.NewUser(server, "Combinat", "Alice");
 				a.Do("click MainMenu NewGameButton");
 				a.Do("click PickSkin Cats");
 				Assert.Contains("(shown: Waiting for another player", a.Do("click NewGame AsyncButton"));
 				string aliceId = a.GS.user.Id;
 
 				// Players matched at random become friends.
-				PlayerRun b = SignUp(site, "Bob");
+				PlayerRun b = PlayerRun.NewUser(server, "Combinat", "Bob");
 				b.Do("click MainMenu NewGameButton");
 				b.Do("click PickSkin Cats");
 				b.Do("click NewGame AsyncButton");
 				string bobId = b.GS.user.Id;
 				string randomGame = b.GS.game.Id;
 
-				a = new PlayerRun("CombinatMain", a.DataFolder, site);
+				a = a.Resume();
 				a.Do("click MainMenu SocialButton");
 				Assert.Contains("label Name" + bobId + ": Bob", a.Do("click Social FriendsButton"));
 				a.Do("click Friends Play" + bobId);
 				Assert.Contains("(shown: Your request was sent.)", a.Do("click PickSkin Dogs"));
 				Assert.DoesNotContain("Play" + bobId, a.Screens);
 
-				b = new PlayerRun("CombinatMain", b.DataFolder, site);
+				b = b.Resume();
 				b.Do("click MainMenu SocialButton");
 				Assert.Contains("Vs Alice", b.Do("click Social GameRequestsButton"));
 				string requestId = b.GS.ch.Requests[0].Id;
@@ -197,7 +194,7 @@ namespace Games.Tests
 				b.Do("click MainMenu SocialButton");
 				Assert.Contains("Turn 1\\nBlue Team (Frogs) [You]\\nVS Red Team (Dogs) [Alice]", b.Do("click Social CurrentGamesButton"));
 
-				a = new PlayerRun("CombinatMain", a.DataFolder, site);
+				a = a.Resume();
 				a.Do("click MainMenu SocialButton");
 				Assert.Contains("button Play" + gameId + ": Your Turn", a.Do("click Social CurrentGamesButton"));
 				a.Do("click CurrentGames Play" + gameId);
@@ -208,7 +205,7 @@ namespace Games.Tests
 				a.Do("click HUD NextGameButton");
 				Assert.Equal(randomGame, a.GS.game.Id);
 
-				b = new PlayerRun("CombinatMain", b.DataFolder, site);
+				b = b.Resume();
 				b.Do("click MainMenu SocialButton");
 				Assert.Contains("button Play" + gameId + ": Your Turn", b.Do("click Social CurrentGamesButton"));
 				b.Do("click CurrentGames Play" + gameId);
@@ -227,12 +224,12 @@ namespace Games.Tests
 				// Bob resigns the random game, turns down a new challenge and drops Alice as a friend.
 				b.Do("click CurrentGames Remove" + randomGame);
 				Assert.DoesNotContain("Play" + randomGame, b.Screens);
-				a = new PlayerRun("CombinatMain", a.DataFolder, site);
+				a = a.Resume();
 				a.Do("click MainMenu SocialButton");
 				a.Do("click Social FriendsButton");
 				a.Do("click Friends Play" + bobId);
 				a.Do("click PickSkin Cats");
-				b = new PlayerRun("CombinatMain", b.DataFolder, site);
+				b = b.Resume();
 				b.Do("click MainMenu SocialButton");
 				b.Do("click Social GameRequestsButton");
 				b.Do("click GameRequests Decline" + b.GS.ch.Requests[0].Id);
@@ -242,18 +239,6 @@ namespace Games.Tests
 				b.Do("click Friends Remove" + aliceId);
 				Assert.DoesNotContain("Alice", b.Do("click Friends RefreshScreenButton"));
 			}
-		}
-
-		private static PlayerRun SignUp(string site, string name)
-		{
-			PlayerRun p = new PlayerRun("CombinatMain", null, site);
-			p.Do("click Login SignUpButton");
-			p.Do("type SignUp 1ScreenNameInput " + name);
-			p.Do("type SignUp 2EmailInput " + name.ToLower() + "@example.com");
-			p.Do("type SignUp 4PasswordInput secret123");
-			p.Do("check SignUp OldEnoughCheckBox true");
-			Assert.Contains("[MainMenu]", p.Do("click SignUp SignUpButton"));
-			return p;
 		}
 
 		[Fact]

@@ -11,14 +11,6 @@ namespace Games.Tests
 	/// </summary>
 	public class CrossCuttingTests
 	{
-		private static PlayerRun PlayLocally()
-		{
-			PlayerRun p = new PlayerRun("CombinatMain");
-			p.Do("check Login OldEnoughCheckBox true");
-			Assert.Contains("[MainMenu]", p.Do("click Login LocalPlayButtonLogin"));
-			return p;
-		}
-
 		/// <summary>
 		/// Nothing in Combinat hands out coins; the test gives them.
 		/// </summary>
@@ -35,7 +27,7 @@ namespace Games.Tests
 		[Fact]
 		public void ShopSellsForCoinsAndKeepsThePurchase()
 		{
-			PlayerRun p = PlayLocally();
+			PlayerRun p = PlayerRun.PlayLocally();
 			GiveMoney(p, 260);
 			string s = p.Do("click MainMenu ShopButton");
 			Assert.Contains("label Label2: Big Experience Boost: 500 experience, once per player.", s);
@@ -58,13 +50,7 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Combinat"))
 			{
-				PlayerRun p = new PlayerRun("CombinatMain", null, srv.SiteUrl("Combinat"));
-				p.Do("click Login SignUpButton");
-				p.Do("type SignUp 1ScreenNameInput Shopper");
-				p.Do("type SignUp 2EmailInput shopper@example.com");
-				p.Do("type SignUp 4PasswordInput secret12");
-				p.Do("check SignUp OldEnoughCheckBox true");
-				p.Do("click SignUp SignUpButton");
+				PlayerRun p = PlayerRun.NewUser(srv, "Combinat", "Shopper");
 				ICharacterService chars = p.GS.fact.GetInstance<ICharacterService>();
 				GameState server = new GameState() { ch = chars.Load(p.GS.ch.Id, srv.Repo) };
 				CurrencyService money = new CurrencyService();
@@ -85,7 +71,7 @@ namespace Games.Tests
 		[Fact]
 		public void AchievementsListShowsProgressByPage()
 		{
-			PlayerRun p = PlayLocally();
+			PlayerRun p = PlayerRun.PlayLocally();
 			GiveMoney(p, 50);
 			p.Do("click MainMenu ShopButton");
 			p.Do("click Shop ShopButton1");
@@ -108,13 +94,8 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun p = new PlayerRun("VhorseMain", null, srv.SiteUrl("Vhorse"));
-				p.Do("click Login SignUpButton");
-				p.Do("type SignUp 1ScreenNameInput Tutor");
-				p.Do("type SignUp 2EmailInput tutor@example.com");
-				p.Do("type SignUp 4PasswordInput secret12");
-				p.Do("check SignUp OldEnoughCheckBox true");
-				string s = p.Do("click SignUp SignUpButton");
+				PlayerRun p = PlayerRun.NewUser(srv, "Vhorse", "Tutor");
+				string s = p.Screens;
 				string step1 = "gettingstarted Step 1: Welcome to your ranch! Click Go Riding to get your first horse.";
 				Assert.Contains("label QuestText: " + step1, s);
 				Assert.Contains("label StepText: Get your first horse", s);
@@ -143,7 +124,7 @@ namespace Games.Tests
 		[Fact]
 		public void TheAdBeforeANewGameShowsNothing()
 		{
-			PlayerRun p = PlayLocally();
+			PlayerRun p = PlayerRun.PlayLocally();
 			string s = p.Do("click MainMenu NewGameButton");
 			Assert.Equal(new[] { "[HUD]", "[PickSkin]", "[Tutorial]", "[MainMenu]" }, System.Array.FindAll(s.Split('\n'), l => l.StartsWith("[")));
 		}
@@ -166,7 +147,7 @@ namespace Games.Tests
 		[Fact]
 		public void AClickTheTutorialStepDoesNotWaitForIsRefusedAndTheStepAdvancesOnce()
 		{
-			PlayerRun p = PlayLocally();
+			PlayerRun p = PlayerRun.PlayLocally();
 			Tutorial tut = p.GS.data.GetTutorial("gettingstarted");
 			tut.Steps[0].NextId = 2;
 			tut.Steps[0].Actions.Add(new TutorialStepAction() { ActionType = TutorialStepActionTypes.Button, Name = "ShopButton" });
@@ -188,7 +169,7 @@ namespace Games.Tests
 		[Fact]
 		public void APurchaseWithTooLittleMoneyFails()
 		{
-			PlayerRun p = PlayLocally();
+			PlayerRun p = PlayerRun.PlayLocally();
 			GiveMoney(p, 49);
 			p.Do("click MainMenu ShopButton");
 			string s = p.Do("click Shop ShopButton1");
@@ -200,7 +181,7 @@ namespace Games.Tests
 		[Fact]
 		public void ARealMoneyProductStaysUnpaid()
 		{
-			PlayerRun p = PlayLocally();
+			PlayerRun p = PlayerRun.PlayLocally();
 			string s = p.Do("click MainMenu MonetizationButton");
 			Assert.Contains("button Button1: Buy $0.99", s);
 			Assert.Contains("(shown: Just a moment...)", p.Do("click Monetization Button1"));
@@ -212,7 +193,7 @@ namespace Games.Tests
 		[Fact]
 		public void ATranslationFallsBackToTheOriginalText()
 		{
-			PlayerRun p = PlayLocally();
+			PlayerRun p = PlayerRun.PlayLocally();
 			ILocalizationService loc = p.GS.fact.GetInstance<ILocalizationService>();
 			Assert.Equal("The Shop", loc.SimpleTranslate(p.GS, "shoptitle"));
 			Assert.Equal("No such key", loc.SimpleTranslate(p.GS, "No such key"));

@@ -22,7 +22,7 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
-				PlayerRun b = SignUp(srv, "Bob");
+				PlayerRun b = PlayerRun.NewUser(srv, Prefix, "Bob");
 				b.Do("click HUD GuildsButton");
 				string s = b.Do("click GuildSearch SearchGuildsButton");
 				Assert.Contains("ErrorText: Searching...", s);
@@ -32,7 +32,7 @@ namespace Games.Tests
 
 				PlayerRun a = CreateRiders(srv);
 				Assert.Contains("Riders owned by Ann", a.Do("click GuildSearch UserGuildsButton"));
-				b = Back(srv, b);
+				b = b.Resume();
 				b.Do("click HUD GuildsButton");
 				b.Do("type GuildSearch GuildNameInput Rid");
 				Assert.Contains("Riders owned by Ann", b.Do("click GuildSearch SearchGuildsButton"));
@@ -55,7 +55,7 @@ namespace Games.Tests
 				Assert.Contains("BankText: Bank: 0", s);
 				Assert.DoesNotContain("ApplyButton", s);
 
-				PlayerRun b = SignUp(srv, "Bob");
+				PlayerRun b = PlayerRun.NewUser(srv, Prefix, "Bob");
 				s = ShowClub(b, "Rid");
 				Assert.Contains("NameText: Riders", s);
 				Assert.Contains("button ApplyButton: Apply", s);
@@ -68,20 +68,20 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
-				PlayerRun a = SignUp(srv, "Ann");
+				PlayerRun a = PlayerRun.NewUser(srv, Prefix, "Ann");
 				Assert.Contains("ErrorText: Only subscribers can create clubs.", FillCreate(a, "Riders"));
 				Assert.Contains("ErrorText: You must select a name.", FillCreate(a, ""));
 
 				ServerFixture fx = new ServerFixture(Prefix, srv.Repo);
-				a = Grant(srv, fx, a, 40, 0);
+				a = Grant(fx, a, 40, 0);
 				Assert.Contains("ErrorText: You need 50 Tokens", FillCreate(a, "Riders"));
-				a = Grant(srv, fx, a, 60, 0);
+				a = Grant(fx, a, 60, 0);
 				string s = FillCreate(a, "Riders");
 				Assert.Contains("[GuildShow]", s);
 				Assert.Contains("NameText: Riders", s);
 				Assert.Contains("TokenText: 10 Tokens", s);
 
-				GameState ann = Load(fx, a.GS.user.Id);
+				GameState ann = fx.Load(a.GS.user.Id);
 				Assert.Equal(10, ann.user.Tokens);
 				FullGuild club = fx.fact.GetInstance<IGuildDataService>().LoadFullGuild(ann, ClubId(fx, ann));
 				Assert.Equal(new[] { "Guild Master", "Administrator", "Full Member", "Member", "Initiate" }, club.Tiers.OrderBy(t => t.Tier).Select(t => t.Name));
@@ -95,7 +95,7 @@ namespace Games.Tests
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
 				CreateRiders(srv);
-				PlayerRun b = SignUp(srv, "Bob");
+				PlayerRun b = PlayerRun.NewUser(srv, Prefix, "Bob");
 				ShowClub(b, "Rid");
 				b.Do("type GuildShow ApplyInput Please let me ride");
 				Assert.Contains("ErrorText: Applcation sent", b.Do("click GuildShow ApplyButton"));
@@ -103,7 +103,7 @@ namespace Games.Tests
 				Assert.Contains("ErrorText: Applcation updated", b.Do("click GuildShow ApplyButton"));
 
 				ServerFixture fx = new ServerFixture(Prefix, srv.Repo);
-				GameState bob = Load(fx, b.GS.user.Id);
+				GameState bob = fx.Load(b.GS.user.Id);
 				GuildApplication app = fx.fact.GetInstance<IGuildDataService>().GetGuildApplications(bob, ClubId(fx, bob)).Single();
 				Assert.Equal(bob.user.DatabaseId, app.UserId);
 				Assert.Equal("Second try", app.Message);
@@ -116,19 +116,19 @@ namespace Games.Tests
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
 				PlayerRun a = CreateRiders(srv);
-				PlayerRun b = SignUp(srv, "Bob");
+				PlayerRun b = PlayerRun.NewUser(srv, Prefix, "Bob");
 				long bobId = b.GS.user.DatabaseId;
 				Apply(b, "Hello");
-				a = Back(srv, a);
+				a = a.Resume();
 				Assert.Contains("ApplicationsText: 1 Application\n", ShowClub(a, null).Replace("\r", ""));
 				string s = a.Do("click GuildShow ApplicationsButton");
 				Assert.Contains("#" + bobId + " Bob", s);
 				Assert.Contains(": Hello", s);
 				Assert.Contains("ErrorText: Member Declined", a.Do("click GuildApplications DeclineMember" + bobId));
 
-				b = Back(srv, b);
+				b = b.Resume();
 				Apply(b, "Please");
-				a = Back(srv, a);
+				a = a.Resume();
 				ShowClub(a, null);
 				a.Do("click GuildShow ApplicationsButton");
 				Assert.Contains("ErrorText: Member Accepted", a.Do("click GuildApplications AcceptMember" + bobId));
@@ -143,14 +143,14 @@ namespace Games.Tests
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
 				PlayerRun a = CreateRiders(srv);
-				PlayerRun b = SignUp(srv, "Bob");
+				PlayerRun b = PlayerRun.NewUser(srv, Prefix, "Bob");
 				long bobId = b.GS.user.DatabaseId;
-				Admit(srv, a, b);
-				b = Back(srv, b);
+				Admit(a, b);
+				b = b.Resume();
 				b.Do("click HUD GuildsButton");
 				Assert.Contains("Riders owned by Ann", b.Do("click GuildSearch UserGuildsButton"));
 
-				a = Back(srv, a);
+				a = a.Resume();
 				ShowClub(a, null);
 				Assert.Contains("#" + bobId + " Bob Rank 5 Initiate", a.Do("click GuildShow MembersButton"));
 				Assert.Contains("ErrorText: Tier updated", a.Do("click GuildMembers PromoteMember" + bobId));
@@ -159,7 +159,7 @@ namespace Games.Tests
 				Assert.Contains("ErrorText: Member Removed", a.Do("click GuildMembers RemoveMember" + bobId));
 				Assert.Contains("MembersText: 1 Member\n", ShowClub(a, null).Replace("\r", ""));
 
-				b = Back(srv, b);
+				b = b.Resume();
 				b.Do("click HUD GuildsButton");
 				Assert.DoesNotContain("owned by", b.Do("click GuildSearch UserGuildsButton"));
 			}
@@ -185,9 +185,9 @@ namespace Games.Tests
 				a.Do("type GuildShow BankInput 900");
 				Assert.Contains("ErrorText: The guild bank doesn't have enough money.", a.Do("click GuildShow WithdrawButton"));
 
-				PlayerRun b = SignUp(srv, "Bob");
-				Admit(srv, a, b);
-				b = Back(srv, b);
+				PlayerRun b = PlayerRun.NewUser(srv, Prefix, "Bob");
+				Admit(a, b);
+				b = b.Resume();
 				Assert.Contains("BankText: Bank: 200", ShowClub(b, null));
 				b.Do("type GuildShow BankInput 50");
 				Assert.Contains("ErrorText: You can't withdraw money.", b.Do("click GuildShow WithdrawButton"));
@@ -254,8 +254,8 @@ namespace Games.Tests
 		/// </summary>
 		private static PlayerRun CreateRiders(ServerRun srv)
 		{
-			PlayerRun a = SignUp(srv, "Ann");
-			a = Grant(srv, new ServerFixture(Prefix, srv.Repo), a, 50, 1000);
+			PlayerRun a = PlayerRun.NewUser(srv, Prefix, "Ann");
+			a = Grant(new ServerFixture(Prefix, srv.Repo), a, 50, 1000);
 			Assert.Contains("NameText: Riders", FillCreate(a, "Riders"));
 			return a;
 		}
@@ -263,12 +263,12 @@ namespace Games.Tests
 		/// <summary>
 		/// b applies through the club's screen and a admits b through the applications screen.
 		/// </summary>
-		private static void Admit(ServerRun srv, PlayerRun a, PlayerRun b)
+		private static void Admit(PlayerRun a, PlayerRun b)
 		{
-			b = Back(srv, b);
+			b = b.Resume();
 			long bId = b.GS.user.DatabaseId;
 			Apply(b, "Hi");
-			a = Back(srv, a);
+			a = a.Resume();
 			ShowClub(a, null);
 			a.Do("click GuildShow ApplicationsButton");
 			Assert.Contains("Member Accepted", a.Do("click GuildApplications AcceptMember" + bId));
@@ -314,56 +314,14 @@ namespace Games.Tests
 			return p.Do("click GuildCreate CreateButton");
 		}
 
-		private static PlayerRun SignUp(ServerRun srv, string name)
-		{
-			PlayerRun p = new PlayerRun(Prefix + "Main", null, srv.SiteUrl(Prefix));
-			p.Do("click Login SignUpButton");
-			p.Do("type SignUp 1ScreenNameInput " + name);
-			p.Do("type SignUp 2EmailInput " + name.ToLower() + "@example.com");
-			p.Do("type SignUp 4PasswordInput secret12");
-			p.Do("check SignUp OldEnoughCheckBox true");
-			Assert.Contains("[MainMenu]", p.Do("click SignUp SignUpButton"));
-			return p;
-		}
-
-		/// <summary>
-		/// The same account started again on its data folder (it logs in by itself).
-		/// </summary>
-		private static PlayerRun Back(ServerRun srv, PlayerRun p)
-		{
-			return new PlayerRun(Prefix + "Main", p.DataFolder, srv.SiteUrl(Prefix));
-		}
-
 		/// <summary>
 		/// This test's own setup: a subscription, tokens and play money for the player's user on the
 		/// server; the player then starts again to log in with them.
 		/// </summary>
-		private static PlayerRun Grant(ServerRun srv, ServerFixture fx, PlayerRun p, int tokens, long money)
+		private static PlayerRun Grant(ServerFixture fx, PlayerRun p, int tokens, long money)
 		{
-			GameState gs = Load(fx, p.GS.user.Id);
-			fx.Pay(gs, money, tokens, true);
-			fx.fact.GetInstance<ICharacterService>().Save(gs.ch, fx.repoFact);
-			fx.fact.GetInstance<IUserService>().Save(gs.user, fx.repoFact);
-			return Back(srv, p);
-		}
-
-		private static GameState Load(ServerFixture fx, string userId)
-		{
-			GameState gs = new GameState()
-			{
-				fact = fx.fact,
-				repoFact = fx.repoFact,
-				settings = fx.settings,
-				data = fx.data,
-				rs = new ResultSet(),
-				IsServer = true,
-				animals = new List<Animal>(),
-				fullAnimals = new List<AnimalFull>(),
-				visitingAnimals = new List<Animal>(),
-			};
-			gs.user = fx.fact.GetInstance<IUserService>().Load(userId, fx.repoFact);
-			fx.fact.GetInstance<ICharacterService>().LoadMyCharacter(gs);
-			return gs;
+			fx.PayStored(p.GS.user.Id, money, tokens, true);
+			return p.Resume();
 		}
 
 		private static long ClubId(ServerFixture fx, GameState gs)

@@ -23,9 +23,13 @@ namespace Games.Tests
 	{
 		public string DataFolder;
 		public string Screens;
+		private string _start;
+		private string[] _settings;
 
 		public PlayerRun(string start, string dataFolder = null, params string[] settings)
 		{
+			_start = start;
+			_settings = settings;
 			EngineLoop.Reset();
 			ReloadScripts();
 			DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "games-tests", Guid.NewGuid().ToString("N"));
@@ -85,6 +89,77 @@ namespace Games.Tests
 			return Screens;
 		}
 
+		/// <summary>
+		/// Combinat played on this device from its Login screen; the player is on the main menu.
+		/// </summary>
+		public static PlayerRun PlayLocally(params string[] settings)
+		{
+			PlayerRun p = new PlayerRun("CombinatMain", null, settings);
+			p.Do("check Login OldEnoughCheckBox true");
+			Assert.Contains("[MainMenu]", p.Do("click Login LocalPlayButtonLogin"));
+			return p;
+		}
+
+		/// <summary>
+		/// A new account signed up on the game server from the game's Main start; the player is on
+		/// the main menu.
+		/// </summary>
+		public static PlayerRun NewUser(ServerRun srv, string prefix, string name)
+		{
+			PlayerRun p = new PlayerRun(prefix + "Main", null, srv.SiteUrl(prefix));
+			Assert.Contains("[MainMenu]", p.SignUp(name, name.ToLower() + "@example.com", "secret12"));
+			return p;
+		}
+
+		/// <summary>
+		/// Fills the SignUp screen (opening it from Login when needed) and clicks its button.
+		/// </summary>
+		public string SignUp(string name, string email, string password)
+		{
+			if (!Screens.Contains("[SignUp]"))
+			{
+				Do("click Login SignUpButton");
+			}
+			Do("type SignUp 1ScreenNameInput " + name);
+			Do("type SignUp 2EmailInput " + email);
+			Do("type SignUp 4PasswordInput " + password);
+			Do("check SignUp OldEnoughCheckBox true");
+			return Do("click SignUp SignUpButton");
+		}
+
+		/// <summary>
+		/// The same start again on this data folder with the same settings, as a user restarts the
+		/// game: the stored account logs in by itself and the main menu shows.
+		/// </summary>
+		public PlayerRun Resume()
+		{
+			PlayerRun again = new PlayerRun(_start, DataFolder, _settings);
+			Assert.Contains("[MainMenu]", again.Screens);
+			return again;
+		}
+
+		/// <summary>
+		/// Vhorse's main menu "Go Riding" with no horse claims the free one.
+		/// </summary>
+		public Domain.Vhorse.Animal ClaimHorse()
+		{
+			Do("click MainMenu NewGameButton");
+			Assert.Single(GS.fullAnimals);
+			return GS.fullAnimals[0].Data;
+		}
+
+		/// <summary>
+		/// Opens a Vhorse horse by its id from the search screen.
+		/// </summary>
+		public string ShowHorse(long id)
+		{
+			Do("click HUD SearchAnimalsButton");
+			Do("type AnimalSearch AnimalIdInput " + id);
+			string s = Do("click AnimalSearch SearchAnimalButton");
+			Assert.Contains("[AnimalShow]", s);
+			return s;
+		}
+
 		public Domain.GameState GS
 		{
 			get { return Domain.GameState.GS; }
@@ -132,6 +207,20 @@ namespace Games.Tests
 		public string RealtimePort()
 		{
 			return "DevRealtimePort=" + Realtime.Port;
+		}
+
+		/// <summary>
+		/// The test's own setup: changes the player's user and current character as this server
+		/// stores them; the player then starts again to log in with them.
+		/// </summary>
+		public PlayerRun Give<U, C>(PlayerRun p, Action<U, C> change) where U : Domain.User where C : Domain.Character
+		{
+			U user = Repo.Find<U>().Load(p.GS.user.Id);
+			C ch = Repo.Find<C>().Load(p.GS.ch.Id);
+			change(user, ch);
+			Repo.Find<U>().Save(user);
+			Repo.Find<C>().Save(ch);
+			return p.Resume();
 		}
 
 		public void Dispose()

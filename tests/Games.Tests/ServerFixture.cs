@@ -36,9 +36,9 @@ namespace Games.Tests
 			data = fact.GetInstance<IGameDataService>().GetGameData(fact, repoFact, settings, false);
 		}
 
-		public GameState NewPlayer(string name)
+		private GameState NewState()
 		{
-			GameState gs = new GameState()
+			return new GameState()
 			{
 				fact = fact,
 				repoFact = repoFact,
@@ -50,6 +50,11 @@ namespace Games.Tests
 				fullAnimals = new List<AnimalFull>(),
 				visitingAnimals = new List<Animal>(),
 			};
+		}
+
+		public GameState NewPlayer(string name)
+		{
+			GameState gs = NewState();
 			IUserService userServ = fact.GetInstance<IUserService>();
 			ICharacterService charServ = fact.GetInstance<ICharacterService>();
 			gs.user = userServ.CreateNewUser(gs);
@@ -62,6 +67,24 @@ namespace Games.Tests
 			// As the GameServer does on login: the game's service makes the stored character gs.ch.
 			charServ.GetType().GetMethod("LoadMyCharacter").Invoke(charServ, new object[] { gs, "" });
 			return gs;
+		}
+
+		/// <summary>
+		/// The user's server state as stored now; byDatabaseId names the user by its DatabaseId.
+		/// </summary>
+		public GameState Load(string userId, bool byDatabaseId = false)
+		{
+			GameState gs = NewState();
+			IUserService users = fact.GetInstance<IUserService>();
+			gs.user = byDatabaseId ? (User)users.LoadStubBy(gs, "DatabaseId", userId) : users.Load(userId, repoFact);
+			fact.GetInstance<ICharacterService>().LoadMyCharacter(gs);
+			return gs;
+		}
+
+		public void Save(GameState gs)
+		{
+			fact.GetInstance<ICharacterService>().Save(gs.ch, repoFact);
+			fact.GetInstance<IUserService>().Save(gs.user, repoFact);
 		}
 
 		/// <summary>
@@ -117,6 +140,17 @@ namespace Games.Tests
 			{
 				fact.GetInstance<CurrencyService>().AddCurrency(gs, CurrencyType.SuperbucksId, money, 0, 0, 0, money, "test");
 			}
+		}
+
+		/// <summary>
+		/// The test's own setup: Pay for the stored user, kept in the store; the user's state.
+		/// </summary>
+		public GameState PayStored(string userId, long money, int tokens, bool subscriber)
+		{
+			GameState gs = Load(userId);
+			Pay(gs, money, tokens, subscriber);
+			Save(gs);
+			return gs;
 		}
 	}
 }

@@ -42,8 +42,7 @@ namespace Games.Tests
 			Assert.DoesNotContain("[" + screen + "]", s);
 			Assert.Equal("LocalUserIdx1", p.GS.ch.Id);
 
-			PlayerRun again = new PlayerRun("CombinatMain", p.DataFolder);
-			Assert.Contains("[MainMenu]", again.Screens);
+			PlayerRun again = p.Resume();
 			Assert.DoesNotContain("[Login]", again.Screens);
 			Assert.Equal("LocalUserId", again.GS.user.Id);
 			Assert.Equal(2, again.GS.user.LoginTimes);
@@ -53,9 +52,7 @@ namespace Games.Tests
 		[Fact]
 		public void LogOutShowsLoginAndRestartStaysThere()
 		{
-			PlayerRun p = new PlayerRun("CombinatMain");
-			p.Do("check Login OldEnoughCheckBox true");
-			p.Do("click Login LocalPlayButtonLogin");
+			PlayerRun p = PlayerRun.PlayLocally();
 			string s = p.Do("click MainMenu LogoutButton");
 			Assert.Contains("[Login]", s);
 			Assert.DoesNotContain("[MainMenu]", s);
@@ -77,9 +74,8 @@ namespace Games.Tests
 			string email = name.ToLower() + "@example.com";
 			using (ServerRun srv = new ServerRun(prefix))
 			{
-				PlayerRun p = new PlayerRun(prefix + "Main", null, srv.SiteUrl(prefix));
-				string s = SignUp(p, name, email, "secret12");
-				Assert.Contains("[MainMenu]", s);
+				PlayerRun p = PlayerRun.NewUser(srv, prefix, name);
+				string s = p.Screens;
 				Assert.DoesNotContain("[SignUp]", s);
 				Assert.Contains(name, p.GS.user.Name);
 				if (prefix == "Vhorse")
@@ -99,8 +95,7 @@ namespace Games.Tests
 				string userId = p.GS.user.Id;
 
 				// Online with stored credentials: the next start logs in again.
-				PlayerRun again = new PlayerRun(prefix + "Main", p.DataFolder, srv.SiteUrl(prefix));
-				Assert.Contains("[MainMenu]", again.Screens);
+				PlayerRun again = p.Resume();
 				Assert.DoesNotContain("[Login]", again.Screens);
 				Assert.Equal(userId, again.GS.user.Id);
 			}
@@ -133,7 +128,7 @@ namespace Games.Tests
 			using (RecordingProxy proxy = new RecordingProxy(srv.Port))
 			{
 				PlayerRun p = new PlayerRun("CombinatMain", null, "DevSiteUrl=http://127.0.0.1:" + proxy.Port + "/Combinat");
-				Assert.Contains("[MainMenu]", SignUp(p, "Pingu", "pingu@example.com", "secret12"));
+				Assert.Contains("[MainMenu]", p.SignUp("Pingu", "pingu@example.com", "secret12"));
 				p.Do("frames 60");
 				Assert.DoesNotContain("Ping", proxy.Sent());
 				Assert.Contains("SignUp", proxy.Sent());
@@ -170,9 +165,9 @@ namespace Games.Tests
 				Assert.Contains(Age, p.Do("click SignUp SignUpButton"));
 				p.Do("check SignUp OldEnoughCheckBox true");
 				Assert.Contains("StatusText: Please enter a screen name.", p.Do("click SignUp SignUpButton"));
-				Assert.Contains("StatusText: Passwords must be at least", SignUp(p, "Dora", "dora@example.com", "abc"));
-				Assert.Contains("StatusText: Please enter your e-mail address.", SignUp(p, "Dora", "", "secret12"));
-				Assert.Contains("[MainMenu]", SignUp(p, "Dora", "dora@example.com", "secret12"));
+				Assert.Contains("StatusText: Passwords must be at least", p.SignUp("Dora", "dora@example.com", "abc"));
+				Assert.Contains("StatusText: Please enter your e-mail address.", p.SignUp("Dora", "", "secret12"));
+				Assert.Contains("[MainMenu]", p.SignUp("Dora", "dora@example.com", "secret12"));
 				p.Do("click MainMenu LogoutButton");
 
 				// The account exists now; another password is refused, and so is a second sign-up.
@@ -182,24 +177,8 @@ namespace Games.Tests
 				Assert.Contains("StatusText: Wrong e-mail or password.", s);
 				Assert.Null(p.GS.user);
 				p.Do("click Login SignUpButton");
-				Assert.Contains("StatusText: An account with that e-mail address already exists.", SignUp(p, "Dora2", "dora@example.com", "secret12"));
+				Assert.Contains("StatusText: An account with that e-mail address already exists.", p.SignUp("Dora2", "dora@example.com", "secret12"));
 			}
-		}
-
-		/// <summary>
-		/// Fills the SignUp screen (opening it from Login when needed) and clicks its button.
-		/// </summary>
-		private static string SignUp(PlayerRun p, string name, string email, string password)
-		{
-			if (!p.Screens.Contains("[SignUp]"))
-			{
-				p.Do("click Login SignUpButton");
-			}
-			p.Do("type SignUp 1ScreenNameInput " + name);
-			p.Do("type SignUp 2EmailInput " + email);
-			p.Do("type SignUp 4PasswordInput " + password);
-			p.Do("check SignUp OldEnoughCheckBox true");
-			return p.Do("click SignUp SignUpButton");
 		}
 
 		/// <summary>

@@ -36,48 +36,29 @@ namespace Games.Tests
 		public void ButtonsOpenAndCloseScreensByName()
 		{
 			PlayerRun p = new PlayerRun("VhorseTestLoad");
-			p.Do("click Login SignUpButton");
-			Assert.Contains("[SignUp]", p.Screens);
-			Assert.DoesNotContain("[Login]", p.Screens);
-			p.Do("click SignUp LoginButton");
-			Assert.Contains("[Login]", p.Screens);
-			Assert.DoesNotContain("[SignUp]", p.Screens);
+			Click(p, "click Login SignUpButton", "[SignUp]", "[Login]");
+			Click(p, "click SignUp LoginButton", "[Login]", "[SignUp]");
 
 			// Tab moves the keyboard focus from input to input.
 			Assert.Contains("(prompt: Email:) (focused)", p.Do("key Tab"));
 			Assert.Contains("(prompt: Password:) (focused)", p.Do("key Tab"));
 
-			p = new PlayerRun("CombinatMain");
-			p.Do("check Login OldEnoughCheckBox true");
-			p.Do("click Login LocalPlayButtonLogin");
-			Assert.Contains("[MainMenu]", p.Screens);
-			p.Do("click MainMenu SecondaryMenuButton");
-			Assert.Contains("[SecondaryMenu]", p.Screens);
-			p.Do("click SecondaryMenu CreditsButton");
-			Assert.Contains("[Credits]", p.Screens);
-			p.Do("click Credits CloseButton");
-			Assert.DoesNotContain("[Credits]", p.Screens);
-			Assert.Contains("[SecondaryMenu]", p.Screens);
-			p.Do("click SecondaryMenu CloseButton");
-			Assert.DoesNotContain("[SecondaryMenu]", p.Screens);
-			Assert.Contains("[MainMenu]", p.Screens);
+			p = PlayerRun.PlayLocally();
+			Click(p, "click MainMenu SecondaryMenuButton", "[SecondaryMenu]", null);
+			Click(p, "click SecondaryMenu CreditsButton", "[Credits]", null);
+			Click(p, "click Credits CloseButton", "[SecondaryMenu]", "[Credits]");
+			Click(p, "click SecondaryMenu CloseButton", "[MainMenu]", "[SecondaryMenu]");
 
 			// Pages go forward and back; each button shows only where there is a page to go to.
-			p.Do("click MainMenu NewGameButton");
-			Assert.Contains("button Cats: Pick", p.Screens);
-			Assert.DoesNotContain("PrevButton", p.Screens);
-			p.Do("click PickSkin NextButton");
-			Assert.Contains("button Owls: Pick", p.Screens);
-			Assert.DoesNotContain("button Cats", p.Screens);
+			Click(p, "click MainMenu NewGameButton", "button Cats: Pick", "PrevButton");
+			Click(p, "click PickSkin NextButton", "button Owls: Pick", "button Cats");
 			Assert.DoesNotContain("NextButton", p.Screens);
-			p.Do("click PickSkin PrevButton");
-			Assert.Contains("button Cats: Pick", p.Screens);
+			Click(p, "click PickSkin PrevButton", "button Cats: Pick", null);
 			p.Do("click PickSkin CloseButton");
 
 			// The privacy button opens the terms page instead of a screen.
 			p.Do("click MainMenu SecondaryMenuButton");
-			Assert.Contains("(opened URL http://studio.example/tos.php)", p.Do("click SecondaryMenu PrivacyPolicyButton"));
-			Assert.DoesNotContain("[PrivacyPolicy]", p.Screens);
+			Click(p, "click SecondaryMenu PrivacyPolicyButton", "(opened URL http://studio.example/tos.php)", "[PrivacyPolicy]");
 		}
 
 		[Fact]
@@ -87,16 +68,13 @@ namespace Games.Tests
 			IScreenService ss = p.GS.fact.GetInstance<IScreenService>();
 
 			ss.ShowScreen(p.GS, "Loading", true);
-			p.Do("click Login SignUpButton");
-			Assert.DoesNotContain("[SignUp]", p.Screens);
+			Click(p, "click Login SignUpButton", null, "[SignUp]");
 			ss.RemoveScreen(p.GS, "Loading", true);
-			p.Do("click Login SignUpButton");
-			Assert.Contains("[SignUp]", p.Screens);
+			Click(p, "click Login SignUpButton", "[SignUp]", null);
 
 			// With nobody signed in, a screen by name opens only where no user is needed.
 			ss.ShowScreen(p.GS, "Social", true);
-			p.Do("click Social FriendsButton");
-			Assert.DoesNotContain("[Friends]", p.Screens);
+			Click(p, "click Social FriendsButton", null, "[Friends]");
 		}
 
 		[Fact]
@@ -133,8 +111,23 @@ namespace Games.Tests
 			Assert.Contains("Invalid zone!", p.Do("show"));
 			ss.ShowScreen(p.GS, "Message", true, "Servers restart at noon");
 			Assert.Contains("label MessageText: Servers restart at noon", p.Do("show"));
-			p.Do("click Message CloseButton");
-			Assert.DoesNotContain("[Message]", p.Screens);
+			Click(p, "click Message CloseButton", null, "[Message]");
+		}
+
+		/// <summary>
+		/// Runs the player line; the screens then show the one text and not the other.
+		/// </summary>
+		private static void Click(PlayerRun p, string line, string shown, string gone)
+		{
+			p.Do(line);
+			if (shown != null)
+			{
+				Assert.Contains(shown, p.Screens);
+			}
+			if (gone != null)
+			{
+				Assert.DoesNotContain(gone, p.Screens);
+			}
 		}
 	}
 }

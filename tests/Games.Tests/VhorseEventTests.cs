@@ -23,14 +23,12 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
-				PlayerRun a = SignUp(srv, "Ann");
+				PlayerRun a = PlayerRun.NewUser(srv, Prefix, "Ann");
 				Assert.Contains("ErrorText: Free accounts can not create events", FillCreate(a, "Ann Cup", "1000"));
 
 				ServerFixture fx = new ServerFixture(Prefix, srv.Repo);
-				GameState ann = Load(fx, a.GS.user.Id);
-				fx.Pay(ann, 1000, 0, true);
-				Save(fx, ann);
-				a = new PlayerRun(Prefix + "Main", a.DataFolder, srv.SiteUrl(Prefix));
+				GameState ann = fx.PayStored(a.GS.user.Id, 1000, 0, true);
+				a = a.Resume();
 
 				Assert.Contains("ErrorText: You must enter an event name", FillCreate(a, "", "1000"));
 				a.Do("type EventCreate EventNameInput Ann Cup");
@@ -51,7 +49,7 @@ namespace Games.Tests
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
 				Event ev = HostEvent(new ServerFixture(Prefix, srv.Repo), "Hal", "Spring Cup");
-				PlayerRun b = SignUp(srv, "Ben");
+				PlayerRun b = PlayerRun.NewUser(srv, Prefix, "Ben");
 				b.Do("click HUD EventsButton");
 				b.Do("type EventSearch EventNameInput spring");
 				string s = b.Do("click EventSearch SearchEventsButton");
@@ -72,8 +70,8 @@ namespace Games.Tests
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
 				Event ev = HostEvent(new ServerFixture(Prefix, srv.Repo), "Hal", "Spring Cup");
-				PlayerRun b = SignUp(srv, "Ben");
-				string horse = ClaimHorse(b);
+				PlayerRun b = PlayerRun.NewUser(srv, Prefix, "Ben");
+				string horse = b.ClaimHorse().Name;
 				b.Do("click HUD EventsButton");
 				b.Do("click EventSearch SearchEventsButton");
 				string s = b.Do("click EventList EventDetails" + ev.Id);
@@ -96,19 +94,17 @@ namespace Games.Tests
 				GameState cy = fx.NewPlayer("Cy");
 				fx.Pay(cy, 500, 0, false);
 				Assert.IsType<EventEntry>(fx.Run1(cy, "EnterEvent", null, "animalid=" + fx.NewAnimal(cy, 1, true, 40).Id, "eventid=" + ev.Id).Data);
-				Save(fx, cy);
+				fx.Save(cy);
 
-				PlayerRun b = SignUp(srv, "Ben");
-				ClaimHorse(b);
+				PlayerRun b = PlayerRun.NewUser(srv, Prefix, "Ben");
+				b.ClaimHorse();
 				b.Do("click HUD EventsButton");
 				b.Do("click EventSearch SearchEventsButton");
 				b.Do("click EventList EventDetails" + ev.Id);
 				Assert.Contains("ErrorText: No horse selected", b.Do("click EventShow EnterHorseButton"));
 				b.Do("click EventShow MyHorsesText0");
 				Assert.Contains("ErrorText: You don't have enough money to enter this event.", b.Do("click EventShow EnterHorseButton"));
-				GameState ben = Load(fx, b.GS.user.Id);
-				fx.Pay(ben, 500, 0, false);
-				Save(fx, ben);
+				GameState ben = fx.PayStored(b.GS.user.Id, 500, 0, false);
 				Assert.Contains("ErrorText: Event Entered", b.Do("click EventShow EnterHorseButton"));
 				Assert.Contains("DetailText: 3 entries", b.Do("click EventList EventDetails" + ev.Id));
 
@@ -124,13 +120,13 @@ namespace Games.Tests
 				expected[winner.OwnerId] += 30;
 				foreach (EventEntry e in full.Entries)
 				{
-					GameState owner = Load(fx, e.OwnerId.ToString(), true);
+					GameState owner = fx.Load(e.OwnerId.ToString(), true);
 					Assert.Equal(expected[e.OwnerId], fx.Money(owner));
 					Assert.Contains(owner.ch.CharacterNotifications, n => n.ActionId1 == e.AnimalId && n.ActionId2 == ev.Id && n.Amount == (e.Place - 1).ToString());
 				}
 
 				EventEntry bens = full.Entries.Single(e => e.OwnerId == ben.user.DatabaseId);
-				b = new PlayerRun(Prefix + "Main", b.DataFolder, srv.SiteUrl(Prefix));
+				b = b.Resume();
 				string s = b.Do("click HUD PlayerLogButton");
 				Assert.Contains("An Animal finished an Event in place #" + (bens.Place - 1) + ".", s);
 				s = b.Do("click PlayerLog EventDetails" + ev.Id);
@@ -184,7 +180,7 @@ namespace Games.Tests
 			{
 				fx.Run1(cy, "EnterEvent", null, "animalid=" + fx.NewAnimal(cy, 1, true, 40).Id, "eventid=" + ev.Id);
 			}
-			Save(fx, cy);
+			fx.Save(cy);
 			fx.Run1(cy, "TakeAnimalTurn");
 			Assert.False(fx.fact.GetInstance<IVhorseEventDataService>().LoadFullEvent(cy, ev.Id).Data.Completed);
 
@@ -194,7 +190,7 @@ namespace Games.Tests
 			EventFull full = fx.fact.GetInstance<IVhorseEventDataService>().LoadFullEvent(cy, ev.Id);
 			Assert.True(full.Data.Completed);
 			EventEntry winner = full.Entries.Single(e => e.Place == 1);
-			Assert.Equal(800 + 45 + (winner.OwnerId == ev.HostId ? 30 : 0), fx.Money(Load(fx, ev.HostId.ToString(), true)));
+			Assert.Equal(800 + 45 + (winner.OwnerId == ev.HostId ? 30 : 0), fx.Money(fx.Load(ev.HostId.ToString(), true)));
 			Assert.Equal(1, fx.Load(cy, winner.AnimalId).Wins);
 			Assert.Equal(30, fx.Load(cy, winner.AnimalId).Earnings);
 		}
@@ -212,27 +208,8 @@ namespace Games.Tests
 			a.Name = host + "'s Horse";
 			fx.fact.GetInstance<IAnimalDataService>().Save(gs, a);
 			Assert.IsType<EventEntry>(fx.Run1(gs, "EnterEvent", null, "animalid=" + a.Id, "eventid=" + ev.Id).Data);
-			Save(fx, gs);
+			fx.Save(gs);
 			return ev;
-		}
-
-		private static PlayerRun SignUp(ServerRun srv, string name)
-		{
-			PlayerRun p = new PlayerRun(Prefix + "Main", null, srv.SiteUrl(Prefix));
-			p.Do("click Login SignUpButton");
-			p.Do("type SignUp 1ScreenNameInput " + name);
-			p.Do("type SignUp 2EmailInput " + name.ToLower() + "@example.com");
-			p.Do("type SignUp 4PasswordInput secret12");
-			p.Do("check SignUp OldEnoughCheckBox true");
-			Assert.Contains("[MainMenu]", p.Do("click SignUp SignUpButton"));
-			return p;
-		}
-
-		private static string ClaimHorse(PlayerRun p)
-		{
-			p.Do("click MainMenu NewGameButton");
-			Assert.Single(p.GS.fullAnimals);
-			return p.GS.fullAnimals[0].Data.Name;
 		}
 
 		private static string FillCreate(PlayerRun p, string name, string purse)
@@ -259,35 +236,6 @@ namespace Games.Tests
 			Event ev = ded.LoadFullEvent(gs, eventId).Data;
 			ev.FinishTime = DateTime.UtcNow.AddMinutes(-1);
 			ded.SaveEvent(gs, ev);
-		}
-
-		/// <summary>
-		/// The user's server state as stored now; byDatabaseId names the user by its DatabaseId.
-		/// </summary>
-		private static GameState Load(ServerFixture fx, string userId, bool byDatabaseId = false)
-		{
-			GameState gs = new GameState()
-			{
-				fact = fx.fact,
-				repoFact = fx.repoFact,
-				settings = fx.settings,
-				data = fx.data,
-				rs = new ResultSet(),
-				IsServer = true,
-				animals = new List<Animal>(),
-				fullAnimals = new List<AnimalFull>(),
-				visitingAnimals = new List<Animal>(),
-			};
-			IUserService users = fx.fact.GetInstance<IUserService>();
-			gs.user = byDatabaseId ? (User)users.LoadStubBy(gs, "DatabaseId", userId) : users.Load(userId, fx.repoFact);
-			fx.fact.GetInstance<ICharacterService>().LoadMyCharacter(gs);
-			return gs;
-		}
-
-		private static void Save(ServerFixture fx, GameState gs)
-		{
-			fx.fact.GetInstance<ICharacterService>().Save(gs.ch, fx.repoFact);
-			fx.fact.GetInstance<IUserService>().Save(gs.user, fx.repoFact);
 		}
 	}
 }

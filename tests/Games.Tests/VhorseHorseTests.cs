@@ -20,7 +20,7 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
 				Assert.Contains("HowToPlayText: You can go riding now!", a.Do("click MainMenu NewGameButton"));
 				Animal bessie = Stored(srv, a.GS.fullAnimals.Single().Data.Id);
 				Assert.Equal("Bessie", bessie.Name);
@@ -34,8 +34,8 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
-				long id = Claim(a);
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
+				long id = a.ClaimHorse().Id;
 				Assert.Contains("ViewHorseLabel" + id + ": Bessie (Horse)", a.Do("click HUD StablesButton"));
 				Assert.DoesNotContain("ViewHorseLabel", a.Do("click HUD PastureButton"));
 
@@ -55,9 +55,9 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
-				long id = Claim(a);
-				string s = View(a, id);
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
+				long id = a.ClaimHorse().Id;
+				string s = a.ShowHorse(id);
 				Assert.Contains("Header: (" + id + ") Bessie (Horse)", s);
 				Assert.Contains("model Horse1(Clone)", s);
 				Assert.Contains("showDesc: Earnings: 0 W/P/S (total events): 0/0/0 (0)", s);
@@ -78,9 +78,9 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
-				long id = Claim(a);
-				Assert.Contains("MoveButton: Move to Pasture", View(a, id));
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
+				long id = a.ClaimHorse().Id;
+				Assert.Contains("MoveButton: Move to Pasture", a.ShowHorse(id));
 				Assert.Contains("MoveButton: Move to Stables", a.Do("click AnimalShow MoveButton"));
 				Assert.Contains("ViewHorseLabel" + id, a.Do("click HUD PastureButton"));
 				Assert.True(Stored(srv, id).HasFlag(AnimalFlag.Tied));
@@ -92,9 +92,9 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = Give(srv, NewUser(srv, "Alicea"), 100000, 1);
+				PlayerRun a = Give(srv, PlayerRun.NewUser(srv, "Vhorse", "Alicea"), 100000, 1);
 				long mare = Pair(a)[1];
-				View(a, mare);
+				a.ShowHorse(mare);
 				a.Do("type AnimalShow AnimalNameInput ab");
 				Assert.Contains("NameMessage: Naming error, under 3 chars or over 40 chars?", a.Do("click AnimalShow SaveName"));
 				a.Do("type AnimalShow AnimalNameInput Starlight");
@@ -110,9 +110,9 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
-				long id = Claim(a);
-				View(a, id);
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
+				long id = a.ClaimHorse().Id;
+				a.ShowHorse(id);
 				a.Do("click AnimalShow TypeText1");
 				Assert.Matches("bonnums1: \\+[0-9.]+\\+0\\.5", a.Do("click AnimalShow TrainAnimal"));
 				Animal trained = Stored(srv, id);
@@ -131,9 +131,9 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
-				long id = Claim(a);
-				View(a, id);
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
+				long id = a.ClaimHorse().Id;
+				a.ShowHorse(id);
 				a.Do("type AnimalShow mktprice 300");
 				Assert.Contains("ErrorText: Please check For Sale to confirm", a.Do("click AnimalShow MarketButton"));
 				a.Do("check AnimalShow forsaleBox true");
@@ -147,18 +147,18 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
-				long id = Sell(a, Claim(a), 300);
-				PlayerRun b = NewUser(srv, "Bobby");
-				View(b, id);
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
+				long id = Sell(a, a.ClaimHorse().Id, 300);
+				PlayerRun b = PlayerRun.NewUser(srv, "Vhorse", "Bobby");
+				b.ShowHorse(id);
 				Assert.Contains("ErrorText:  You can not afford this.", b.Do("click AnimalShow BuyButton"));
 
 				b = Give(srv, b, CurrencyType.SuperbucksId, 500);
-				View(b, id);
+				b.ShowHorse(id);
 				Assert.Contains("ErrorText: Animal Purchased!", b.Do("click AnimalShow BuyButton"));
 				Assert.Equal(b.GS.user.DatabaseId, Stored(srv, id).OwnerId);
 				Assert.Contains("MoneyText: 200 Money", b.Do("show"));
-				Assert.Contains("MoneyText: 300 Money", Resume(srv, a).Screens);
+				Assert.Contains("MoneyText: 300 Money", a.Resume().Screens);
 			}
 		}
 
@@ -167,16 +167,16 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
-				long id = Sell(a, Claim(a), 300);
-				PlayerRun b = Give(srv, NewUser(srv, "Bobby"), CurrencyType.SuperbucksId, 500);
-				View(b, id);
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
+				long id = Sell(a, a.ClaimHorse().Id, 300);
+				PlayerRun b = Give(srv, PlayerRun.NewUser(srv, "Vhorse", "Bobby"), CurrencyType.SuperbucksId, 500);
+				b.ShowHorse(id);
 				b.Do("type AnimalShow bidamount -5");
 				Assert.Contains("ErrorText: Error with bid amount!", b.Do("click AnimalShow BidButton"));
 				b.Do("type AnimalShow bidamount 900");
 				Assert.Contains("ErrorText: You can not afford this.", b.Do("click AnimalShow BidButton"));
 
-				View(b, id);
+				b.ShowHorse(id);
 				b.Do("type AnimalShow bidamount 200");
 				string s = b.Do("click AnimalShow BidButton");
 				Assert.Contains("ErrorText: Bid Placed! Coins are in escrow.", s);
@@ -186,7 +186,7 @@ namespace Games.Tests
 				Assert.Contains("bid1: Bid of 200 coins on Animal #" + id, b.Do("click PlayerShow BidsButton"));
 				Assert.Contains("[AnimalShow]", b.Do("click PlayerBids ViewHorseButton" + id));
 
-				s = View(b, id);
+				s = b.ShowHorse(id);
 				Assert.Contains("bidlabel: You have a bid for 200 coins", s);
 				s = b.Do("click AnimalShow RemoveBid1");
 				Assert.Contains("ErrorText: Bid Removed", s);
@@ -199,16 +199,16 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
-				long id = Claim(a);
-				PlayerRun b = Give(srv, NewUser(srv, "Bobby"), CurrencyType.SuperbucksId, 500);
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
+				long id = a.ClaimHorse().Id;
+				PlayerRun b = Give(srv, PlayerRun.NewUser(srv, "Vhorse", "Bobby"), CurrencyType.SuperbucksId, 500);
 				long bobby = b.GS.user.DatabaseId;
-				View(b, id);
+				b.ShowHorse(id);
 				b.Do("type AnimalShow bidamount 250");
 				b.Do("click AnimalShow BidButton");
 
-				a = Resume(srv, a);
-				View(a, id);
+				a = a.Resume();
+				a.ShowHorse(id);
 				Assert.Contains("bid1: Bid of 250 coins by Bobby", a.Do("click AnimalShow BidsButton"));
 				string s = a.Do("click AnimalBids AcceptBid1");
 				Assert.Contains("ErrorText: Animal Sold!", s);
@@ -223,9 +223,9 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
-				long id = Claim(a);
-				View(a, id);
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
+				long id = a.ClaimHorse().Id;
+				a.ShowHorse(id);
 				a.Do("type AnimalShow releaseId " + (id + 1));
 				Assert.Contains("ErrorText: Please enter correct Animal ID to confirm", a.Do("click AnimalShow ReleaseButton"));
 				Assert.Equal(a.GS.user.DatabaseId, Stored(srv, id).OwnerId);
@@ -241,7 +241,7 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = Give(srv, NewUser(srv, "Alicea"), 100000, 1);
+				PlayerRun a = Give(srv, PlayerRun.NewUser(srv, "Vhorse", "Alicea"), 100000, 1);
 				long[] pair = Pair(a);
 				a.Do("click HUD RanchButton");
 				Assert.Contains("ErrorText: You aren't a subscriber or don't have any breedings left!", Breed(a));
@@ -266,7 +266,7 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
 				a.Do("click HUD RanchButton");
 				a.Do("click PlayerShow FoundationPairButton");
 				Assert.Contains("ErrorText: You can't buy a foundation pair at the moment.\\nYou need 1 Foundation Pair to purchase this!",
@@ -283,8 +283,8 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
-				long id = Claim(a);
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
+				long id = a.ClaimHorse().Id;
 				a.Do("click HUD TakeTurnButton");
 				Assert.Contains("Bessie [" + id + "] is 181 Mo. old; Energy: 100", a.Do("click TakeTurn TakeTurnButton"));
 				Assert.Equal(181, Stored(srv, id).Age);
@@ -304,35 +304,14 @@ namespace Games.Tests
 			Assert.Equal("Mother: This mother is not female", fx.Run1(gs, "BreedAnimals", null, "motherid=" + stallion.Id, "fatherid=" + mare.Id).Msg);
 		}
 
-		private static PlayerRun NewUser(ServerRun srv, string name)
-		{
-			PlayerRun p = new PlayerRun("VhorseMain", null, srv.SiteUrl("Vhorse"));
-			p.Do("click Login SignUpButton");
-			p.Do("type SignUp 1ScreenNameInput " + name);
-			p.Do("type SignUp 2EmailInput " + name.ToLower() + "@example.com");
-			p.Do("type SignUp 4PasswordInput secret12");
-			p.Do("check SignUp OldEnoughCheckBox true");
-			Assert.Contains("[MainMenu]", p.Do("click SignUp SignUpButton"));
-			return p;
-		}
-
-		private static PlayerRun Resume(ServerRun srv, PlayerRun p)
-		{
-			PlayerRun again = new PlayerRun("VhorseMain", p.DataFolder, srv.SiteUrl("Vhorse"));
-			Assert.Contains("[MainMenu]", again.Screens);
-			return again;
-		}
-
 		/// <summary>
 		/// The test's own setup: adds currency to the character as the server stores it, then logs in
 		/// again.
 		/// </summary>
 		private static PlayerRun Give(ServerRun srv, PlayerRun p, long currencyTypeId, long quantity)
 		{
-			GameState gs = new GameState() { ch = srv.Repo.Find<VhorseCharacter>().Load(p.GS.ch.Id) };
-			new CurrencyService().AddCurrency(gs, currencyTypeId, quantity, 0, 0, 0, quantity, "test");
-			srv.Repo.Find<VhorseCharacter>().Save((VhorseCharacter)gs.ch);
-			return Resume(srv, p);
+			return srv.Give(p, (VhorseUser u, VhorseCharacter ch) =>
+				new CurrencyService().AddCurrency(new GameState() { ch = ch }, currencyTypeId, quantity, 0, 0, 0, quantity, "test"));
 		}
 
 		private static Animal Stored(ServerRun srv, long id)
@@ -340,27 +319,9 @@ namespace Games.Tests
 			return srv.Repo.Find<Animal>().Load(id.ToString());
 		}
 
-		private static long Claim(PlayerRun p)
-		{
-			p.Do("click MainMenu NewGameButton");
-			return p.GS.fullAnimals.Single().Data.Id;
-		}
-
-		/// <summary>
-		/// Opens the horse by its id from the search screen.
-		/// </summary>
-		private static string View(PlayerRun p, long id)
-		{
-			p.Do("click HUD SearchAnimalsButton");
-			p.Do("type AnimalSearch AnimalIdInput " + id);
-			string s = p.Do("click AnimalSearch SearchAnimalButton");
-			Assert.Contains("[AnimalShow]", s);
-			return s;
-		}
-
 		private static long Sell(PlayerRun p, long id, int price)
 		{
-			View(p, id);
+			p.ShowHorse(id);
 			p.Do("check AnimalShow forsaleBox true");
 			p.Do("type AnimalShow mktprice " + price);
 			p.Do("click AnimalShow MarketButton");

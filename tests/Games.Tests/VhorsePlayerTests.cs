@@ -22,9 +22,9 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
 				string first = a.GS.ch.Id;
-				a = Give(srv, a, (u, ch) => u.SubscriptionEnds = DateTime.UtcNow.AddDays(30));
+				a = srv.Give(a, (VhorseUser u, VhorseCharacter ch) => u.SubscriptionEnds = DateTime.UtcNow.AddDays(30));
 				string s = a.Do("click MainMenu RanchesButton");
 				Shows("CharId" + first + ": Ranch: Unnamed", s);
 				Shows("Charact" + first + ": Playing", s);
@@ -48,7 +48,7 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
 				string s = a.Do("click MainMenu RanchButton");
 				Shows("RanchNamelbl: Unnamed Ranch", s);
 				Shows("MyNameText: operated by Alicea (#" + a.GS.user.DatabaseId + ")", s);
@@ -58,7 +58,7 @@ namespace Games.Tests
 				Shows("RanchNamelbl: Sunny Acres", s);
 				Shows("NameErrorText: Does it look correct? Last chance to change it!", s);
 
-				a = Resume(srv, a);
+				a = a.Resume();
 				Shows("PlayerNameText: Alicea of Sunny Acres", a.Screens);
 				s = a.Do("click MainMenu RanchButton");
 				Shows("RanchNamelbl: Sunny Acres", s);
@@ -72,10 +72,10 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun b = NewUser(srv, "Bobby");
-				long horse = ClaimHorse(b);
+				PlayerRun b = PlayerRun.NewUser(srv, "Vhorse", "Bobby");
+				long horse = b.ClaimHorse().Id;
 				long bId = b.GS.user.DatabaseId;
-				PlayerRun a = NewUser(srv, "Alicea");
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
 				string s = ViewOwnerOf(a, horse);
 				Shows("MyNameText: operated by Bobby (#" + bId + ")", s);
 				Shows("FriendsButton: Add Friend", s);
@@ -88,16 +88,16 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun b = NewUser(srv, "Bobby");
-				long horse = ClaimHorse(b);
+				PlayerRun b = PlayerRun.NewUser(srv, "Vhorse", "Bobby");
+				long horse = b.ClaimHorse().Id;
 				long bId = b.GS.user.DatabaseId;
-				PlayerRun a = NewUser(srv, "Alicea");
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
 				long aId = a.GS.user.DatabaseId;
 				ViewOwnerOf(a, horse);
 				Shows("ErrorText: Friend Request Sent", a.Do("click PlayerShow FriendsButton"));
 
 				// Bobby's log tells of the request; asking back from Alicea's profile accepts it.
-				b = Resume(srv, b);
+				b = b.Resume();
 				string s = b.Do("click HUD PlayerLogButton");
 				Shows("A buyer wants to be your friend.", s);
 				Shows("PlayerShow", b.Do("click PlayerLog OwnerButton" + aId));
@@ -109,7 +109,7 @@ namespace Games.Tests
 				Shows("#" + aId + " Alicea Last", s);
 				Shows("MyNameText: operated by Alicea (#" + aId + ")", b.Do("click Friends ViewFriend" + aId));
 
-				a = Resume(srv, a);
+				a = a.Resume();
 				a.Do("click MainMenu RanchButton");
 				s = a.Do("click PlayerShow FriendsButton");
 				Shows("#" + bId + " Bobby Last", s);
@@ -125,23 +125,21 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
-				long horse = ClaimHorse(a);
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
+				long horse = a.ClaimHorse().Id;
 				a.Do("click MainMenu StablesButton");
 				a.Do("click AnimalList ViewHorseButton" + horse);
 				a.Do("check AnimalShow forsale true");
 				a.Do("type AnimalShow mktprice 100");
 				a.Do("click AnimalShow MarketButton");
 
-				PlayerRun b = NewUser(srv, "Bobby");
-				b = Give(srv, b, (u, ch) => ch.Currencies.Add(new CharacterCurrency() { CurrencyTypeId = 2, Quantity = 1000 }));
+				PlayerRun b = PlayerRun.NewUser(srv, "Vhorse", "Bobby");
+				b = srv.Give(b, (VhorseUser u, VhorseCharacter ch) => ch.Currencies.Add(new CharacterCurrency() { CurrencyTypeId = 2, Quantity = 1000 }));
 				long bId = b.GS.user.DatabaseId;
-				b.Do("click HUD SearchAnimalsButton");
-				b.Do("type AnimalSearch AnimalIdInput " + horse);
-				b.Do("click AnimalSearch SearchAnimalButton");
+				b.ShowHorse(horse);
 				b.Do("click AnimalShow BuyButton");
 
-				a = Resume(srv, a);
+				a = a.Resume();
 				Shows("NoteText: 1", a.Screens);
 				string s = a.Do("click HUD PlayerLogButton");
 				Shows("An Animal was sold to A buyer for 100.", s);
@@ -150,7 +148,7 @@ namespace Games.Tests
 				long note = a.GS.ch.CharacterNotifications[0].Id;
 				Shows("NoteText: 0", a.Do("click PlayerLog RemoveButton" + note + "_0"));
 
-				a = Resume(srv, a);
+				a = a.Resume();
 				Assert.DoesNotContain("was sold", a.Do("click HUD PlayerLogButton"));
 			}
 		}
@@ -161,7 +159,7 @@ namespace Games.Tests
 			Debug.Errors.Clear();
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
 				a.Do("click MainMenu RanchButton");
 				string s = a.Do("click PlayerShow AvatarButton");
 				Shows("[PickSkin]", s);
@@ -181,10 +179,10 @@ namespace Games.Tests
 			Debug.Errors.Clear();
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
 				ItemType saddle = a.GS.data.Get<ItemType>(11);
-				a = Give(srv, a, (u, ch) => ch.GetItems().Items.Add(Item.Create(saddle, "11-1", 1)));
-				ClaimHorse(a);
+				a = srv.Give(a, (VhorseUser u, VhorseCharacter ch) => ch.GetItems().Items.Add(Item.Create(saddle, "11-1", 1)));
+				a.ClaimHorse();
 				a.Do("click MainMenu RanchButton");
 				Shows("button ButtonViewItem11-1", a.Do("click PlayerShow InventoryButton"));
 				string s = a.Do("click Inventory ButtonViewItem11-1");
@@ -204,8 +202,8 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
-				a = Give(srv, a, (u, ch) =>
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
+				a = srv.Give(a, (VhorseUser u, VhorseCharacter ch) =>
 				{
 					u.Tokens = 600;
 					ch.Currencies.Add(new CharacterCurrency() { CurrencyTypeId = 2, Quantity = 1000 });
@@ -243,7 +241,7 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
 				UnityAudioService audio = (UnityAudioService)a.GS.fact.GetInstance<Services.IAudioService>();
 				Shows("ToggleSound: Mute/Unmute", a.Do("click HUD ButtonOptions"));
 				a.Do("click Options ToggleSound");
@@ -265,7 +263,7 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = NewUser(srv, "Alicea");
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
 				a.Do("click MainMenu RanchButton");
 				a.Do("type PlayerShow RanchNameInput abc");
 				Shows("NameErrorText: Ranch name must be more than 3 characters", a.Do("click PlayerShow SetSecondNameButton"));
@@ -292,9 +290,9 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun b = NewUser(srv, "Bobby");
-				long horse = ClaimHorse(b);
-				PlayerRun a = NewUser(srv, "Alicea");
+				PlayerRun b = PlayerRun.NewUser(srv, "Vhorse", "Bobby");
+				long horse = b.ClaimHorse().Id;
+				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
 				ViewOwnerOf(a, horse);
 				a.Do("click PlayerShow FriendsButton");
 				Shows("ErrorText: Friend Request already sent", a.Do("click PlayerShow FriendsButton"));
@@ -305,42 +303,6 @@ namespace Games.Tests
 		private static void Shows(string part, string screens)
 		{
 			Assert.True(screens.Contains(part), "not shown: " + part + "\n" + screens);
-		}
-
-		private static PlayerRun NewUser(ServerRun srv, string name)
-		{
-			PlayerRun p = new PlayerRun("VhorseMain", null, srv.SiteUrl("Vhorse"));
-			p.Do("click Login SignUpButton");
-			p.Do("type SignUp 1ScreenNameInput " + name);
-			p.Do("type SignUp 2EmailInput " + name.ToLower() + "@example.com");
-			p.Do("type SignUp 4PasswordInput secret12");
-			p.Do("check SignUp OldEnoughCheckBox true");
-			Shows("[MainMenu]", p.Do("click SignUp SignUpButton"));
-			return p;
-		}
-
-		/// <summary>
-		/// Starts the player again on the user's data folder, which logs in with the stored account.
-		/// </summary>
-		private static PlayerRun Resume(ServerRun srv, PlayerRun p)
-		{
-			PlayerRun again = new PlayerRun("VhorseMain", p.DataFolder, srv.SiteUrl("Vhorse"));
-			Shows("[MainMenu]", again.Screens);
-			return again;
-		}
-
-		/// <summary>
-		/// The test's own setup: changes the user and the current character as the server stores
-		/// them, then resumes so that the player logs in with them.
-		/// </summary>
-		private static PlayerRun Give(ServerRun srv, PlayerRun p, Action<VhorseUser, VhorseCharacter> change)
-		{
-			VhorseUser user = Stored(srv, p.GS.user.Id);
-			VhorseCharacter ch = StoredChar(srv, p);
-			change(user, ch);
-			srv.Repo.Find<VhorseUser>().Save(user);
-			srv.Repo.Find<VhorseCharacter>().Save(ch);
-			return Resume(srv, p);
 		}
 
 		private static VhorseUser Stored(ServerRun srv, string userId)
@@ -359,23 +321,11 @@ namespace Games.Tests
 		}
 
 		/// <summary>
-		/// Main menu "Go Riding" with no horse claims the free one; its id.
-		/// </summary>
-		private static long ClaimHorse(PlayerRun p)
-		{
-			p.Do("click MainMenu NewGameButton");
-			Assert.Single(p.GS.fullAnimals);
-			return p.GS.fullAnimals[0].Data.Id;
-		}
-
-		/// <summary>
 		/// Opens the horse by its id from the search screen, then its owner's profile.
 		/// </summary>
 		private static string ViewOwnerOf(PlayerRun p, long horse)
 		{
-			p.Do("click HUD SearchAnimalsButton");
-			p.Do("type AnimalSearch AnimalIdInput " + horse);
-			Shows("[AnimalShow]", p.Do("click AnimalSearch SearchAnimalButton"));
+			p.ShowHorse(horse);
 			string s = p.Do("click AnimalShow OwnerButton");
 			Shows("[PlayerShow]", s);
 			return s;

@@ -20,6 +20,9 @@ namespace IrcClasses
         public Rect inputRect = new Rect(5, 230, 254, 20);
         public Rect buttonRect = new Rect(270, 228, 59, 22);
 
+        // Set by the reader thread once the server has welcomed the user.
+        private volatile bool connected;
+
         public void Awake()
         {
             Instance = this;
@@ -28,6 +31,7 @@ namespace IrcClasses
         public void Connect(GameState gs)
         {
             Disconnect();
+            connected = false;
             ircProtocol = new Irc();
             ircProtocol.controller = this;
             ircProtocol.Start(gs);
@@ -52,6 +56,7 @@ namespace IrcClasses
 
         public void OnConnected()
         {
+            connected = true;
         }
 
         public void OnPm(string user, string message)
@@ -79,7 +84,7 @@ namespace IrcClasses
 
         public void OnGUI()
         {
-            if (ircProtocol == null) return;
+            if (ircProtocol == null || !connected) return;
             wndRect = GUI.Window(id, wndRect, Draw, "#" + ircProtocol.channel);
         }
 

@@ -5,27 +5,20 @@ namespace Services.Commands
 	/// <summary>
 	/// The game the accepted request started is played.
 	/// </summary>
-	public class AcceptFriendMatchHandler : IResultHandler, ISetupDictionary
+	public class AcceptFriendMatchHandler : BoardGameResultHandler
 	{
-		public object GetKey()
+		public AcceptFriendMatchHandler() : base("AcceptFriendMatch")
 		{
-			return "AcceptFriendMatch";
 		}
 
-		public bool HandleResult(GameState gs, Result res)
+		protected override bool Handle(GameState gs, Result res)
 		{
-			if (gs == null || gs.fact == null || res == null)
+			if (BoardGameResults.PlayGameSent(gs, res))
 			{
-				return false;
+				return true;
 			}
-			BaseGame game = res.Data as BaseGame;
-			if (!res.Ok || game == null)
-			{
-				BoardGameResults.ShowRefusal(gs, res, "The game could not be started.");
-				return false;
-			}
-			BoardGameResults.PlayGame(gs, game);
-			return true;
+			BoardGameResults.ShowRefusal(gs, res, "The game could not be started.");
+			return false;
 		}
 	}
 }

@@ -28,6 +28,20 @@ namespace Services.Commands
 		}
 
 		/// <summary>
+		/// Plays the game the result carries when the server sent one; whether it did.
+		/// </summary>
+		public static bool PlayGameSent(GameState gs, Result res)
+		{
+			BaseGame game = res.Data as BaseGame;
+			if (!res.Ok || game == null)
+			{
+				return false;
+			}
+			PlayGame(gs, game);
+			return true;
+		}
+
+		/// <summary>
 		/// Puts the entry in place of the one with its id, or adds it; an open Current Games screen
 		/// shows the list again.
 		/// </summary>

@@ -6,23 +6,16 @@ namespace Services.Commands
 	/// The server found an opponent and sent the new game, which is played; or it keeps the
 	/// player's request until another player looks for a game.
 	/// </summary>
-	public class FindRandomMatchHandler : IResultHandler, ISetupDictionary
+	public class FindRandomMatchHandler : BoardGameResultHandler
 	{
-		public object GetKey()
+		public FindRandomMatchHandler() : base("FindRandomMatch")
 		{
-			return "FindRandomMatch";
 		}
 
-		public bool HandleResult(GameState gs, Result res)
+		protected override bool Handle(GameState gs, Result res)
 		{
-			if (gs == null || gs.fact == null || res == null)
+			if (BoardGameResults.PlayGameSent(gs, res))
 			{
-				return false;
-			}
-			BaseGame game = res.Data as BaseGame;
-			if (res.Ok && game != null)
-			{
-				BoardGameResults.PlayGame(gs, game);
 				return true;
 			}
 			if (res.Ok && res.Data is GameRequest)

@@ -6,23 +6,16 @@ namespace Services.Commands
 	/// The game the server sent is played. When it sent none, the Loading screen goes; a player on
 	/// this device has no server, so the game played is shown again as kept on the device.
 	/// </summary>
-	public class LoadGameHandler : IResultHandler, ISetupDictionary
+	public class LoadGameHandler : BoardGameResultHandler
 	{
-		public object GetKey()
+		public LoadGameHandler() : base("LoadGame")
 		{
-			return "LoadGame";
 		}
 
-		public bool HandleResult(GameState gs, Result res)
+		protected override bool Handle(GameState gs, Result res)
 		{
-			if (gs == null || gs.fact == null || res == null)
+			if (BoardGameResults.PlayGameSent(gs, res))
 			{
-				return false;
-			}
-			BaseGame game = res.Data as BaseGame;
-			if (res.Ok && game != null)
-			{
-				BoardGameResults.PlayGame(gs, game);
 				return true;
 			}
 			IScreenService screenService = gs.fact.GetInstance<IScreenService>();

@@ -5,19 +5,14 @@ namespace Services.Commands
 	/// <summary>
 	/// The server kept the game: its entry in the current games is brought up to date.
 	/// </summary>
-	public class SaveGameHandler : IResultHandler, ISetupDictionary
+	public class SaveGameHandler : BoardGameResultHandler
 	{
-		public object GetKey()
+		public SaveGameHandler() : base("SaveGame")
 		{
-			return "SaveGame";
 		}
 
-		public bool HandleResult(GameState gs, Result res)
+		protected override bool Handle(GameState gs, Result res)
 		{
-			if (gs == null || gs.fact == null || res == null)
-			{
-				return false;
-			}
 			BaseGameStub stub = res.Data as BaseGameStub;
 			if (!res.Ok || stub == null)
 			{

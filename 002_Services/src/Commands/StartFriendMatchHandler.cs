@@ -5,19 +5,14 @@ namespace Services.Commands
 	/// <summary>
 	/// The request to the friend was sent, or the player is told why not.
 	/// </summary>
-	public class StartFriendMatchHandler : IResultHandler, ISetupDictionary
+	public class StartFriendMatchHandler : BoardGameResultHandler
 	{
-		public object GetKey()
+		public StartFriendMatchHandler() : base("StartFriendMatch")
 		{
-			return "StartFriendMatch";
 		}
 
-		public bool HandleResult(GameState gs, Result res)
+		protected override bool Handle(GameState gs, Result res)
 		{
-			if (gs == null || gs.fact == null || res == null)
-			{
-				return false;
-			}
 			if (!res.Ok || !(res.Data is GameRequest))
 			{
 				BoardGameResults.ShowRefusal(gs, res, "The request could not be sent.");

@@ -7,16 +7,15 @@ namespace Services.Commands
 	/// The server's list of the player's current games becomes gs.ch.CurrentGames; an open Current
 	/// Games screen and the HUD's next-game button show it.
 	/// </summary>
-	public class UpdateCurrentGamesHandler : IResultHandler, ISetupDictionary
+	public class UpdateCurrentGamesHandler : BoardGameResultHandler
 	{
-		public object GetKey()
+		public UpdateCurrentGamesHandler() : base("UpdateCurrentGames")
 		{
-			return "UpdateCurrentGames";
 		}
 
-		public bool HandleResult(GameState gs, Result res)
+		protected override bool Handle(GameState gs, Result res)
 		{
-			if (gs == null || gs.fact == null || gs.ch == null || res == null || !res.Ok)
+			if (gs.ch == null || !res.Ok)
 			{
 				return false;
 			}

@@ -7,16 +7,15 @@ namespace Services.Commands
 	/// The server's list of the game requests the player sent or got becomes gs.ch.Requests; open
 	/// Game Requests and Friends screens show it, on the page they were on.
 	/// </summary>
-	public class UpdateRequestListHandler : IResultHandler, ISetupDictionary
+	public class UpdateRequestListHandler : BoardGameResultHandler
 	{
-		public object GetKey()
+		public UpdateRequestListHandler() : base("UpdateRequestList")
 		{
-			return "UpdateRequestList";
 		}
 
-		public bool HandleResult(GameState gs, Result res)
+		protected override bool Handle(GameState gs, Result res)
 		{
-			if (gs == null || gs.fact == null || gs.ch == null || res == null || !res.Ok)
+			if (gs.ch == null || !res.Ok)
 			{
 				return false;
 			}

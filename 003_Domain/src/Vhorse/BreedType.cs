@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Domain.Vhorse
 {
@@ -51,18 +52,7 @@ namespace Domain.Vhorse
 		/// </summary>
 		public BreedStat GetStat(int animalStatTypeId)
 		{
-			if (Stats == null)
-			{
-				return null;
-			}
-			foreach (BreedStat stat in Stats)
-			{
-				if (stat != null && stat.AnimalStatTypeId == animalStatTypeId)
-				{
-					return stat;
-				}
-			}
-			return null;
+			return Stats?.FirstOrDefault(stat => stat != null && stat.AnimalStatTypeId == animalStatTypeId);
 		}
 
 		/// <summary>
@@ -70,18 +60,7 @@ namespace Domain.Vhorse
 		/// </summary>
 		public BreedMesh GetMesh(int animalMeshTypeId)
 		{
-			if (Meshes == null)
-			{
-				return null;
-			}
-			foreach (BreedMesh mesh in Meshes)
-			{
-				if (mesh != null && mesh.AnimalMeshTypeId == animalMeshTypeId)
-				{
-					return mesh;
-				}
-			}
-			return null;
+			return Meshes?.FirstOrDefault(mesh => mesh != null && mesh.AnimalMeshTypeId == animalMeshTypeId);
 		}
 
 		/// <summary>
@@ -89,18 +68,7 @@ namespace Domain.Vhorse
 		/// </summary>
 		public BreedEventSuitability GetSuitability(int eventGroupTypeId)
 		{
-			if (Suitabilities == null)
-			{
-				return null;
-			}
-			foreach (BreedEventSuitability suit in Suitabilities)
-			{
-				if (suit != null && suit.EventGroupTypeId == eventGroupTypeId)
-				{
-					return suit;
-				}
-			}
-			return null;
+			return Suitabilities?.FirstOrDefault(suit => suit != null && suit.EventGroupTypeId == eventGroupTypeId);
 		}
 	}
 }

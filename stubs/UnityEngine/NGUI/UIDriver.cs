@@ -379,17 +379,18 @@ public static class UIDriver
 
 	/// <summary>
 	/// The pressable objects of the scene outside the NGUI screens (active children carrying a
-	/// collider of the active "&lt;Layer&gt;Cont" containers, and the creatures of a 3D world, the
-	/// active children carrying a collider of "MonsterRoot" that show on the screen) with their
-	/// screen position and the texts shown on them, and the images the tutorial shows over the game
-	/// (active children of "TutorialCont", its arrows) with theirs; empty when there are none.
+	/// collider of the active "&lt;Layer&gt;Cont" containers, and the creatures and the items lying
+	/// in a 3D world, the active children carrying a collider of "MonsterRoot" and "ItemRoot" that
+	/// show on the screen) with their screen position and the texts shown on them, and the images
+	/// the tutorial shows over the game (active children of "TutorialCont", its arrows) with
+	/// theirs; empty when there are none.
 	/// </summary>
 	public static string DescribeScene()
 	{
 		StringBuilder sb = new StringBuilder();
 		foreach (GameObject root in EngineLoop.Roots())
 		{
-			bool world = root.name == "MonsterRoot";
+			bool world = root.name == "MonsterRoot" || root.name == "ItemRoot";
 			if (!root.activeSelf || (!root.name.EndsWith("Cont") && !world))
 			{
 				continue;

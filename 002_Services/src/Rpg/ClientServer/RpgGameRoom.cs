@@ -31,13 +31,14 @@ namespace Services.Rpg.ClientServer
 		protected GameState roomGs;
 
 		/// <summary>
-		/// The monsters of the room's zone, as kept by the monster service of the room's state.
+		/// The monsters of the room's zone, as kept by the monster service of the room's state (the
+		/// client's state for a room object a client keeps without having handed it one).
 		/// </summary>
 		public IDictionary<string, IWorldMonster> Monsters
 		{
 			get
 			{
-				GameState gs = roomGs;
+				GameState gs = roomGs != null ? roomGs : GameState.GS;
 				IMonsterGenService monsterService = gs != null && gs.fact != null ? gs.fact.GetInstance<IMonsterGenService>() : null;
 				IDictionary<string, IWorldMonster> monsters = monsterService != null ? monsterService.GetMonsters(gs) : null;
 				return monsters != null ? monsters : new Dictionary<string, IWorldMonster>();

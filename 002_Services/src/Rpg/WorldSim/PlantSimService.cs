@@ -1,5 +1,3 @@
-using System;
-using Domain;
 using Domain.Rpg;
 
 namespace Services.Rpg.WorldSim
@@ -8,32 +6,14 @@ namespace Services.Rpg.WorldSim
 	/// Trees and bushes grow back: every tick each thinned-out zone's tree and bush density
 	/// grows a step back toward its normal value of 1.
 	/// </summary>
-	public class PlantSimService : IService
+	public class PlantSimService : ZoneSimService
 	{
 		public const float RegrowPerTick = 0.002f;
 
-		public void Update(WorldSimGameState gs)
+		protected override void UpdateZone(Zone zone)
 		{
-			if (gs == null || gs.worlds == null)
-			{
-				return;
-			}
-			foreach (FullWorld fw in gs.worlds)
-			{
-				if (fw == null || fw.zones == null || fw.zones.Data == null)
-				{
-					continue;
-				}
-				foreach (Zone zone in fw.zones.Data)
-				{
-					if (zone == null)
-					{
-						continue;
-					}
-					zone.TreeDensity = SimUtils.GrowBack(zone.TreeDensity, RegrowPerTick);
-					zone.BushDensity = SimUtils.GrowBack(zone.BushDensity, RegrowPerTick);
-				}
-			}
+			zone.TreeDensity = SimUtils.GrowBack(zone.TreeDensity, RegrowPerTick);
+			zone.BushDensity = SimUtils.GrowBack(zone.BushDensity, RegrowPerTick);
 		}
 	}
 }
