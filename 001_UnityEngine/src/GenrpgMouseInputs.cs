@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Domain;
 using Domain.Rpg;
 using UnityEngine;
@@ -5,13 +6,21 @@ using UnityEngine;
 /// <summary>
 /// Project-specific mouse input; it is swapped in for RpgMouseInputs during client setup.
 /// A fresh left click on a monster (a child of MonsterRoot other than the player) casts the
-/// first spell of the game data at it; a cast the spell service refuses is told in the log.
+/// first spell of the game data at it, unless a screen is open; a cast the spell service refuses
+/// is told in the log.
 /// </summary>
 public class GenrpgMouseInputs : RpgMouseInputs
 {
 	public override bool CheckSwitchPlayerObject()
 	{
 		if (UnityZoneGenService.GeneratingZone || !button0 || mouseWasDown)
+		{
+			return false;
+		}
+		// As with the keys, a screen open takes the mouse.
+		IScreenService ss = gs.fact.GetInstance<IScreenService>();
+		IList<object> shown = ss != null ? ss.GetShownScreens(gs) : null;
+		if (shown != null && shown.Count > 0)
 		{
 			return false;
 		}

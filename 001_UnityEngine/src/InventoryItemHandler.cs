@@ -1,4 +1,5 @@
 using UnityEngine;
+using Common;
 using Domain;
 using Domain.Rpg;
 
@@ -52,7 +53,7 @@ public class InventoryItemHandler : BaseBehaviour
             if (!inv.EquipItem(gs, ch, item.Id, slotId))
             {
                 EquipSlot slot = gs.data.Get<EquipSlot>(slotId);
-                gs.Message(item.Name + " can't be worn " + (slot != null ? "on the " + slot.Name : "there"));
+                gs.Message(item.Name + " can't be worn " + (slot != null ? "on the " + StrUtils.SplitOnCaps(slot.Name) : "there"));
                 return;
             }
             comm.Name = "EquipItem";

@@ -40,17 +40,22 @@ namespace Games.Tests
 			return p;
 		}
 
+		/// <summary>
+		/// The monsters of the zone the client knows, nearest to the player first.
+		/// </summary>
 		private static List<UnityWorldMonster> Monsters(GameState gs)
 		{
+			GameObject pl = PlayerObject.Get();
 			List<UnityWorldMonster> list = new List<UnityWorldMonster>();
 			foreach (IWorldMonster wm in gs.fact.GetInstance<IMonsterGenService>().GetMonsters(gs).Values)
 			{
 				UnityWorldMonster uwm = wm as UnityWorldMonster;
-				if (uwm != null && uwm.gameObject != PlayerObject.Get() && uwm.gameObject.activeInHierarchy)
+				if (uwm != null && uwm.gameObject != pl)
 				{
 					list.Add(uwm);
 				}
 			}
+			list.Sort((a, b) => Flat(a.transform.position, pl.transform.position).CompareTo(Flat(b.transform.position, pl.transform.position)));
 			return list;
 		}
 
@@ -59,6 +64,15 @@ namespace Games.Tests
 			Match m = Regex.Match(UIDriver.Describe(), "label ChatLogText: (.*)");
 			// The log wraps its lines at spaces.
 			return m.Success ? m.Groups[1].Value.Replace("\\n", " ") : string.Empty;
+		}
+
+		/// <summary>
+		/// The log shows the line, once the room's answer is in (it answers on the clock).
+		/// </summary>
+		private static void Told(string line)
+		{
+			Wait(() => Chat().Contains(line));
+			Assert.Contains(line, Chat());
 		}
 
 		private static void Hold(KeyCode key, Func<bool> until, int max)
@@ -122,14 +136,14 @@ namespace Games.Tests
 				Assert.Contains("label Label1: Rusty Sword: Worn in either hand.", s);
 
 				s = p.Do("click Shop ShopButton1");
-				Assert.Contains("You bought Rusty Sword", Chat());
-				Assert.Contains("You get Rusty Sword.", Chat());
+				Told("You bought Rusty Sword");
+				Told("You get Rusty Sword.");
 				Assert.Contains("label MoneyText: 10 ", s);
 				Item sword = Assert.Single(ch.GetItems().Items);
 				Assert.Equal("Rusty Sword", sword.Name);
 
 				p.Do("click Shop ShopButton2");
-				Assert.Contains("You don't have enough Money", Chat());
+				Told("You don't have enough Money");
 				Assert.Single(ch.GetItems().Items);
 				p.Do("click Shop CloseButton");
 
@@ -138,25 +152,32 @@ namespace Games.Tests
 				s = p.Do("click HUD InventoryButton");
 				Assert.Contains("button Item" + sword.Id, s);
 				p.Do("drag Item" + sword.Id + " BackplateEquipSlot1");
-				Assert.Contains("Rusty Sword can't be worn on the Head", Chat());
+				Told("Rusty Sword can't be worn on the Head");
 				Assert.Empty(ch.GetItems().Equipment);
 
 				s = p.Do("drag Item" + sword.Id + " BackplateEquipSlot3");
-				Assert.Contains("You equip Rusty Sword", Chat());
+				Told("You equip Rusty Sword");
 				Assert.Equal(3, Assert.Single(ch.GetItems().Equipment).EquipSlotId);
 				Assert.Matches("label EquipSlotLabel3: Main Hand\\s+button Item" + sword.Id, s);
 
 				s = p.Do("drag Item" + sword.Id + " Backplate5");
-				Assert.Contains("You take off Rusty Sword", Chat());
+				Told("You take off Rusty Sword");
 				Assert.Empty(ch.GetItems().Equipment);
 				Assert.DoesNotMatch("label EquipSlotLabel3: Main Hand\\s+button Item", s);
+				// The room's changes stored on the game server meanwhile tell nothing more.
+				Wait(() => !p.GS.fact.GetInstance<ClientCommandService>().HaveCommands());
 				Assert.DoesNotContain("You don't have that item", Chat());
 			}
 			Assert.Empty(Debug.Errors);
 		}
 
-		private static void Shows(string part, string screens)
+		/// <summary>
+		/// The scene shows the text, once the frames have drawn it.
+		/// </summary>
+		private static void Shows(string part, PlayerRun p)
 		{
+			Wait(() => p.Do("show").Contains(part));
+			string screens = p.Do("show");
 			Assert.True(screens.Contains(part), "\"" + part + "\" not in:\n" + screens);
 		}
 
@@ -166,14 +187,32 @@ namespace Games.Tests
 		}
 
 		/// <summary>
-		/// Clicks on the monster as the camera shows it (the middle of its body).
+		/// Clicks on the monster where the camera shows it and nothing stands before it (the
+		/// player's own avatar can hide part of it).
 		/// </summary>
 		private static void ClickOn(PlayerRun p, GameObject go)
 		{
 			Camera cam = GameObject.Find("MainCamera").GetComponent<Camera>();
-			Vector3 pt = cam.WorldToScreenPoint(go.transform.position + Vector3.up);
-			string at = Mathf.RoundToInt(pt.x) + "," + Mathf.RoundToInt(pt.y);
-			p.Do("drag " + at + " " + at);
+			Bounds b = go.GetComponent<Collider>().bounds;
+			float[] offs = { 0f, 0.7f, -0.7f };
+			foreach (float fy in new float[] { 0.8f, 0.4f, 0f })
+			{
+				foreach (float fx in offs)
+				{
+					foreach (float fz in offs)
+					{
+						Vector3 pt = cam.WorldToScreenPoint(b.center + new Vector3(b.extents.x * fx, b.extents.y * fy, b.extents.z * fz));
+						pt = new Vector3(Mathf.RoundToInt(pt.x), Mathf.RoundToInt(pt.y), 0);
+						RaycastHit hit;
+						if (Physics.Raycast(cam.ScreenPointToRay(pt), out hit, 1000) && hit.collider.gameObject == go)
+						{
+							p.Do("drag " + pt.x + "," + pt.y + " " + pt.x + "," + pt.y);
+							return;
+						}
+					}
+				}
+			}
+			Assert.Fail(go.name + " is hidden");
 		}
 
 		[Fact]
@@ -184,65 +223,40 @@ namespace Games.Tests
 			{
 				PlayerRun p = EnterWorld(srv, "Monty", 0);
 				GameState gs = p.GS;
-				GameObject pl = PlayerObject.Get();
 				// The room tells where its monsters stand once a second.
 				System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
-				while (watch.ElapsedMilliseconds < 1500)
-				{
-					EngineLoop.RunFrame();
-					System.Threading.Thread.Sleep(1);
-				}
-				List<UnityWorldMonster> all = new List<UnityWorldMonster>();
-				foreach (IWorldMonster wm in gs.fact.GetInstance<IMonsterGenService>().GetMonsters(gs).Values)
-				{
-					if (wm is UnityWorldMonster && ((UnityWorldMonster)wm).gameObject != pl)
-					{
-						all.Add((UnityWorldMonster)wm);
-					}
-				}
-				Assert.NotEmpty(all);
-				all.Sort((a, b) => Flat(a.transform.position, pl.transform.position).CompareTo(Flat(b.transform.position, pl.transform.position)));
-				UnityWorldMonster mob = all[0];
+				Wait(() => watch.ElapsedMilliseconds > 1500);
+				UnityWorldMonster mob = Monsters(gs)[0];
 				string name = mob.GetName(gs);
 				WalkTo(mob.gameObject, 12f);
-				// Near the player it is shown (the room tells where its monsters stand each second).
-				for (int i = 0; i < 5000 && !mob.gameObject.activeInHierarchy; i++)
-				{
-					EngineLoop.RunFrame();
-					System.Threading.Thread.Sleep(1);
-				}
-				Shows(name + "\n100/100 HP", p.Do("show"));
+				// Near the player it shows, with its health bar (the room tells where it stands).
+				Shows(name + "\n100/100 HP", p);
 
+				// A click on it casts the first spell; the projectile's hit takes 25 of its 100.
 				ClickOn(p, mob.gameObject);
-				for (int i = 0; i < 300 && Life(mob) == 100; i++)
-				{
-					EngineLoop.RunFrame();
-				}
-				string s = p.Do("show");
-				Assert.Contains("You cast Firebolt", Chat());
-				Assert.Contains("You hit " + name + " for 25.", Chat());
-				Shows(name + "\n75/100 HP", s);
+				Told("You cast Firebolt");
+				Told("You hit " + name + " for 25.");
+				Shows(name + "\n75/100 HP", p);
 
-				for (int shots = 0; shots < 6 && mob.DataObject != null && mob.WorldObject != null; shots++)
+				for (int shots = 0; shots < 6 && mob.WorldObject != null; shots++)
 				{
 					long before = Life(mob);
 					ClickOn(p, mob.gameObject);
-					for (int i = 0; i < 300 && mob.WorldObject != null && Life(mob) == before; i++)
-					{
-						EngineLoop.RunFrame();
-					}
+					Wait(() => mob.WorldObject == null || Life(mob) < before);
 				}
-				p.Do("show");
-				Assert.Contains(name + " dies.", Chat());
+				Told(name + " dies.");
 				ItemType loot = gs.data.Get<ItemType>(gs.data.Get<MonsterType>(mob.DataObject.MonsterTypeId).LootItemTypeId);
-				Assert.Contains(loot.Name + " falls to the ground.", Chat());
+				Told(loot.Name + " falls to the ground.");
+				Wait(() => GameObject.Find("ItemRoot").GetComponentsInChildren<UnityWorldItem>().Length > 0);
 				UnityWorldItem dropped = Assert.Single(GameObject.Find("ItemRoot").GetComponentsInChildren<UnityWorldItem>());
 
 				WalkTo(dropped.gameObject, 1f);
-				Wait(() => Chat().Contains("You pick up"));
-				Assert.Contains("You pick up " + loot.Name + ".", Chat());
+				Told("You pick up " + loot.Name + ".");
 				Assert.Equal(loot.Name, Assert.Single(((RpgCharacter)gs.ch).GetItems().Items).Name);
 				Assert.Empty(GameObject.Find("ItemRoot").GetComponentsInChildren<UnityWorldItem>());
+				// The game server stores the item the room handed over.
+				Wait(() => !gs.fact.GetInstance<ClientCommandService>().HaveCommands());
+				Assert.Equal(loot.Name, Assert.Single(srv.Repo.Find<Domain.Genrpg.GenrpgCharacter>().Load(gs.ch.Id).GetItems().Items).Name);
 			}
 			Assert.Empty(Debug.Errors);
 		}

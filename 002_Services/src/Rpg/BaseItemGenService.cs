@@ -28,6 +28,8 @@ namespace Services.Rpg
 		/// <summary>
 		/// The character (monsterid, which must be the player's own) picks up the world item
 		/// (itemid) into its inventory. The item leaves the zone, so a second pickup fails.
+		/// Outside a room, the item a room's pickup sends with it (as a found animal is sent) is
+		/// stored.
 		/// </summary>
 		public virtual Result MonsterHitItemComm(GameState gs, Command comm)
 		{
@@ -43,17 +45,21 @@ namespace Services.Rpg
 				return new Result("Only your own character can pick that up", false);
 			}
 			IWorldItem wi = FindItem(gs, itemId);
-			if (wi == null || wi.DataObject == null)
+			Item item = gs.room == null && wi == null ? comm.Data as Item : null;
+			if (item == null && (wi == null || wi.DataObject == null))
 			{
 				return new Result("That item is gone", false);
 			}
-			Item item = wi.DataObject;
-			Destroy(gs, wi);
+			if (item == null)
+			{
+				item = wi.DataObject;
+				Destroy(gs, wi);
+			}
 			ch.GetItems().AddItem(gs, ch, item);
 			if (gs.room != null)
 			{
 				// The room's copy of the character is stored through its pending commands.
-				ch.AddUpdateCommand(comm.Name, null, new Dictionary<string, string>() { { "monsterid", monsterId }, { "itemid", itemId } });
+				ch.AddUpdateCommand(comm.Name, DomainSerializer.MakeCopy(item), new Dictionary<string, string>() { { "monsterid", monsterId }, { "itemid", itemId } });
 			}
 			return new Result()
 			{

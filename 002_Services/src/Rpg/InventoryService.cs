@@ -36,7 +36,7 @@ namespace Services.Rpg
 			if (!inv.EquipItem(gs, ch, itemId, slotId))
 			{
 				EquipSlot slot = gs.data != null ? gs.data.Get<EquipSlot>(slotId) : null;
-				return new Result(item.Name + " can't be worn " + (slot != null ? "on the " + slot.Name : "there"), false);
+				return new Result(item.Name + " can't be worn " + (slot != null ? "on the " + StrUtils.SplitOnCaps(slot.Name) : "there"), false);
 			}
 			QueueChange(gs, ch, comm, itemId, slotId);
 			return new Result() { Ok = true, Msg = "You equip " + item.Name, Data = item };

@@ -52,18 +52,7 @@ namespace Services.Rpg
 
 		protected override void SetActive(GameState gs, IWorldItem wi, bool active)
 		{
-			if (wi == null)
-			{
-				return;
-			}
-			if (active)
-			{
-				wi.StartUpdates(gs);
-			}
-			else
-			{
-				wi.StopUpdates(gs);
-			}
+			WorldArtUtils.SetUpdates(gs, wi, active);
 		}
 
 		protected override void DestroyWorldObject(GameState gs, StubWorldObject art)

@@ -53,18 +53,7 @@ namespace Services.Rpg
 
 		protected override void SetActive(GameState gs, IWorldProjectile wp, bool active)
 		{
-			if (wp == null)
-			{
-				return;
-			}
-			if (active)
-			{
-				wp.StartUpdates(gs);
-			}
-			else
-			{
-				wp.StopUpdates(gs);
-			}
+			WorldArtUtils.SetUpdates(gs, wp, active);
 		}
 
 		protected override void DestroyWorldObject(GameState gs, StubWorldObject art)

@@ -1,5 +1,7 @@
 using System;
 using System.Reflection;
+using Domain;
+using Domain.Rpg;
 
 namespace Services.Rpg
 {
@@ -38,6 +40,25 @@ namespace Services.Rpg
 		public static bool IsGone(object obj)
 		{
 			return obj == null || obj.Equals(null);
+		}
+
+		/// <summary>
+		/// Starts or stops the world object's updates (the server's way to show or hide it).
+		/// </summary>
+		public static void SetUpdates<T>(GameState gs, IWorldArtObject<T> wo, bool active)
+		{
+			if (wo == null)
+			{
+				return;
+			}
+			if (active)
+			{
+				wo.StartUpdates(gs);
+			}
+			else
+			{
+				wo.StopUpdates(gs);
+			}
 		}
 	}
 }
