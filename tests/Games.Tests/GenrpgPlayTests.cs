@@ -187,27 +187,34 @@ namespace Games.Tests
 		}
 
 		/// <summary>
-		/// Clicks on the monster where the camera shows it and nothing stands before it (the
-		/// player's own avatar can hide part of it).
+		/// Clicks on the monster where the camera shows it and nothing stands before it; while the
+		/// player's own avatar hides it, the player turns a little (D, then A) as a user would.
 		/// </summary>
 		private static void ClickOn(PlayerRun p, GameObject go)
 		{
 			Camera cam = GameObject.Find("MainCamera").GetComponent<Camera>();
-			Bounds b = go.GetComponent<Collider>().bounds;
 			float[] offs = { 0f, 0.7f, -0.7f };
-			foreach (float fy in new float[] { 0.8f, 0.4f, 0f })
+			foreach (int turn in new int[] { 0, 10, -20 })
 			{
-				foreach (float fx in offs)
+				if (turn != 0)
 				{
-					foreach (float fz in offs)
+					Hold(turn < 0 ? KeyCode.A : KeyCode.D, () => false, Math.Abs(turn));
+				}
+				Bounds b = go.GetComponent<Collider>().bounds;
+				foreach (float fy in new float[] { 0.8f, 0.4f, 0f })
+				{
+					foreach (float fx in offs)
 					{
-						Vector3 pt = cam.WorldToScreenPoint(b.center + new Vector3(b.extents.x * fx, b.extents.y * fy, b.extents.z * fz));
-						pt = new Vector3(Mathf.RoundToInt(pt.x), Mathf.RoundToInt(pt.y), 0);
-						RaycastHit hit;
-						if (Physics.Raycast(cam.ScreenPointToRay(pt), out hit, 1000) && hit.collider.gameObject == go)
+						foreach (float fz in offs)
 						{
-							p.Do("drag " + pt.x + "," + pt.y + " " + pt.x + "," + pt.y);
-							return;
+							Vector3 pt = cam.WorldToScreenPoint(b.center + new Vector3(b.extents.x * fx, b.extents.y * fy, b.extents.z * fz));
+							pt = new Vector3(Mathf.RoundToInt(pt.x), Mathf.RoundToInt(pt.y), 0);
+							RaycastHit hit;
+							if (Physics.Raycast(cam.ScreenPointToRay(pt), out hit, 1000) && hit.collider.gameObject == go)
+							{
+								p.Do("drag " + pt.x + "," + pt.y + " " + pt.x + "," + pt.y);
+								return;
+							}
 						}
 					}
 				}
