@@ -35,7 +35,11 @@ namespace Services.Commands
 			ClientLoginService loginServ = gs.fact.GetInstance<ClientLoginService>();
 			if (gs.user.Id != ClientCommandService.LocalUserId && !loginServ.AreLoggedIn(gs))
 			{
-				loginServ.OnLogin(gs);
+				// The login runs once, when the game data is in too (else LoadGameDataHandler runs it).
+				if (gs.data != null)
+				{
+					loginServ.OnLogin(gs);
+				}
 			}
 			else
 			{

@@ -50,7 +50,7 @@ namespace Services.Commands
 			{
 				loginServ.OnLocalDownloadData(gs);
 			}
-			else if (gs.user != null && !loginServ.AreLoggedIn(gs))
+			else if (gs.user != null && gs.ch != null && !loginServ.AreLoggedIn(gs))
 			{
 				loginServ.OnLogin(gs);
 			}
