@@ -75,17 +75,6 @@ namespace Games.Tests
 			Assert.Contains(line, Chat());
 		}
 
-		private static void Hold(KeyCode key, Func<bool> until, int max)
-		{
-			Input.PressKey(key);
-			for (int i = 0; i < max && !until(); i++)
-			{
-				EngineLoop.RunFrame();
-			}
-			Input.ReleaseKey(key);
-			EngineLoop.RunFrame();
-		}
-
 		/// <summary>
 		/// Runs frames (in time: the room answers on the clock) until the condition holds.
 		/// </summary>
@@ -117,8 +106,8 @@ namespace Games.Tests
 			};
 			for (int tries = 0; tries < 10 && Flat(pl.transform.position, target.transform.position) > near; tries++)
 			{
-				Hold(KeyCode.D, () => off() < 2f, 400);
-				Hold(KeyCode.W, () => Flat(pl.transform.position, target.transform.position) <= near || off() > 10f, 3000);
+				GenrpgWorldTests.Hold(KeyCode.D, () => off() < 2f, 400);
+				GenrpgWorldTests.Hold(KeyCode.W, () => Flat(pl.transform.position, target.transform.position) <= near || off() > 10f, 3000);
 			}
 			Assert.True(Flat(pl.transform.position, target.transform.position) <= near);
 		}
@@ -198,7 +187,7 @@ namespace Games.Tests
 			{
 				if (turn != 0)
 				{
-					Hold(turn < 0 ? KeyCode.A : KeyCode.D, () => false, Math.Abs(turn));
+					GenrpgWorldTests.Hold(turn < 0 ? KeyCode.A : KeyCode.D, () => false, Math.Abs(turn));
 				}
 				Bounds b = go.GetComponent<Collider>().bounds;
 				foreach (float fy in new float[] { 0.8f, 0.4f, 0f })

@@ -53,7 +53,7 @@ namespace Games.Tests
 		/// <summary>
 		/// Holds the key down, a frame at a time, until the condition holds (or max frames).
 		/// </summary>
-		private static void Hold(KeyCode key, Func<bool> until, int max)
+		internal static void Hold(KeyCode key, Func<bool> until, int max)
 		{
 			Input.PressKey(key);
 			for (int i = 0; i < max && !until(); i++)
