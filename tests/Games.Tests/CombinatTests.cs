@@ -102,7 +102,7 @@ namespace Games.Tests
 			p.Do("drag Piece6 Cell6x4");
 			Assert.Equal(CellAt("Cell6x4"), Shown(p, "Piece6"));
 
-			Assert.Contains("[Help]", p.Do("click HUD HelpButton"));
+			Assert.Contains("label HelpText: Welcome to Combinat!", p.Do("click HUD HelpButton"));
 			Assert.Contains("[MainMenu]", p.Do("click HUD HomeButton"));
 		}
 
@@ -244,7 +244,7 @@ namespace Games.Tests
 		[Fact]
 		public void WinningTheGameShowsTheEndOfGameScreen()
 		{
-			PlayerRun p = NewLocalGame("1ComputerButton", "FacebookUrl=http://127.0.0.1/like");
+			PlayerRun p = NewLocalGame("1ComputerButton");
 			CombinatGame game = Game(p);
 			CombinatPiece last = game.Pieces.Find(x => x.TeamId == 1);
 			game.Pieces.RemoveAll(x => x.TeamId == 1 && x != last);
@@ -258,7 +258,7 @@ namespace Games.Tests
 			Assert.True(Game(p).GameIsOver);
 			Assert.Equal(p.GS.user.Id, Game(p).Winner);
 			Assert.Contains("[EndGameSocial]", p.Screens);
-			Assert.Contains("(opened URL http://127.0.0.1/like)", p.Do("click EndGameSocial LikeButton"));
+			Assert.Contains("(opened URL http://apps.facebook.com/combinat)", p.Do("click EndGameSocial LikeButton"));
 		}
 
 		[Fact]

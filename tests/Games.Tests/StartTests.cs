@@ -45,7 +45,7 @@ namespace Games.Tests
 
 			p = PlayerRun.PlayLocally();
 			Click(p, "click MainMenu SecondaryMenuButton", "[SecondaryMenu]", null);
-			Click(p, "click SecondaryMenu CreditsButton", "[Credits]", null);
+			Click(p, "click SecondaryMenu CreditsButton", "label Line0: Design And Programming", null);
 			Click(p, "click Credits CloseButton", "[SecondaryMenu]", "[Credits]");
 			Click(p, "click SecondaryMenu CloseButton", "[MainMenu]", "[SecondaryMenu]");
 
