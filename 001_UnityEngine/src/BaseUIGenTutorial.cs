@@ -130,6 +130,18 @@ public class BaseUIGenTutorial : BaseUIGen
                 0.0f);
         }
 
+        factory.Create(
+            gs,
+            "Label",
+            gameObject,
+            "MessageText",
+            new Rect(
+                MessageTextXOffset,
+                MessageTextYOffset,
+                TutorialMessageWidth,
+                messageHeight),
+            string.Empty);
+
         // Hide background
         UITools.SetActive(gameObject, "Panel", false);
 

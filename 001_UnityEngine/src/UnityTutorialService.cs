@@ -188,12 +188,12 @@ public class UnityTutorialService : ClientTutorialService {
         }
 
         if (okButton == null) {
-            okButton = GameObjectUtils.FindChild(GameObjectUtils.FindSingleton(GSClientSettings.UIPrefix() + "UIRootTutorial"), "OKButton");
+            okButton = GameObjectUtils.FindChild(GameObjectUtils.FindSingleton(GSClientSettings.UIPrefix() + "UIRootTutorial"), "TutorialOkButton");
         }
 
         if (okButton != null) {
             // The OK button shows only when the tutorial step has one and it may be clicked now.
-            bool showButton = this.HaveTutorialButton(gs) && CanClickButton(gs, @"OKButton");
+            bool showButton = this.HaveTutorialButton(gs) && CanClickButton(gs, @"TutorialOkButton");
             if (showButton) {
                 okButton.SetActive(true);
             }
