@@ -14,7 +14,7 @@ public class VhorseClientLoginService:RpgClientLoginService
 	public static MyRandom zoneRand = new MyRandom();
 
 	/// <summary>
-	/// After login this queues friends, the player's animals and the tutorial animal load as one
+	/// After login this queues friends, the player's animals and the tutorial start as one
 	/// batch. It then starts the tutorial, places the character at world 1 entrance "c" and swaps
 	/// to the main menu and quest screens.
 	/// </summary>
@@ -42,10 +42,10 @@ public class VhorseClientLoginService:RpgClientLoginService
 		comm.Name = "LoadCurrentUserAnimals";
 		comms.Add(comm);
 
-		// The same command name is sent a second time with a tutorial variable. Both entries go in
-		// one batch, so removing either changes what the server is asked for.
+		// The server starts the tutorial on its own character too, so the steps the server's
+		// commands finish are kept there.
 		comm = new Command();
-		comm.Name = "LoadCurrentUserAnimals";
+		comm.Name = "StartTutorial";
 		comm.SetVar("tutorialname", "gettingstarted");
 		comms.Add(comm);
 

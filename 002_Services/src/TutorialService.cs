@@ -228,7 +228,7 @@ namespace Services
             }
 
             CurrencyService currencyService = gs.fact.GetInstance<CurrencyService>();
-            currencyService.AddCurrency(gs, 3, step.ExpReward, 0, 0, 0, 0L, "", false, true, true, "");
+            currencyService.AddCurrency(gs, 3, step.ExpReward, 0, 0, 0, 0L, "", false, true, false, "");
 
             TutorialStep nextStep = tut.GetStep(step.NextId);
             if (nextStep == null) {

@@ -118,6 +118,10 @@ namespace Games.Tests
 				Assert.Contains("label ExpText: XP: 10/100", s);
 				Assert.DoesNotContain("tutorial image", s);
 				Assert.DoesNotContain("[Tutorial]", s);
+				// Logged in again, the server kept the finished steps and their experience.
+				s = p.Resume().Screens;
+				Assert.Contains("label ExpText: XP: 10/100", s);
+				Assert.DoesNotContain("gettingstarted Step", s);
 			}
 		}
 
@@ -140,6 +144,8 @@ namespace Games.Tests
 			Assert.Contains("button ShopButton: The Shop", s);
 			Assert.Contains("button SecondaryMenuButton: Options & Help", s);
 			Assert.Contains("label PlayerNameText: Name: Local User", s);
+			Assert.Contains("label MessageText: Welcome! Open the menu to start playing.", s);
+			Assert.DoesNotContain("TutorialOkButton", s);
 		}
 
 		// The rules.
