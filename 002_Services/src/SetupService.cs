@@ -76,7 +76,7 @@ namespace Services
 			settings.Add("SupportUrl", "http://www.playhouse.example/" + game + "/support");
 			settings.Add("PrivacyPolicyUrl", "http://www.playhouse.example/privacy.html");
 			settings.Add("FacebookUrl", "http://apps.facebook.com/" + game);
-			settings.Add("CreditsText", "TITLE Design And Programming\n\nNAME Playhouse\n\n");
+			settings.Add("CreditsText", "TITLE Design And Programming\n\nNAME Alex Sample\n\n");
 			settings.Add("HelpText", "Welcome to " + prefix + "!\nOpen the menu to start playing.\n\n");
 			settings.Add("DevGameName", prefix + " Dev");
 			settings.Add("TestGameName", prefix + " Test");
