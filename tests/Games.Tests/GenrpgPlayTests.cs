@@ -121,6 +121,7 @@ namespace Games.Tests
 				PlayerRun p = EnterWorld(srv, "Shelby", 60);
 				RpgCharacter ch = (RpgCharacter)p.GS.ch;
 				string s = p.Do("click HUD ShopButton");
+				Assert.Contains("label Header: The Shop", s);
 				Assert.Contains("button ShopButton1: Buy", s);
 				Assert.Contains("label Label1: Rusty Sword: Worn in either hand.", s);
 

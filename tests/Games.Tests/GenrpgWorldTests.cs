@@ -35,6 +35,7 @@ namespace Games.Tests
 		private static PlayerRun SignUp(ServerRun srv, string name)
 		{
 			PlayerRun p = new PlayerRun("GenrpgMain", null, srv.SiteUrl("Genrpg"));
+			Assert.Contains("label OrText: OR\n", p.Screens);
 			p.Do("click Login SignUpButton");
 			p.Do("type SignUp 1ScreenNameInput " + name);
 			p.Do("type SignUp 2EmailInput " + name.ToLower() + "@example.com");
