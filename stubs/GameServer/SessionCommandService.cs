@@ -213,6 +213,11 @@ namespace GameServer
 		{
 			ICharacterService charServ = gs.fact.GetInstance<ICharacterService>();
 			Character ch = charServ.CreateCharacterObject();
+			if (ch is Domain.Genrpg.GenrpgCharacter)
+			{
+				// A Genrpg character goes by its user's name (a Vhorse ranch is named later).
+				ch.Name = gs.user.Name;
+			}
 			charServ.SetupNewCharacter(gs, ch);
 			gs.user.Chars.CurrId = ch.Id;
 			charServ.Save(ch, gs.repoFact);

@@ -153,6 +153,8 @@ namespace Games.Tests
 				GameState gs = p.GS;
 				Assert.DoesNotContain("[Loading]", s);
 				Assert.Contains("label ZoneNameText: " + gs.zone.Name, s);
+				// The player's plate names the user.
+				Assert.Contains("): Gina\n", s);
 				Assert.Equal(((RpgCharacter)gs.ch).ZoneId, gs.zone.Id);
 				Vector3 start = player.transform.position;
 				Assert.Equal(gs.zd.SampleHeight(start.x, 0, start.z), start.y, 1);
