@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Domain;
 using Domain.Rpg;
@@ -153,8 +154,19 @@ namespace Games.Tests
 				GameState gs = p.GS;
 				Assert.DoesNotContain("[Loading]", s);
 				Assert.Contains("label ZoneNameText: " + gs.zone.Name, s);
-				// The player's plate names the user.
+				// The player's plate names the user; the trees and rocks of the zone type stand in it.
 				Assert.Contains("): Gina\n", s);
+				RpgGameData rd = (RpgGameData)gs.data;
+				int trees = 0, rocks = 0;
+				foreach (GameObject root in EngineLoop.Roots())
+				{
+					foreach (ObjectFader f in root.GetComponentsInChildren<ObjectFader>(true))
+					{
+						trees += rd.TreeTypes.Any(t => t.Name == f.name) ? 1 : 0;
+						rocks += rd.RockTypes.Any(r => r.Name == f.name) ? 1 : 0;
+					}
+				}
+				Assert.True(trees > 0 && rocks > 0, trees + " trees, " + rocks + " rocks");
 				Assert.Equal(((RpgCharacter)gs.ch).ZoneId, gs.zone.Id);
 				Vector3 start = player.transform.position;
 				Assert.Equal(gs.zd.SampleHeight(start.x, 0, start.z), start.y, 1);

@@ -121,6 +121,12 @@ namespace Services.Rpg
 			zone.YMin = y;
 			zone.XMax = x + cells;
 			zone.YMax = y + cells;
+			if (ztype != null)
+			{
+				// The zone's own copies: the tree step rewrites the ids of its list.
+				zone.TreeTypes = DomainSerializer.MakeCopy(ztype.TreeTypes) as List<ZoneTreeType>;
+				zone.RockTypes = DomainSerializer.MakeCopy(ztype.RockTypes) as List<ZoneRockType>;
+			}
 
 			// A plot at the centre of the zone, in the zone's own heightmap cells.
 			int center = ZoneGenService.DefaultZoneSize / 2;
