@@ -108,7 +108,7 @@ namespace Games.Tests
 			using (ServerRun srv = new ServerRun("Genrpg"))
 			{
 				PlayerRun p = SignUp(srv, "Gina");
-				// A new character gets a random zone number below 500; the world's zones are 2 to 530.
+				// A new character gets a random zone number below 500; the world's zones are 0 to 530.
 				((RpgCharacter)p.GS.ch).ZoneId = 200;
 				StringWriter log = new StringWriter();
 				TextWriter oldOut = Debug.Output;
@@ -227,6 +227,13 @@ namespace Games.Tests
 				Assert.Contains("[MainMenu]", s);
 				Assert.Contains("ChatLogText: Couldn't find zone in this world.", s);
 				Assert.DoesNotContain("[Loading]", s);
+
+				// Zones 0 and 1, below the grid's ids, which a new character may be given too, exist.
+				((RpgCharacter)gs.ch).ZoneId = 1;
+				p.Do("click MainMenu NewGameButton");
+				Arrive(gs);
+				Assert.Equal(1, gs.zone.Id);
+				p.Do("click HUD HomeButton");
 
 				// The first zone of the grid: exits east and north; the player comes in at the north.
 				((RpgCharacter)gs.ch).ZoneId = 2;

@@ -7,8 +7,8 @@ namespace Services.Rpg
 {
 	/// <summary>
 	/// Lays out a world from its stub: a square grid of zones, ZoneBlockSize terrain blocks each,
-	/// with exits between neighbours, plus any extra zones the game adds. Zone ids start at 2
-	/// (1 stands for no zone). The world and its zone list are saved.
+	/// with exits between neighbours, plus any extra zones the game adds. Grid zone ids start at 2
+	/// (0 and 1 are extra zones). The world and its zone list are saved.
 	/// </summary>
 	public class WorldGenService : IWorldGenService, IService
 	{
@@ -189,10 +189,16 @@ namespace Services.Rpg
 		}
 
 		/// <summary>
-		/// Zones a game adds outside the grid.
+		/// Zones a game adds outside the grid; here the ids below the grid's, which a new character
+		/// can be sent to too.
 		/// </summary>
 		protected virtual void AddExtraZonesToZoneGenList(GameState gs, World world, List<ExtraZoneGenData> list, MyRandom worldRand)
 		{
+			for (int id = 0; id < FirstZoneId; id++)
+			{
+				ZoneType ztype = PickZoneType(gs.data as RpgGameData, worldRand);
+				list.Add(new ExtraZoneGenData() { ZoneId = id, ZoneTypeId = ztype != null ? ztype.Id : 0, ExtraSeed = id + 1 });
+			}
 		}
 
 		/// <summary>
