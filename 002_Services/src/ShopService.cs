@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Common;
 using Domain;
 using Domain.Rpg;
@@ -103,6 +104,12 @@ namespace Services
 				return new Result("You don't have enough " + currServ.GetCurrencyName(gs, si.CurrencyTypeId), false);
 			}
 			FindPurchase(gs.ch, si.Id, true).Quantity += quantity;
+			RpgCharacter rch = gs.ch as RpgCharacter;
+			if (gs.room != null && rch != null)
+			{
+				// The room's copy of the character is stored through its pending commands.
+				rch.AddUpdateCommand(comm.Name, null, new Dictionary<string, string>() { { "shopitemid", shopItemId.ToString() }, { "quantity", quantity.ToString() } });
+			}
 
 			bool giveHere = gs.IsServer || !gs.fact.GetInstance<ClientLoginService>().AreLoggedIn(gs);
 			if (si.EntityTypeId == EntityService.CurrencyEntityTypeId)

@@ -28,8 +28,8 @@ namespace Games.Tests
 			Assert.Contains("Enter the World", p.Do("click SignUp SignUpButton"));
 			if (money > 0)
 			{
-				// The test's own grant: new characters have no money.
-				p.GS.fact.GetInstance<CurrencyService>().AddCurrency(p.GS, 2, money, 0, 0, 0, money, "test");
+				// The test's own grant, in the game server's store: new characters have no money.
+				p = srv.Give<Domain.Genrpg.GenrpgUser, Domain.Genrpg.GenrpgCharacter>(p, (u, c) => c.Currencies.Add(new CharacterCurrency() { CurrencyTypeId = 2, Quantity = money }));
 			}
 			p.Do("click MainMenu NewGameButton");
 			for (int i = 0; i < 3000 && (UnityZoneGenService.MovingToZone || PlayerObject.Get() == null || PlayerObject.Get().transform.position.x == 0f); i++)
@@ -157,6 +157,11 @@ namespace Games.Tests
 				// The room's changes stored on the game server meanwhile tell nothing more.
 				Wait(() => !p.GS.fact.GetInstance<ClientCommandService>().HaveCommands());
 				Assert.DoesNotContain("You don't have that item", Chat());
+
+				// Logged out and in again: the money spent and the sword bought are kept.
+				p = p.Resume();
+				Assert.Contains("label MoneyText: 10 ", p.Screens);
+				Assert.Equal("Rusty Sword", Assert.Single(((RpgCharacter)p.GS.ch).GetItems().Items).Name);
 			}
 			Assert.Empty(Debug.Errors);
 		}
