@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Domain;
 using Domain.Rpg;
@@ -35,6 +36,7 @@ namespace Games.Tests
 		private static PlayerRun SignUp(ServerRun srv, string name)
 		{
 			PlayerRun p = new PlayerRun("GenrpgMain", null, srv.SiteUrl("Genrpg"));
+			Assert.Contains("label OrText: OR\n", p.Screens);
 			p.Do("click Login SignUpButton");
 			p.Do("type SignUp 1ScreenNameInput " + name);
 			p.Do("type SignUp 2EmailInput " + name.ToLower() + "@example.com");
@@ -106,7 +108,7 @@ namespace Games.Tests
 			using (ServerRun srv = new ServerRun("Genrpg"))
 			{
 				PlayerRun p = SignUp(srv, "Gina");
-				// A new character gets a random zone number below 500; the world's zones are 2 to 530.
+				// A new character gets a random zone number below 500; the world's zones are 0 to 530.
 				((RpgCharacter)p.GS.ch).ZoneId = 200;
 				StringWriter log = new StringWriter();
 				TextWriter oldOut = Debug.Output;
@@ -152,6 +154,19 @@ namespace Games.Tests
 				GameState gs = p.GS;
 				Assert.DoesNotContain("[Loading]", s);
 				Assert.Contains("label ZoneNameText: " + gs.zone.Name, s);
+				// The player's plate names the user; the trees and rocks of the zone type stand in it.
+				Assert.Contains("): Gina\n", s);
+				RpgGameData rd = (RpgGameData)gs.data;
+				int trees = 0, rocks = 0;
+				foreach (GameObject root in EngineLoop.Roots())
+				{
+					foreach (ObjectFader f in root.GetComponentsInChildren<ObjectFader>(true))
+					{
+						trees += rd.TreeTypes.Any(t => t.Name == f.name) ? 1 : 0;
+						rocks += rd.RockTypes.Any(r => r.Name == f.name) ? 1 : 0;
+					}
+				}
+				Assert.True(trees > 0 && rocks > 0, trees + " trees, " + rocks + " rocks");
 				Assert.Equal(((RpgCharacter)gs.ch).ZoneId, gs.zone.Id);
 				Vector3 start = player.transform.position;
 				Assert.Equal(gs.zd.SampleHeight(start.x, 0, start.z), start.y, 1);
@@ -212,6 +227,13 @@ namespace Games.Tests
 				Assert.Contains("[MainMenu]", s);
 				Assert.Contains("ChatLogText: Couldn't find zone in this world.", s);
 				Assert.DoesNotContain("[Loading]", s);
+
+				// Zones 0 and 1, below the grid's ids, which a new character may be given too, exist.
+				((RpgCharacter)gs.ch).ZoneId = 1;
+				p.Do("click MainMenu NewGameButton");
+				Arrive(gs);
+				Assert.Equal(1, gs.zone.Id);
+				p.Do("click HUD HomeButton");
 
 				// The first zone of the grid: exits east and north; the player comes in at the north.
 				((RpgCharacter)gs.ch).ZoneId = 2;
