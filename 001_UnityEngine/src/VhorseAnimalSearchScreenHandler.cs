@@ -63,8 +63,14 @@ public class VhorseAnimalSearchScreenHandler : ScreenHandler
 		
 			SetText("HorseNameInput",string.Empty);
 
+			SetText("AnimalIdInput",string.Empty);
+
+			SetText("PlayerIdInput",string.Empty);
+
 			Domain.IScreenService ss = gs.fact.GetInstance<Domain.IScreenService>();
-			ss.SetChecked(gs,"EventSearch","CompleteInput", false);				
+			ss.SetChecked(gs,"AnimalSearch","OnSaleInput", false);
+			ss.SetChecked(gs,"AnimalSearch","ForStudInput", false);
+			ss.SetChecked(gs,"AnimalSearch","MyHorseInput", false);
 		
 		}
 		

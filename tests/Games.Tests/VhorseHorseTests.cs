@@ -44,7 +44,11 @@ namespace Games.Tests
 				string s = a.Do("click AnimalSearch SearchAnimalButton");
 				Assert.Contains("Header: 1 Results", s);
 				Assert.Contains("bViewHorseLabel" + id + ": 15Yr 0Mo", s);
+				a.Do("check AnimalSearch ForStudInput true");
+				a.Do("type AnimalSearch PlayerIdInput " + (a.GS.user.DatabaseId + 1));
 				Assert.Contains("HorseNameInput: \"\"", a.Do("click AnimalSearch ClearButton"));
+				// Cleared, the search lists every horse: the four core horses and Bessie.
+				Assert.Contains("Header: 5 Results", a.Do("click AnimalSearch SearchAnimalButton"));
 				a.Do("type AnimalSearch AgeMinInput 16");
 				Assert.Contains("Header: 0 Results", a.Do("click AnimalSearch SearchAnimalButton"));
 			}
