@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Domain;
 using Domain.Vhorse;
 using Services;
@@ -245,8 +246,10 @@ namespace Games.Tests
 		{
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
-				PlayerRun a = Give(srv, PlayerRun.NewUser(srv, "Vhorse", "Alicea"), 100000, 1);
-				long[] pair = Pair(a);
+				PlayerRun a = Give(srv, PlayerRun.NewUser(srv, "Vhorse", "Alicea"), 100000, 2);
+				// An Arabian mare and a Thoroughbred stallion, named so that each is first in its list.
+				long mare = Name(a, Pair(a, "Arabian")[1], "Bella");
+				long stallion = Name(a, Pair(a)[0], "Ace");
 				a.Do("click HUD RanchButton");
 				Assert.Contains("ErrorText: You aren't a subscriber or don't have any breedings left!", Breed(a));
 				a = Give(srv, a, 100001, 1);
@@ -258,10 +261,14 @@ namespace Games.Tests
 				TakeTurns(a, 12);
 				a.Do("click HUD RanchButton");
 				Assert.Contains("ErrorText: Animals succesfully bred!", Breed(a));
-				Animal foal = a.GS.fullAnimals.Select(f => f.Data).Single(x => x.MotherId == pair[1]);
-				Assert.Equal(pair[0], foal.FatherId);
+				Animal foal = a.GS.fullAnimals.Select(f => f.Data).Single(x => x.MotherId == mare);
+				Assert.Equal(stallion, foal.FatherId);
+				Assert.Equal(79, Stored(srv, foal.Id).BreedTypeId);
 				Assert.Equal(-12, Stored(srv, foal.Id).Age);
-				Assert.True(Stored(srv, pair[1]).BreedingVal > 0);
+				Assert.True(Stored(srv, mare).BreedingVal > 0);
+				string s = a.ShowHorse(foal.Id);
+				Assert.Contains("ViewHorseButton" + stallion + ": Sire: Ace", s);
+				Assert.Contains("ViewHorseButton" + mare + ": Dam: Bella", s);
 			}
 		}
 
@@ -333,19 +340,36 @@ namespace Games.Tests
 		}
 
 		/// <summary>
-		/// Buys a Thoroughbred foundation pair from the ranch profile; the stallion's and the mare's
-		/// ids.
+		/// Buys a foundation pair of the breed from the ranch profile, scrolling the breed list down
+		/// to it; the stallion's and the mare's ids.
 		/// </summary>
-		private static long[] Pair(PlayerRun p)
+		private static long[] Pair(PlayerRun p, string breed = "Thoroughbred")
 		{
+			int had = p.GS.fullAnimals.Count;
 			p.Do("click HUD RanchButton");
-			p.Do("click PlayerShow FoundationPairButton");
-			p.Do("click BuyFoundies BreedText15");
+			string s = p.Do("click PlayerShow FoundationPairButton");
+			Regex row = new Regex("button (BreedText\\d+): " + breed + "$", RegexOptions.Multiline);
+			for (int i = 0; i < 3 && !row.IsMatch(s); i++)
+			{
+				s = p.Do("click BuyFoundies BreedBottomButton");
+			}
+			p.Do("click BuyFoundies " + row.Match(s).Groups[1].Value);
 			Assert.Contains("ErrorText: Foundation Pair Created", p.Do("click BuyFoundies FoundationPairButton"));
 			p.Do("click BuyFoundies CloseButton");
 			p.Do("click PlayerShow CloseButton");
-			Animal[] pair = p.GS.fullAnimals.Select(f => f.Data).Where(x => x.MotherId == Services.Vhorse.AnimalBreedingService.FoundationMotherId).ToArray();
+			Animal[] pair = p.GS.fullAnimals.Skip(had).Select(f => f.Data).ToArray();
 			return new long[] { pair.Single(x => !x.HasFlag(AnimalFlag.Female)).Id, pair.Single(x => x.HasFlag(AnimalFlag.Female)).Id };
+		}
+
+		/// <summary>
+		/// Names the horse on its page; its id.
+		/// </summary>
+		private static long Name(PlayerRun p, long id, string name)
+		{
+			p.ShowHorse(id);
+			p.Do("type AnimalShow AnimalNameInput " + name);
+			Assert.Contains("Header: " + name, p.Do("click AnimalShow SaveName"));
+			return id;
 		}
 
 		private static void TakeTurns(PlayerRun p, int turns)

@@ -269,6 +269,8 @@ namespace Services.Vhorse
 			IVhorseEventDataService eds = gs.fact.GetInstance<IVhorseEventDataService>();
 			result.Events = eds.LoadAnimalEvents(gs,animalId);
 			result.Data.PublicView = this.LoadViewingChar(gs,result.Data.OwnerId,result.Data.ChId);
+			result.Data.FatherName = repo.Load(result.Data.FatherId.ToString())?.Name;
+			result.Data.MotherName = repo.Load(result.Data.MotherId.ToString())?.Name;
 			result.AnimalBids = this.LoadAnimalBids(gs, animalId);
 			
 			return result;
