@@ -13,6 +13,8 @@ public class HorseMovementController : PlayerController {
 
     public override void InnerStart() {
         base.InnerStart();
+        // The rider turns at the player's speed, not at the monsters' base turn speed.
+        RotateSpeed = WASDMovementInputs.RotateSpeed;
         SetSpeedsBasedOnStats();
     }
 

@@ -141,9 +141,10 @@ namespace Games.Tests
 				p.Do("key W");
 				p.Do("key W");
 				Assert.Equal("canter", mc.GetAnimBasedOnSpeed(mc.currMoveSpeed));
+				// D held for a second turns the rider a visible amount.
 				float heading = rider.transform.eulerAngles.y;
-				p.Do("key D");
-				Assert.NotEqual(heading, rider.transform.eulerAngles.y);
+				GenrpgWorldTests.Hold(KeyCode.D, () => false, 60);
+				Assert.InRange((rider.transform.eulerAngles.y - heading + 360f) % 360f, 5f, 90f);
 				Assert.NotNull(GameObject.Find("TheSun").GetComponent<SunScript>());
 			}
 		}
