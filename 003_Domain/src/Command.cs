@@ -30,18 +30,21 @@ namespace Domain
 			Vars[key.ToLower()] = value;
 		}
 
+		/// <summary>
+		/// A missing value reads as an empty string.
+		/// </summary>
 		public string GetVar(string key)
 		{
 			if (key == null || Vars == null)
 			{
-				return null;
+				return "";
 			}
 			string val;
 			if (Vars.TryGetValue(key.ToLower(), out val))
 			{
 				return val;
 			}
-			return null;
+			return "";
 		}
 
 		public int GetInt(string key)

@@ -95,7 +95,7 @@ namespace Games.Tests
 			comm.SetVar("AnimalId", "42");
 			Assert.Equal("42", comm.GetVar("animalid"));
 			Assert.Equal(42, comm.GetLong("ANIMALID"));
-			Assert.Null(comm.GetVar("other"));
+			Assert.Equal("", comm.GetVar("other"));
 		}
 
 		[Fact]

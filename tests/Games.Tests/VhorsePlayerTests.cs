@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Domain;
+using Domain.Guilds;
 using Domain.Rpg;
 using Domain.Vhorse;
 using UnityPlayer;
@@ -68,19 +69,30 @@ namespace Games.Tests
 		}
 
 		[Fact]
-		public void AnotherPlayersProfileOpensFromTheirHorse()
+		public void AnotherPlayersProfileOpensFromTheirHorseAndClub()
 		{
+			Debug.Errors.Clear();
 			using (ServerRun srv = new ServerRun("Vhorse"))
 			{
 				PlayerRun b = PlayerRun.NewUser(srv, "Vhorse", "Bobby");
 				long horse = b.ClaimHorse().Id;
 				long bId = b.GS.user.DatabaseId;
+				// Bobby also owns a club (the test's own setup, through the server's code).
+				ServerFixture fx = new ServerFixture("Vhorse", srv.Repo);
+				fx.Run1(fx.PayStored(b.GS.user.Id, 0, 100, true), "CreateGuild", new Guild() { Name = "Riders", OwnerId = bId, GuildTypeId = 1 });
 				PlayerRun a = PlayerRun.NewUser(srv, "Vhorse", "Alicea");
 				string s = ViewOwnerOf(a, horse);
 				Shows("MyNameText: operated by Bobby (#" + bId + ")", s);
 				Shows("FriendsButton: Add Friend", s);
 				Assert.DoesNotContain("InventoryButton", s);
+
+				// The same profile opens from the Owner button of Bobby's club.
+				a.Do("click PlayerShow CloseButton");
+				a.Do("click HUD GuildsButton");
+				a.Do("click GuildSearch SearchGuildsButton");
+				Shows("MyNameText: operated by Bobby (#" + bId + ")", a.Do("click GuildList OwnerDetails" + bId));
 			}
+			Assert.Empty(Debug.Errors);
 		}
 
 		[Fact]
