@@ -131,7 +131,10 @@ namespace Services
 			}
 			// The client's HUD shows the new balance.
 			gs.Dispatch("HUD");
-			return new Result() { Ok = true, Msg = "You bought " + si.Name };
+			// The balance left here goes with the answer, so a client that did not pay itself ends
+			// with the server's.
+			return new Result() { Ok = true, Msg = "You bought " + si.Name,
+				Data = new CharacterCurrency() { CurrencyTypeId = si.CurrencyTypeId, Quantity = currServ.GetQuantity(gs, si.CurrencyTypeId) } };
 		}
 
 		/// <summary>

@@ -233,6 +233,7 @@ namespace Games.Tests
 				VhorseCharacter ch1 = StoredChar(srv, a);
 				Assert.Equal("Western Saddle", ch1.GetItems().GetItem("11-1").Name);
 				Assert.Equal(600, ch1.Currencies.Find(c => c.CurrencyTypeId == 2).Quantity);
+				Shows("MoneyText: 600 Money", a.Do("show"));
 
 				a.Do("click StoreItem CloseButton");
 				a.Do("click StoreCategory CloseButton");
