@@ -14,7 +14,9 @@ public class HorseMovementController : PlayerController {
     public override void InnerStart() {
         base.InnerStart();
         // The rider turns at the player's speed, not at the monsters' base turn speed.
-        RotateSpeed = WASDMovementInputs.RotateSpeed;
+        if (gameObject == PlayerObject.Get()) {
+            RotateSpeed = WASDMovementInputs.RotateSpeed;
+        }
         SetSpeedsBasedOnStats();
     }
 
