@@ -13,6 +13,10 @@ public class HorseMovementController : PlayerController {
 
     public override void InnerStart() {
         base.InnerStart();
+        // The rider turns at the player's speed, not at the monsters' base turn speed.
+        if (gameObject == PlayerObject.Get()) {
+            RotateSpeed = WASDMovementInputs.RotateSpeed;
+        }
         SetSpeedsBasedOnStats();
     }
 
