@@ -184,8 +184,9 @@ namespace Games.Tests
 		/// <summary>
 		/// Clicks on the monster where the camera shows it and nothing stands before it; while the
 		/// player's own avatar hides it, the player turns a little (D, then A) as a user would.
+		/// Returns what the player shows then.
 		/// </summary>
-		private static void ClickOn(PlayerRun p, GameObject go)
+		internal static string ClickOn(PlayerRun p, GameObject go)
 		{
 			Camera cam = GameObject.Find("MainCamera").GetComponent<Camera>();
 			float[] offs = { 0f, 0.7f, -0.7f };
@@ -207,14 +208,14 @@ namespace Games.Tests
 							RaycastHit hit;
 							if (Physics.Raycast(cam.ScreenPointToRay(pt), out hit, 1000) && hit.collider.gameObject == go)
 							{
-								p.Do("drag " + pt.x + "," + pt.y + " " + pt.x + "," + pt.y);
-								return;
+								return p.Do("drag " + pt.x + "," + pt.y + " " + pt.x + "," + pt.y);
 							}
 						}
 					}
 				}
 			}
 			Assert.Fail(go.name + " is hidden");
+			return null;
 		}
 
 		[Fact]

@@ -94,7 +94,7 @@ namespace Games.Tests
 				Move(p, "MainMenu", "NewGameButton");
 				Until(() => InSight(p) != null);
 				GameObject wild = InSight(p);
-				string s = ClickInWorld(wild);
+				string s = ClickInWorld(p, wild);
 				Assert.Contains("[AnimalShow]", s);
 				Assert.Contains("button CatchButton: Catch", s);
 				p.Do("click AnimalShow CatchButton");
@@ -110,7 +110,7 @@ namespace Games.Tests
 				// With no catch left, a wild horse offers none.
 				Until(() => InSight(p) != null);
 				GameObject other = InSight(p);
-				s = ClickInWorld(other);
+				s = ClickInWorld(p, other);
 				Assert.Contains("[AnimalShow]", s);
 				Assert.DoesNotContain("CatchButton", s);
 			}
@@ -387,19 +387,16 @@ namespace Games.Tests
 		}
 
 		/// <summary>
-		/// Turns the rider to face the object, then clicks it where it shows (a press and release of
-		/// the mouse on the same point), as a user who rode up to it would.
+		/// Turns the rider to face the object, then clicks it where it shows and nothing stands
+		/// before it, as a user who rode up to it would.
 		/// </summary>
-		private static string ClickInWorld(GameObject target)
+		private static string ClickInWorld(PlayerRun p, GameObject target)
 		{
 			GameObject rider = PlayerObject.Get();
 			Vector3 to = target.transform.position - rider.transform.position;
 			rider.transform.rotation = Quaternion.Euler(0f, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg, 0f);
 			EngineLoop.RunFrame();
-			Vector3 pos;
-			Assert.True(UIDriver.ScreenPoint(target, out pos));
-			string point = Mathf.RoundToInt(pos.x) + "," + Mathf.RoundToInt(pos.y);
-			return UnityPlayer.Player.Run("drag " + point + " " + point);
+			return GenrpgPlayTests.ClickOn(p, target);
 		}
 
 		/// <summary>
