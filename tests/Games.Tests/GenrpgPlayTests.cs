@@ -104,6 +104,7 @@ namespace Games.Tests
 				float heading = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg;
 				return Math.Abs(((heading - pl.transform.eulerAngles.y) % 360 + 540) % 360 - 180);
 			};
+			GenrpgWorldTests.Hold(KeyCode.D, () => off() < 2f, 400);
 			for (int tries = 0; tries < 10 && Flat(pl.transform.position, target.transform.position) > near; tries++)
 			{
 				GenrpgWorldTests.Hold(KeyCode.D, () => off() < 2f, 400);
@@ -239,6 +240,8 @@ namespace Games.Tests
 				ClickOn(p, mob.gameObject);
 				Told("You cast Firebolt");
 				Told("You hit " + name + " for 25.");
+				// The hit monster may have moved; the player faces it again.
+				WalkTo(mob.gameObject, 12f);
 				Shows(name + "\n75/100 HP", p);
 
 				for (int shots = 0; shots < 6 && mob.WorldObject != null; shots++)
