@@ -92,8 +92,7 @@ namespace Games.Tests
 				fx.fact.GetInstance<ICharacterService>().Save(gs.ch, srv.Repo);
 				p = p.Resume();
 				Move(p, "MainMenu", "NewGameButton");
-				Until(() => InSight(p) != null);
-				GameObject wild = InSight(p);
+				GameObject wild = RideUpToWild(p);
 				string s = ClickInWorld(p, wild);
 				Assert.Contains("[AnimalShow]", s);
 				Assert.Contains("button CatchButton: Catch", s);
@@ -108,8 +107,7 @@ namespace Games.Tests
 				Assert.Equal(2, fx.fact.GetInstance<IAnimalDataService>().LoadUserAnimals(gs, gs.user.DatabaseId, gs.ch.Id).Count);
 				p.Do("click AnimalShow CloseButton");
 				// With no catch left, a wild horse offers none.
-				Until(() => InSight(p) != null);
-				GameObject other = InSight(p);
+				GameObject other = RideUpToWild(p);
 				s = ClickInWorld(p, other);
 				Assert.Contains("[AnimalShow]", s);
 				Assert.DoesNotContain("CatchButton", s);
@@ -367,12 +365,25 @@ namespace Games.Tests
 		}
 
 		/// <summary>
-		/// A wild horse that shows (near the rider), or null.
+		/// The wild horse nearest the rider, once it shows. The zone's wild horses roam all of it and
+		/// show only near the rider, so the rider is set down a few steps from it first, as a user
+		/// rides up to one.
 		/// </summary>
-		private static GameObject InSight(PlayerRun p)
+		private static GameObject RideUpToWild(PlayerRun p)
 		{
-			IWorldMonster m = Wild(p).FirstOrDefault(w => w.WorldObject != null && ((GameObject)w.WorldObject).activeSelf);
-			return m != null ? (GameObject)m.WorldObject : null;
+			Transform rider = PlayerObject.Get().transform;
+			Until(() => Wild(p).Any(w => w.WorldObject != null));
+			GameObject wild = Wild(p).Where(w => w.WorldObject != null).Select(w => (GameObject)w.WorldObject)
+				.OrderBy(go => Flat(go.transform.localPosition - rider.localPosition).magnitude).First();
+			Vector3 at = wild.transform.localPosition + Flat(rider.localPosition - wild.transform.localPosition).normalized * 10f;
+			rider.localPosition = new Vector3(at.x, p.GS.zd.SampleHeight(at.x, 0, at.z), at.z);
+			Until(() => wild.activeSelf);
+			return wild;
+		}
+
+		private static Vector3 Flat(Vector3 v)
+		{
+			return new Vector3(v.x, 0f, v.z);
 		}
 
 		private static long AnimalOf(IWorldMonster m)
