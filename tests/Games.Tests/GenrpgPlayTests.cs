@@ -87,7 +87,7 @@ namespace Games.Tests
 			}
 		}
 
-		private static float Flat(Vector3 a, Vector3 b)
+		internal static float Flat(Vector3 a, Vector3 b)
 		{
 			return Vector3.Distance(new Vector3(a.x, 0, a.z), new Vector3(b.x, 0, b.z));
 		}

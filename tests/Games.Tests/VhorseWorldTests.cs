@@ -374,16 +374,13 @@ namespace Games.Tests
 			Transform rider = PlayerObject.Get().transform;
 			Until(() => Wild(p).Any(w => w.WorldObject != null));
 			GameObject wild = Wild(p).Where(w => w.WorldObject != null).Select(w => (GameObject)w.WorldObject)
-				.OrderBy(go => Flat(go.transform.localPosition - rider.localPosition).magnitude).First();
-			Vector3 at = wild.transform.localPosition + Flat(rider.localPosition - wild.transform.localPosition).normalized * 10f;
+				.OrderBy(go => GenrpgPlayTests.Flat(go.transform.localPosition, rider.localPosition)).First();
+			Vector3 back = rider.localPosition - wild.transform.localPosition;
+			back.y = 0f;
+			Vector3 at = wild.transform.localPosition + back.normalized * 10f;
 			rider.localPosition = new Vector3(at.x, p.GS.zd.SampleHeight(at.x, 0, at.z), at.z);
 			Until(() => wild.activeSelf);
 			return wild;
-		}
-
-		private static Vector3 Flat(Vector3 v)
-		{
-			return new Vector3(v.x, 0f, v.z);
 		}
 
 		private static long AnimalOf(IWorldMonster m)
