@@ -66,7 +66,7 @@ public class UnityRoomManager<R> : BaseRoomManager<R> where R : IRoom, new()
             if (chIn.UpdateCommands != null && chIn.UpdateCommands.Count > 0)
             {
                 ClientCommandService ccs = ugs.fact.GetInstance<ClientCommandService>();
-                ccs.GetData(ugs, chIn.UpdateCommands, true);
+                ccs.StoreData(ugs, chIn.UpdateCommands);
                 chIn.UpdateCommands = new List<Command>();
             }
         }      

@@ -46,7 +46,16 @@ namespace Services
 			return Send(gs, comms, innerSend);
 		}
 
-		private bool Send(GameState gs, IList<Command> comms, bool innerSend)
+		/// <summary>
+		/// Sends changes already made and told here (a zone room's) for the server to store; its
+		/// answers are not handled again.
+		/// </summary>
+		public virtual bool StoreData(GameState gs, IList<Command> comms)
+		{
+			return Send(gs, comms, true, true);
+		}
+
+		private bool Send(GameState gs, IList<Command> comms, bool innerSend, bool store = false)
 		{
 			if (gs == null || gs.fact == null || comms == null)
 			{
@@ -91,7 +100,7 @@ namespace Services
 				_pending.AddRange(list);
 				_pendingSince = DateTime.UtcNow;
 			}
-			return Post(gs, list);
+			return Post(gs, list, store);
 		}
 
 		/// <summary>
@@ -190,7 +199,7 @@ namespace Services
 			return true;
 		}
 
-		private bool Post(GameState gs, List<Command> list)
+		private bool Post(GameState gs, List<Command> list, bool store = false)
 		{
 			string env = gs.settings != null ? gs.settings.Find("Env") : null;
 			string url = gs.settings != null ? gs.settings.Find(env + "SiteUrl") : null;
@@ -211,7 +220,7 @@ namespace Services
 			}
 			gs.Log("Send To Server: " + CommandNames(list));
 			string postData = new CommandResultSerializer().SerializeCommands(list);
-			www.GetData(gs, url, postData, OnServerText);
+			www.GetData(gs, url, postData, store ? (ClientStringCallback)OnStored : OnServerText);
 			return true;
 		}
 
@@ -234,6 +243,11 @@ namespace Services
 			{
 				HandleResults(gs, results);
 			}
+		}
+
+		private void OnStored(GameState gs, string text, string uri, Exception ex, Action<GameState, IList<Result>> resultHandler)
+		{
+			OnServerText(gs, string.Empty, uri, ex, resultHandler);
 		}
 
 		private void NoteSendTime(List<Command> list)

@@ -155,9 +155,13 @@ namespace Games.Tests
 				Told("You take off Rusty Sword");
 				Assert.Empty(ch.GetItems().Equipment);
 				Assert.DoesNotMatch("label EquipSlotLabel3: Main Hand\\s+button Item", s);
-				// The room's changes stored on the game server meanwhile tell nothing more.
+				// The room's changes stored on the game server meanwhile tell nothing more: each line is told once.
 				Wait(() => !p.GS.fact.GetInstance<ClientCommandService>().HaveCommands());
 				Assert.DoesNotContain("You don't have that item", Chat());
+				foreach (string line in new[] { "You bought Rusty Sword", "You get Rusty Sword.", "You equip Rusty Sword", "You take off Rusty Sword" })
+				{
+					Assert.Single(Regex.Matches(Chat(), Regex.Escape(line)));
+				}
 
 				// Logged out and in again: the money spent and the sword bought are kept.
 				p = p.Resume();

@@ -4,8 +4,7 @@ namespace Services.Commands
 {
 	/// <summary>
 	/// The server's answer to equipping an item: what was put on. A refusal is not told here: the
-	/// client checks the slot before it asks, and the web server, given the changes of a zone room
-	/// on the device to store, lacks the items found there.
+	/// client checks the slot before it asks.
 	/// </summary>
 	public class EquipItemHandler : IResultHandler, ISetupDictionary
 	{
