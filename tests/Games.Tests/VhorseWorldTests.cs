@@ -395,14 +395,15 @@ namespace Games.Tests
 		}
 
 		/// <summary>
-		/// Turns the rider to face the object, then clicks it where it shows and nothing stands
+		/// Turns the rider towards the object, then clicks it where it shows and nothing stands
 		/// before it, as a user who rode up to it would.
 		/// </summary>
 		private static string ClickInWorld(PlayerRun p, GameObject target)
 		{
 			GameObject rider = PlayerObject.Get();
 			Vector3 to = target.transform.position - rider.transform.position;
-			rider.transform.rotation = Quaternion.Euler(0f, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg, 0f);
+			// A little to one side, so the rider's own avatar does not stand before it.
+			rider.transform.rotation = Quaternion.Euler(0f, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg + 30f, 0f);
 			EngineLoop.RunFrame();
 			return GenrpgPlayTests.ClickOn(p, target);
 		}
