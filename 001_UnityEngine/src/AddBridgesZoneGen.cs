@@ -355,7 +355,7 @@ public class AddBridgesZoneGen : IZoneGenerator
 								continue;
 							}
 
-							if (wx >= 0 && wy >= 0 && wx < gs.zd.hwid - 2 && wy < gs.zd.hhgt - 2)
+							if (bt != null && wx >= 0 && wy >= 0 && wx < gs.zd.hwid - 2 && wy < gs.zd.hhgt - 2)
 							{
 								gs.zd.worldObjects [wy, wx] = 3000 + bt.Id;
 
@@ -456,8 +456,8 @@ public class AddBridgesZoneGen : IZoneGenerator
 
 											gs.zd.heights [x, y] = MathUtils.Clamp(hep, gs.zd.heights [x, y], hep + level);
 
-											gs.zd.ClearAlphasAt (gs, x, y);
-											gs.zd.alphas [x, y, 2] = 1; // mud
+											gs.zd.ClearAlphasAt (gs, ax, ay);
+											gs.zd.alphas [ax, ay, 2] = 1; // mud
 
 											continue;
 										}
@@ -596,7 +596,7 @@ public class AddBridgesZoneGen : IZoneGenerator
 								continue;
 							}
 							
-							if (wx >= 0 && wy >= 0 && wx < gs.zd.hwid - 2 && wy < gs.zd.hhgt - 2)
+							if (bt != null && wx >= 0 && wy >= 0 && wx < gs.zd.hwid - 2 && wy < gs.zd.hhgt - 2)
 							{
 								gs.zd.worldObjects [wy, wx] = 3000 + bt.Id;
 								
