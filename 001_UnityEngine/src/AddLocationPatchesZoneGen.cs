@@ -208,7 +208,7 @@ public class AddLocationPatchesZoneGen : IZoneGenerator {
 						// x, z and w add up to 1, so the new weights form a full blend: x on
 						// channel 1, z on channel 3, the rest on channel 0.
 						float y = 1 - x;
-						float z = MathUtils.FloatRange(0, x, ran);
+						float z = MathUtils.FloatRange(0, y, ran);
 						float w = y - z;
 
 						float[] oldAlphas = new float[4];
@@ -321,7 +321,7 @@ public class AddLocationPatchesZoneGen : IZoneGenerator {
 					if (yi < 0 || yi >= gs.zd.hhgt) continue;
 					int dyy = Math.Abs(yi - locY);
 					
-					float alpha = gs.zd.alphas[xi, yi, 2];
+					float alpha = (xi < awid && yi < ahgt) ? gs.zd.alphas[xi, yi, 2] : 0;
 					
 					float sa = 1 - MathUtils.GetSmoothScalePercent(2, 6, gs.zd.GetDistanceToRoad(xi, yi));
 					
