@@ -98,7 +98,7 @@ public class AddLowerAreasZoneGen : IZoneGenerator {
 				bool tooClose = false;
 				foreach (MyPoint other in currentLoweredAreas) {
 					// Remember that other.Y is the Z-position:
-					if (Math.Sqrt((i - other.X) * (i - other.X) + (j - other.Y) * (j - other.Y)) < chunk*2) {
+					if (Math.Sqrt((i * chunk - other.X) * (i * chunk - other.X) + (j * chunk - other.Y) * (j * chunk - other.Y)) < chunk*2) {
 						tooClose = true;
 						break;
 					}
