@@ -37,8 +37,8 @@ public class AddRampsZoneGen : IZoneGenerator
             for (int n = 0; n < 5; n++) {
                 if (numRamps >= 2) { break; }
                 float per = MathUtils.FloatRange (0.1, 0.9, rand);
-                int sx = (int)((ws.SX + (int)(wdx * per)) * gs.zd.hwid);
-                int sy = (int)((ws.SY + (int)(wdy * per)) * gs.zd.hwid);
+                int sx = (int)((ws.SX + wdx * per) * gs.zd.hwid);
+                int sy = (int)((ws.SY + wdy * per) * gs.zd.hwid);
                 // The wall endpoints are fractions of the zone, so multiplying by hwid gives
                 // heightmap cells; points inside the scaled edge band are skipped.
                 if (sx < rowClear * rowClearScale || sx >= gs.zd.hwid - rowClear * rowClearScale) { continue; }
