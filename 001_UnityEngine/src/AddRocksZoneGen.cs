@@ -331,7 +331,7 @@ public class AddRocksZoneGen : IZoneGenerator
 				float py = gs.zd.SampleHeight((float)px, 1000.0f, (float)pz);
 
 				// Don't place normal rocks below the water line.
-				if (frt == null && py <= gs.zd.WaterHeight)
+				if (!frt.PlacedRocks.Any(p => p.X == x && p.Y == y) && py <= gs.zd.WaterHeight)
 					continue;
 
 				// Yields after every 20th rock so placement spreads over frames. The counter
