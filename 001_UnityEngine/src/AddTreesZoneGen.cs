@@ -235,10 +235,10 @@ private IEnumerator InnerGenerate(GameState gs, Zone zone, ZoneType zoneType, in
         }
         if (index >= 0 && gs.zd.currentZoneType != null)
         {
+            tlist[i] = CopyZoneTreeType(ztt);
             if (index < gs.zd.currentZoneType.TreeTypes.Count)
             {
-                // This writes into the ZoneTreeType objects themselves, which are shared with
-                // zone.TreeTypes; only the list wrapper was copied.
+                // This writes into a local copy of the entry, so zone.TreeTypes is left as it was.
                 tlist[i].TreeTypeId = gs.zd.currentZoneType.TreeTypes[index].TreeTypeId;
             }
             else
@@ -368,7 +368,7 @@ private IEnumerator InnerGenerate(GameState gs, Zone zone, ZoneType zoneType, in
     for (int i = 0; i < fullList.Count; i++)
     {
         FullTreePrototype full = fullList[i];
-        TreeCategory tcat = GetTreeCategoryFromName(categories, full.Name);
+        TreeCategory tcat = (full.treeType != null && full.treeType.IsWaterItem) ? GetTreeCategoryFromName(categories, "Bush") : GetTreeCategoryFromName(categories, full.Name);
         if (tcat == null || tcat.list == null)
         {
             continue;
@@ -453,7 +453,7 @@ private IEnumerator InnerGenerate(GameState gs, Zone zone, ZoneType zoneType, in
         }
 
 	    // Mobile roughly doubles spacing, e.g. skip 12 becomes 26, and skips bushes entirely;
-	    // water items are not bushes by category, so only their prefix decides this.
+	    // water items use the bush category, so they are skipped too.
 	    int skipSize = Math.Max(1, tcat.skipSize);
         if (gs.IsMobile())
         {
@@ -752,7 +752,7 @@ protected void AddTreeListToZone(GameState gs, Zone zone, ZoneType zoneType, int
 			}
             foreach (FullTreePrototype full in toAdd)
             {
-                TreeCategory tcat = GetTreeCategoryFromName(categories, full.Name);
+                TreeCategory tcat = (full.treeType != null && full.treeType.IsWaterItem) ? GetTreeCategoryFromName(categories, "Bush") : GetTreeCategoryFromName(categories, full.Name);
                 AddTreeActual(gs, zone, full, tcat, i, j);
             }
         }
@@ -1227,6 +1227,16 @@ private void OnDownloadTree(GameState gs, StaticWorldObjectStub stub, object obj
       		cc.center += new Vector3(ftp.treeType.ColliderOffsetX, 0, ftp.treeType.ColliderOffsetZ);
       	}
     }
+}
+
+private ZoneTreeType CopyZoneTreeType(ZoneTreeType src)
+{
+    ZoneTreeType copy = new ZoneTreeType();
+    copy.TreeTypeId = src.TreeTypeId;
+    copy.FrequencyScale = src.FrequencyScale;
+    copy.AmplitudeScale = src.AmplitudeScale;
+    copy.ChanceScale = src.ChanceScale;
+    return copy;
 }
 
 private ZoneTreeType GetRandomZoneTreeType(int treeTypeId, MyRandom rand)
