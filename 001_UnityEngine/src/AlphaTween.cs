@@ -120,6 +120,7 @@ public class AlphaTween : BaseBehaviour
 					curColor = curGO.GetComponent<Renderer>().sharedMaterial.color ;
 					curGO.GetComponent<Renderer>().sharedMaterial.color = new Color( curColor.r, curColor.g, curColor.b, 1.0f ) ;
 				}
+				oldSharedMaterial = null ;
 			}
 		}
 		
