@@ -122,7 +122,7 @@ public class CombinatBoardPiece : BoardPiece
             return;
 
         // Layout is skipped while fast moves replay or the AI is trying a move.
-        if ((gs.game != null && gs.game.ShowingFastMoves) || gs.game.TryingAIMove)
+        if (gs.game != null && (gs.game.ShowingFastMoves || gs.game.TryingAIMove))
             return;
 
         CurrLevelShown = piece.Level;
