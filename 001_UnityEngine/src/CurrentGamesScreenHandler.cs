@@ -79,9 +79,9 @@ public class CurrentGamesScreenHandler : PageScreenHandler
 
         GameObjectUtils.DestroyAllChildren(cont);
 
-        // Resets to the unclamped argument, so a negative startPos still starts the loop at the
-        // clamped StartPos while the upper bound uses startPos.
-        StartPos = startPos;
+        // Resets from the argument, clamped again so the loop never starts below zero and the
+        // upper bound uses the same StartPos.
+        StartPos = startPos < 0 ? 0 : startPos;
         // MaxNum counts every non-removed stub, including ones skipped below for an empty id or an
         // invalid user, so paging may show short pages.
         MaxNum = lst.Count ;
@@ -103,7 +103,7 @@ public class CurrentGamesScreenHandler : PageScreenHandler
 
         // Shows at most NumPerPage entries from StartPos; with 4 per page and StartPos 4 that is
         // entries 4 to 7.
-        for (int n = StartPos; n < (startPos + NumPerPage) && n < lst.Count; n++)
+        for (int n = StartPos; n < (StartPos + NumPerPage) && n < lst.Count; n++)
         {
             BaseGameStub stub = lst[n];
             if (string.IsNullOrEmpty(stub.Id))
