@@ -48,9 +48,9 @@ public static class GameObjectUtils
         {
             return null;
         }
-        // A cache hit skips GameObject.Find, so a destroyed entry is returned instead of looking
-        // up a live object of the same name.
-        if (_objCache.ContainsKey(name))
+        // A cache hit skips GameObject.Find unless the cached entry was destroyed, in which case
+        // a live object of the same name is looked up.
+        if (_objCache.ContainsKey(name) && _objCache[name] != null)
         {
             return _objCache[name];
         }
@@ -635,12 +635,12 @@ public static class GameObjectUtils
 
         //bounds modification doesn't affect material scaling (e.g. tiling planes)
         Bounds bounds = sharedMesh.bounds;
-        // The shared mesh's bounds are shrunk around its center: a 1x1 plane has extents 0.5 in x
-        // and z, which become 0.25. The cached mesh is reused, so each call halves the bounds of
-        // every plane sharing it again, after RecalculateBounds first resets them. Only culling
-        // bounds change; vertices and UVs are untouched.
-        bounds.center = new Vector3(bounds.center.x / 2, bounds.center.y / 2, bounds.center.z / 2);
-        bounds.extents = new Vector3(bounds.extents.x / 2, bounds.extents.y / 2, bounds.extents.z / 2);
+        // The shared mesh's bounds are set to the used plane area, leaving out the extra row and
+        // column. The cached mesh is reused, so every plane sharing it gets these bounds again,
+        // after RecalculateBounds first resets them. Only culling bounds change; vertices and UVs
+        // are untouched.
+        bounds.center = Vector3.zero;
+        bounds.extents = new Vector3(width / 2, 0, height / 2);
         sharedMesh.bounds = bounds;
         return plane;
     }
