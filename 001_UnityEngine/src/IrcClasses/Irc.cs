@@ -227,7 +227,7 @@ namespace IrcClasses
                     }
                     // A PRIVMSG addressed to this nick goes to the sender's private window. Any
                     // other PRIVMSG is shown as channel text.
-                    if((m = Regex.Match(s, @"\:(.+?)!.*? PRIVMSG " + ircNick.Trim('@') + " \\:(.*)")).Success)
+                    if((m = Regex.Match(s, @"\:(.+?)!.*? PRIVMSG " + Regex.Escape(ircNick.Trim('@')) + " \\:(.*)")).Success)
                     {
                         OnPmMessage(m.Groups[1].Value, m.Groups[1].Value + ": " + m.Groups[2].Value);
                     }
@@ -276,13 +276,22 @@ namespace IrcClasses
         /// </summary>
         public void Update()
         {
-            if(actions.Count > 0)
+            System.Action next = null;
+            lock(actions)
             {
-                actions.Dequeue()();
+                if(actions.Count > 0)
+                {
+                    next = actions.Dequeue();
+                }
+            }
+            if(next != null)
+            {
+                next();
             }
         }
         private void OnMessage(string m)
         {
+            lock(actions)
             actions.Enqueue(() =>
                 {
 
@@ -294,6 +303,7 @@ namespace IrcClasses
         private void OnPmMessage(string u, string s)
         {
 
+            lock(actions)
             actions.Enqueue(() =>
                 {
 
