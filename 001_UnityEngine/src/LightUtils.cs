@@ -90,7 +90,7 @@ public class LightUtils
     /// </summary>
     public static Color GetOverrideColor(GameState gs, string name, float delta = 0f, int seed = 0)
     {
-        if (gs == null || string.IsNullOrEmpty(name)) return new Color();
+        if (gs == null || gs.zd == null || string.IsNullOrEmpty(name)) return new Color();
         RpgGameData rd = gs.data as RpgGameData;
         if (rd == null) return new Color();
 
@@ -111,7 +111,7 @@ public class LightUtils
                 additionalLight += zo.Scale;
             }
         }
-        // Unlike GetOverrideFloat, gs.zd is not checked for null before this.
+        // As in GetOverrideFloat, gs.zd is checked for null before this.
         additionalLight *= gs.zd.OverrideLightScale;
         if (additionalLight > 1f) additionalLight = 1f;
 
