@@ -7,6 +7,7 @@ public class MGListener : TraceListener
 {
     private int capacity;
     private LinkedList<string> traces;
+    private bool lineOpen;
 
     public MGListener(int capacity)
     {
@@ -18,9 +19,14 @@ public class MGListener : TraceListener
     {
         lock (traces)
         {
-            if (traces.Last == null)
+            if (traces.Last == null || !lineOpen)
             {
+                if (traces.Count >= capacity && traces.Count > 0)
+                {
+                    traces.RemoveFirst();
+                }
                 traces.AddLast(message);
+                lineOpen = true;
                 return;
             }
             traces.Last.Value += message;
@@ -31,6 +37,12 @@ public class MGListener : TraceListener
     {
         lock (traces)
         {
+            if (lineOpen && traces.Last != null)
+            {
+                traces.Last.Value += message;
+                lineOpen = false;
+                return;
+            }
             if (traces.Count >= capacity)
             {
                 traces.RemoveFirst();
