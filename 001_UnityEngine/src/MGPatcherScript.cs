@@ -91,6 +91,8 @@ public class MGPatcherScript : MonoBehaviour
     private string patch_text = string.Empty;
     // статус патчинга
     private bool start_patching = true;
+    // ошибка потока патчинга
+    private volatile System.Exception patch_exception = null;
 
     // формат патчей
     private string format_downloadFiles;
@@ -140,7 +142,7 @@ public class MGPatcherScript : MonoBehaviour
                     chain.ChainPolicy.RevocationFlag = X509RevocationFlag.EntireChain;
                     chain.ChainPolicy.RevocationMode = X509RevocationMode.Online;
                     chain.ChainPolicy.UrlRetrievalTimeout = new TimeSpan(0, 1, 0);
-                    chain.ChainPolicy.VerificationFlags = X509VerificationFlags.AllFlags;
+                    chain.ChainPolicy.VerificationFlags = X509VerificationFlags.NoFlag;
                     bool chainIsValid = chain.Build((X509Certificate2)certificate);
                     if (!chainIsValid)
                     {
@@ -217,7 +219,7 @@ public class MGPatcherScript : MonoBehaviour
     {
         string svr = versions_string;
         string sv = string.Empty;
-        string[] vr = new string[50];
+        string[] vr = new string[versions_string.Count(c => c == '&') + 1];
 
         int qt = 0;
         while (svr.IndexOf('&') != -1)
@@ -422,12 +424,19 @@ public class MGPatcherScript : MonoBehaviour
             if (!Application.isEditor)
             {                
                 Thread Patching = new Thread(() => {
-                    StartPatch(_PATH, Path.Combine(_PATH, patch_filename), (int key, string text, int percent) => {
-                        patch_key = key;
-                        patch_text = text;
-                        patch_progress = percent;
+                    try
+                    {
+                        StartPatch(_PATH, Path.Combine(_PATH, patch_filename), (int key, string text, int percent) => {
+                            patch_key = key;
+                            patch_text = text;
+                            patch_progress = percent;
 
-                    });
+                        });
+                    }
+                    catch (System.Exception ex)
+                    {
+                        patch_exception = ex;
+                    }
                 });
                 Patching.Start();
             }
@@ -438,13 +447,23 @@ public class MGPatcherScript : MonoBehaviour
             Error_.Invoke();
 		}
 
-        while (patch_progress < 100)
+        while (patch_progress < 100 && patch_exception == null)
         {
             if (_PP != null)
                 _PP.StatusUpdate(patch_key, patch_text);
             if (_PP != null)
                 _PP.ProgressBar(patch_progress);
             yield return null;
+        }
+        if (patch_exception != null)
+        {
+            if (_PP != null)
+                _PP.errorText(2, patch_exception);
+            Error_.Invoke();
+            patch_exception = null;
+            patch_progress = 0;
+            start_patching = true;
+            yield break;
         }
         if (_PP != null)
             _PP.StatusUpdate(6, string.Empty);
@@ -571,6 +590,8 @@ public class MGPatcherScript : MonoBehaviour
                                 {
                                     yield return null;
                                 }
+                                if (current_version_string != versions[i])
+                                    break;
                             }
                             else
                             {
@@ -636,11 +657,19 @@ public class MGPatcherScript : MonoBehaviour
         // загрузка патчей для обновления с учетом версий указанных in a version file
         else
         {
-            for (int i = 0; i < versions.Length; i++)
-            {
-                string filename = start_patch_filename + string.Format("{0}_{1}" + format_patch_name, current_version_string.Replace('.', '_'), versions[i].Replace('.', '_'));
-                StartCoroutine(PatchGame(filename, last_version_string));
-            }
+            StartCoroutine(PatchVersionsInOrder());
+        }
+    }
+
+    // последовательное применение патчей по версиям
+    private IEnumerator PatchVersionsInOrder()
+    {
+        for (int i = 0; i < versions.Length; i++)
+        {
+            string filename = start_patch_filename + string.Format("{0}_{1}" + format_patch_name, current_version_string.Replace('.', '_'), versions[i].Replace('.', '_'));
+            yield return StartCoroutine(PatchGame(filename, versions[i]));
+            if (current_version_string != versions[i])
+                yield break;
         }
     }
 
@@ -742,6 +771,7 @@ public class MGPatcherScript : MonoBehaviour
                         if (ent.md5_old != volitalHash)
                         {
                             _PP.errorText(3, tmp);
+                            throw new IOException("Unexpected file contents: " + tmp);
                         }
 
                         string tempFile = Path.GetTempFileName();
