@@ -20,8 +20,8 @@ public class MaterialUtils
         mat.DisableKeyword("_ALPHATEST_ON");
         mat.EnableKeyword("_ALPHABLEND_ON");
         mat.DisableKeyword("_ALPHAPREMULTIPLY_ON");
-        // A queue this high draws after the standard queues.
-        mat.renderQueue = 300000;
+        // The transparent queue draws after opaque geometry.
+        mat.renderQueue = (int)UnityEngine.Rendering.RenderQueue.Transparent;
     }
 
     /// <summary>
@@ -37,7 +37,7 @@ public class MaterialUtils
         mat.DisableKeyword("_ALPHATEST_ON");
         mat.EnableKeyword("_ALPHABLEND_ON");
         mat.DisableKeyword("_ALPHAPREMULTIPLY_ON");
-        mat.renderQueue = 300000;
+        mat.renderQueue = (int)UnityEngine.Rendering.RenderQueue.Transparent;
     }
 
     /// <summary>

@@ -30,6 +30,11 @@ namespace UnityEngine.Rendering
 		Simple = 3
 	}
 
+	public enum RenderQueue
+	{
+		Transparent = 3000
+	}
+
 	public enum ShadowCastingMode
 	{
 		Off = 0,
