@@ -23,8 +23,12 @@ public class MonsterController : MovementController
 		{
 			if (wm == null)
 			{
-				// monst is never assigned here, so the lookup runs on a null object unless it is
+				// Look the monster up on this controller's own object when monst has not been
 				// set elsewhere.
+				if (monst == null)
+				{
+					monst = gameObject;
+				}
 				wm = GameObjectUtils.GetComponentNamed<UnityWorldMonster>(monst, string.Empty);
 			}
 
