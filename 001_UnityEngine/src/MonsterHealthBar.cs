@@ -46,11 +46,12 @@ public class MonsterHealthBar : BaseBehaviour
 
         bool show = dist <= MaxShowDistance;
 
-        // Blanking the text out of range also leaves the cached stats untouched, so coming back
-        // into range only redraws if a stat changed.
+        // Blanking the text out of range also resets the cached stats, so coming back
+        // into range redraws the label.
         if (!show)
         {
             SetHealthBarText(string.Empty);
+            oldCurrHealth = -100L;
             return;
         }
 
@@ -78,7 +79,7 @@ public class MonsterHealthBar : BaseBehaviour
                 // stat changes again.
                 if (health <= 0)
                 {
-                    GameObjectUtils.SetMeshText(gs, me, "HealthText", string.Empty);
+                    SetHealthBarText(string.Empty);
                     return;
                 }
                 txt = monster.GetName(gs) + "\n";
