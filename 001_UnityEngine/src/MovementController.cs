@@ -604,9 +604,10 @@ public class MovementController : BaseBehaviour {
 		if (!IsSwimming() && cc != null && isPlayer) {
 			var st = gs.zd.GetSteepness(endpos.x, endpos.z);
 			if (st > MaxClimbSteepness) {
-				// A short downward ray finding ground under the avatar counts as standing on a
-				// foothold, so the steep slope is not pushed back.
-				climbed = Physics.Raycast(transform.position, Vector3.down, 0.5f);
+				// A short downward ray finding non-terrain ground under the avatar counts as standing
+				// on a foothold, so the steep slope is not pushed back.
+				RaycastHit footHit;
+				climbed = Physics.Raycast(transform.position, Vector3.down, out footHit, 0.5f) && !(footHit.collider is TerrainCollider);
 				if (!climbed) {
 					// now we're too steep... we've tried to climb it
 					var unityData = gs.zd as UnityZoneGenData;
