@@ -53,7 +53,7 @@ public class ObjScreenUtils
 
         Vector3 pos = GetPosFromScreenPercent(gs, go, xpct, ypct);
 
-        go.transform.localPosition = pos;
+        go.transform.position = pos;
     }
 
     /// <summary>
@@ -68,8 +68,8 @@ public class ObjScreenUtils
         }
 
         Rect r = BoundsToScreenRect(go.GetComponent<Renderer>().bounds, cameraName);
-        float scaley = (1 * dy / r.height);
-        float scalex = (1 * dx / r.width);
+        float scaley = (go.transform.localScale.z * dy / r.height);
+        float scalex = (go.transform.localScale.x * dx / r.width);
         // The Y scale is left at 1 and the height scale goes on Z, which suits a flat object lying
         // in the XZ plane.
         go.transform.localScale = new Vector3(scalex, 1, scaley);
