@@ -33,9 +33,12 @@ public class ObjectFader : BaseBehaviour
     void Start()
     {
         SetupInstancedMaterials();
-        TargetAlpha = 0f;
-        CurrAlpha = 0f;
-        SetObjectAlphas(0f);
+        if (TargetAlpha <= 0f)
+        {
+            TargetAlpha = 0f;
+            CurrAlpha = 0f;
+            SetObjectAlphas(0f);
+        }
     }
 
     void SetupInstancedMaterials()
