@@ -91,10 +91,9 @@ public class RpgClientSetupOverride : UnitySetupOverride
                 gs.fact.Inject<WorldTerrainPatchManager>(new WorldTerrainPatchManager(ugs));
                 gs.fact.Inject<WorldStaticObjectManager>(new WorldStaticObjectManager(ugs));
             }
+            gs.fact.Inject<IClientConnectorService>(new GenrpgClientConnectorService());
         }
 
-        // Unlike the block above, this line does not check gs.fact for null.
-        gs.fact.Inject<IClientConnectorService>(new GenrpgClientConnectorService());
         IList<string> layers = GetSetupLayers();
         if(layers != null && layers.Count > 0)
         {
