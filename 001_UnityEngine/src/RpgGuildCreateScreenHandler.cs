@@ -55,6 +55,9 @@ public class RpgGuildCreateButtonHandler : BaseBehaviour
 		
 		// The display word for a guild comes from settings and is used in the error messages.
 		string gname = gs.settings.Find("GuildName");
+		if (string.IsNullOrEmpty(gname)) {
+			gname = "Guild";
+		}
 		string gname2 = gname.ToLower();
 		
 		IGuildDataService gds = gs.fact.GetInstance<IGuildDataService>();
