@@ -88,14 +88,12 @@ public class RpgInventoryButtonHandler : BaseBehaviour
 						{
 							// Does something already occupy this slot ?
 							Item currItem = inv.GetEquipBySlot(gs, rch, es.Id);
-							// An occupied first slot skips the item entirely. The second slot is
-							// not tried in that case.
+							// An occupied first slot leaves the item for the second slot.
 							if(currItem != null)
 							{
 								// Can't put this item there
-								continue;
 							}
-							if (inv.EquipItem(gs, rch, it.Id, es.Id))
+							else if (inv.EquipItem(gs, rch, it.Id, es.Id))
 							{
 								comm = new Command();
 								comm.Name = "EquipItem";
@@ -125,9 +123,8 @@ public class RpgInventoryButtonHandler : BaseBehaviour
 								comm = new Command();
 								comm.Name = "EquipItem";
 								comm.SetVar("itemid", it.Id);
-								// This key is "slotId", while the first-slot command uses
-								// "slotid".
-								comm.SetVar("slotId", es2.Id.ToString());
+								// This key is "slotid", the same as the first-slot command uses.
+								comm.SetVar("slotid", es2.Id.ToString());
 								multi.Add(comm);
 								haveTried = true;
 							}
