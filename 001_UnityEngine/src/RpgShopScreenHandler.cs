@@ -114,6 +114,7 @@ public class RpgShopScreenHandler : PageScreenHandler
 			ShopItem upgr = shops[i];
 			if (numShown >= NumItemsPerPage) { break; }
 			if (upgr.Available == false) { continue; }
+			if (upgr.Hidden) { continue; }
 			if (IsIgnoreId(upgr.Id)) { continue; }
 			if (shs.CanGetMore(gs, upgr.Id, 1) == false) { continue; }
 
