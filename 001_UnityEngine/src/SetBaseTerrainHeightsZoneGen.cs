@@ -63,10 +63,9 @@ public class SetBaseTerrainHeightsZoneGen : IZoneGenerator
         float Frequency = 2.5f * multSize;
         int Octaves = 2;
 
-        // Integer division: below 513 wide the power base is zero, so scale and frequency become
-        // zero.
-        Scale *= (float)Math.Pow(gs.zd.hwid / 513, .77f);
-        Frequency *= (float)Math.Pow(gs.zd.hwid / 513, .75f);
+        // Scale and frequency follow the heightmap width relative to 513.
+        Scale *= (float)Math.Pow(gs.zd.hwid / 513f, .77f);
+        Frequency *= (float)Math.Pow(gs.zd.hwid / 513f, .75f);
 
         float[,] newHeights = noiseServ.Perlin(gs, UVScale, Frequency, Scale, Octaves, seed, awid, ahgt);
 
