@@ -85,7 +85,8 @@ public class ShopButtonHandler : BaseBehaviour
 		else
 		{
 			// res may be null here as well as not Ok.
-			gs.Message(res.Msg);
+			if (res != null)
+				gs.Message(res.Msg);
 			// if they don't have enough, show them the option to buy more currency
 			if (si != null)
 			{
