@@ -112,7 +112,7 @@ public class ShopScreenHandler : PageScreenHandler
 			ShopItem si = items[m];
 			if (showCount >= NumItemsPerPage)
 				break;
-			if (!si.Available)
+			if (!si.Available || si.Hidden)
 				continue;
 			if (this.IsIgnoreId(si.Id))
 				continue;
