@@ -28,6 +28,8 @@ public class SignUpButtonHandler : ScreenHandler
 
 	public override void ShowData(object obj = null)
 	{
+		// The answer, or a new opening of the screen, ends the wait for the last send.
+		this.LastClickTime = DateTime.UtcNow.AddSeconds(-10);
 		string txt = string.Empty;
 		if (obj != null)
 		{
@@ -99,6 +101,7 @@ public class SignUpButtonHandler : ScreenHandler
 		comm.Name = "LoadGameData";
 		comms.Add(comm);
 		// Sends sign-up and the two load commands together in one request.
+		this.LastClickTime = DateTime.UtcNow;
 		comServ.GetData(gs, comms, false);
 
 		SetText("StatusText", "Sending Signup Data");
