@@ -67,7 +67,6 @@ public class SunScript : BaseBehaviour
 
     public static float GetCurrentTime()
     {
-        SetCurrentTime();
         if (_instance == null) return 12f;
         return _instance.time;
     }
