@@ -61,6 +61,10 @@ public class UIDownloadTexture {
 			}
 
 			if (go == null) {
+				go = parentName.FindSingleton ();
+			}
+
+			if (go == null) {
 				return;
 			}
 		}
