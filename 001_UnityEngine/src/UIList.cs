@@ -248,7 +248,10 @@ public class UIList : BaseBehaviour {
 
     public static string GetSelectedString(GameState gs, string parentName, string listName) {
         var le = GetSelectedElement(gs, parentName, listName);
-        var id = DomainUtils.GetObjectValue(le, "Id");
+        if ((le == null) || (le.Data == null)) {
+            return string.Empty;
+        }
+        var id = DomainUtils.GetObjectValue(le.Data, "Id");
         if (id != null) {
             return id.ToString();
         }
