@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Common;
 using Domain;
 using UnityEngine;
@@ -121,10 +122,11 @@ public static class UITools {
         }
         var newData = new float[4];
         for (int i = 0; i < 4; i++) {
-            // -1 is preset, but TryParse writes 0 on failure, so an unparsable part reads as 0
-            // rather than being rejected.
+            // -1 is preset; an unparsable part is rejected and gives white.
             newData[i] = -1.0f;
-            Single.TryParse(data[i], out newData[i]);
+            if (!Single.TryParse(data[i], NumberStyles.Float, CultureInfo.InvariantCulture, out newData[i])) {
+                return Color.white;
+            }
             if (newData[i] < 0.0f || (newData[i] > 1.0f)) {
                 return Color.white;
             }
