@@ -190,8 +190,8 @@ public class UnityMapService : MapService
 				{
 					artUrl += "Prefab";
 				}
-				var x = tileXF + uly;
-				var y = tileYF + ulx;
+				var x = tileXF + uly + 10;
+				var y = tileYF + ulx + 10;
 				var h = gs.zd.GetInterpolatedHeight(x, y);
 				var stub = new StaticWorldObjectStub(artUrl, ttype.Name + tile.Id, new MyPointF(x, h, y), 
 					new MyPointF(0, rot, 0), 
