@@ -318,8 +318,9 @@ public class UnityMonsterGenService : BaseMonsterGenService<UnityWorldMonster, G
             wm.StartUpdates(gsIn);
         }
         else {
-            // Deactivating only stops updates; the GameObject stays active until culled elsewhere.
+            // Deactivating stops updates and hides the GameObject.
             wm.StopUpdates(gsIn);
+            go.SetActive(false);
         }
     }
 
@@ -379,8 +380,8 @@ public class UnityMonsterGenService : BaseMonsterGenService<UnityWorldMonster, G
         Quaternion q = Quaternion.AngleAxis(rotDegrees, new Vector3(0, 1, 0));
         go.transform.rotation = q;
 
-        // Activating and then deactivating registers the monster as active but leaves its updates
-        // stopped.
+        // Activating and then deactivating registers the monster but leaves it hidden with its
+        // updates stopped, until the visibility cull shows it near the player.
         SetActive(gs, wm, true);    // true
         SetActive(gs, wm, false);   // false; signal who cares
     }
