@@ -127,7 +127,13 @@ public class UnityWWW:IWWW {
 				continue;
 			}
 			
-			break;
+			yield break;
+		}
+
+		downloading = false;
+
+		if (!timeout) {
+			gs.Dispatch("ShowDownloadError");
 		}
 
 		yield break;
