@@ -62,11 +62,11 @@ public class UnityWorldService : WorldService
 		}
         // The heightmap size is fixed at 513 unless WorldGenTest is set. It then comes from
         // UnityZoneGenData, and any other zone data type makes this return silently.
-        if(!UnityZoneGenService.WorldGenTest)
+        if(gs.zone != null && !UnityZoneGenService.WorldGenTest)
         {
             gs.zone.HeightMapSize = 513;
         }
-        else
+        else if (gs.zone != null)
         {
             var uzd = gs.zd as UnityZoneGenData;
             if (uzd == null)
