@@ -128,14 +128,16 @@ public class VhorseAnimalListScreenHandler : PageScreenHandler
 						list.Add(h);
 				}	
 				} else {
-					list = obj as IList<Animal>;
+					if (obj is IList<Animal>) {
+						list = obj as IList<Animal>;
+					}
 				
 					if (list == null) {
 						StartPos = 0;
 					}
 
-					// Reached only for search results; a null list would throw here.
-					SetText("Header", list.Count + " Results");
+					// Reached only for search results; a missing list counts as zero.
+					SetText("Header", (list == null ? 0 : list.Count) + " Results");
 					listType = "search";
 				}
 			}
@@ -146,12 +148,12 @@ public class VhorseAnimalListScreenHandler : PageScreenHandler
 			}
 			
 			// Resets to the first page when the saved page is past the end of a shorter list.
-			if (list.Count < StartPos * NumPerPage) {
+			if (list == null || list.Count < StartPos * NumPerPage) {
 				StartPos = 0;
 			}
 			lastlistType = listType;
 			
-			MaxNum = list.Count;
+			MaxNum = list == null ? 0 : list.Count;
 			
 			ShowPage(StartPos);
 			
@@ -168,6 +170,9 @@ public class VhorseAnimalListScreenHandler : PageScreenHandler
 				return;
 			}
 			
+			if (startPos < 0) {
+				startPos = 0;
+			}
 			StartPos  = startPos;
 			
 
