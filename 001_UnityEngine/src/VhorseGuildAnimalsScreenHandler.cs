@@ -46,10 +46,10 @@ public class VhorseGuildAnimalsScreenHandler : TypePageScreenHandler<VhorseGuild
 		
 		
 		
-		// The row's id goes into the button name so that its handler can recover it from the
+		// The animal's id goes into the button name so that its handler can recover it from the
 		// click.
 		obj = fact.Create(gs,"Button",parent,
-		                  "ItemDetails"+item.Id, new Rect(-210,yVal,80,30),"View","VhorseGuildAnimalsButtonHandler");
+		                  "ItemDetails"+item.AnimalId, new Rect(-210,yVal,80,30),"View","VhorseGuildAnimalsButtonHandler");
 
 
 		obj = fact.Create(gs,"Label",parent, "ItemName" + item.Id, new Rect(-80,yVal,800,30),it,string.Empty,string.Empty);
