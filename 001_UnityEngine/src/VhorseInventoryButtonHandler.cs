@@ -692,11 +692,11 @@ public class VhorseInventoryButtonHandler : BaseBehaviour
 
                                 if (effectType != null)
                                 {
-                                    // Each effect lands at index EffectTypeId, and the bonus sums
+                                    // Each effect lands at index EffectTypeId - 1, and the bonus sums
                                     // below read index N-1 for stat N (agility, stat 1, reads
-                                    // index 0). An effect type id of 6 or more, or a negative one,
+                                    // index 0). An effect type id above 6, or below 1,
                                     // would throw here because the array holds 6 entries.
-                                    itemStatGain[eff.EffectTypeId] = eff.Value;
+                                    itemStatGain[eff.EffectTypeId - 1] = eff.Value;
                                     si++;
 
                                     ss.SetText(gs, "Inventory", "ItemStat" + si, effectType.Name + " +" + eff.Value);
