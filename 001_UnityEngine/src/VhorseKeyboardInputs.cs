@@ -33,10 +33,10 @@ public class VhorseKeyboardInputs : BaseBehaviour {
                 var ch = gs.ch as RpgCharacter;
                 if (ch != null) {
                     // The wrap happens before the increment, so from the highest zone N the
-                    // character goes to N + 1 once before wrapping. For example, with N = 3 the
-                    // order is 3, 4, 2.
-                    if (ch.ZoneId > zoneNum) {
-                        ch.ZoneId = 1;
+                    // character goes to zone 1. For example, with N = 3 the
+                    // order is 3, 1, 2.
+                    if (ch.ZoneId >= zoneNum) {
+                        ch.ZoneId = 0;
                     }
                     var zds = gs.fact.GetInstance<IWorldService>();
                     ch.ZoneId++;
