@@ -81,6 +81,7 @@ public class VhorseQuestsScreenHandler : PageScreenHandler {
 		yoff-=70;
 		o = f.Create(gs, "Label", p, "RewardText", new Rect(xoff+17, yoff, 500, steph), "Rewards:", string.Empty, "left", Color.green, UIWidget.Pivot.Center, string.Empty, "WTF");
 		yoff-=35;
+		if(cStep != null) {
 		o = f.Create(gs, "Label", p, "ExpText", new Rect(xoff+17, yoff, 500, steph), cStep.ExpReward + " Player Experience", string.Empty, "left", Color.white, UIWidget.Pivot.Center, string.Empty, "SWISS");
 		int num = 0;
 		foreach(TutorialRewards tr in cStep.Rewards) {
@@ -100,6 +101,7 @@ public class VhorseQuestsScreenHandler : PageScreenHandler {
 			// so on.
 			o = f.Create(gs, "Label", p, "ExpText"+num, new Rect(xoff+17, yoff, 500, steph), extra, string.Empty, "left", Color.white, UIWidget.Pivot.Center, string.Empty, "SWISS");
 			num++;
+		}
 		}
 		yoff-=70;
 		o = f.Create(gs, "Label", p, "TaskText", new Rect(xoff, yoff, 500, steph), "Daily Tasks:", string.Empty, "left", labColor, UIWidget.Pivot.Center, string.Empty, "WTF");
