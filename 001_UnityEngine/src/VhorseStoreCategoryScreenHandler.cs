@@ -315,7 +315,7 @@ public class VhorseStoreCategoryScreenHandler : PageScreenHandler
                     string asset = assetPath + itemType.NameId;
 
                     itemGo = Resources.Load(asset) as GameObject ;
-                    equipPrefab = (GameObject)Instantiate(itemGo);
+                    equipPrefab = itemGo != null ? (GameObject)Instantiate(itemGo) : null;
 
                     GameObject slotGo = GameObjectUtils.FindChild( gameObject, "bgspecialitem" + shopCnt );
                     slot = gs.data.Get<EquipSlot> (itemType.FirstEquipSlotId);
