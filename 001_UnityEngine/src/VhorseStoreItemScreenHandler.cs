@@ -161,6 +161,10 @@ public class VhorseStoreItemScreenHandler : PageScreenHandler
 		{
 			effectscale[i] = 0f;
 		}
+		for (int i = 1; i <= 4; i++)
+		{
+			SetText("ItemStat" + i, string.Empty);
+		}
 		// Category 1 items have no item type lookup, so effectscale stays all zero and the totals
 		// equal the current bonuses.
 		if (shopitem.ShopCategory != 1)
@@ -205,9 +209,9 @@ public class VhorseStoreItemScreenHandler : PageScreenHandler
 				string path = gs.settings.GetAssetPath("equipmentprefabs") +itemType .NameId;
 
 				UnityEngine.GameObject prefab = Resources.Load(path) as UnityEngine.GameObject;
-				// Instantiate is called before the null check below, so the prefab at the
-				// equipment path must exist for this item's NameId.
-				iobj = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(prefab);
+				// Without a prefab at the equipment path for this item's NameId, iobj stays null
+				// and the item gets no model.
+				iobj = prefab != null ? (UnityEngine.GameObject)UnityEngine.Object.Instantiate(prefab) : null;
 
 				parent = GameObjectUtils.FindChild(gameObject, "bgFeatureditem1");
 
@@ -597,9 +601,9 @@ public class VhorseStoreItemScreenHandler : PageScreenHandler
 								
 								GameObject tmpChild = null;
 								
-								tmpChild = (GameObject)UnityEngine.Object.Instantiate(tmpItem);
+								tmpChild = tmpItem != null ? (GameObject)UnityEngine.Object.Instantiate(tmpItem) : null;
 								
-								if (itemType .ArtUrl != null)
+								if (tmpChild != null && itemType .ArtUrl != null)
 								{
 									Renderer rend = tmpChild.GetComponent<Renderer>();
 									if (rend != null)
@@ -625,7 +629,7 @@ public class VhorseStoreItemScreenHandler : PageScreenHandler
 								
 								string name = slot.BoneName;
 								GameObject bonex = GameObjectUtils.FindChild(tmpobj, slot.BoneName);
-								if (bonex != null)
+								if (tmpChild != null && bonex != null)
 								{
 								
 									//remove static equipped items
@@ -706,10 +710,10 @@ public class VhorseStoreItemScreenHandler : PageScreenHandler
 									// The female Torso1 outfit also needs the Hands1 mesh shown.
 									if (itemType.IconUrl == "Torso1" && !isMale)
 									{
-										child = GameObjectUtils.FindChild(	tmpobj, "Hands1");
-										if (child != null)
+										GameObject hands = GameObjectUtils.FindChild(	tmpobj, "Hands1");
+										if (hands != null)
 										{
-											n = child.GetComponent<SkinnedMeshRenderer>();
+											n = hands.GetComponent<SkinnedMeshRenderer>();
 											n.enabled = true;
 											
 										}
