@@ -166,9 +166,9 @@ public class VhorseStoreScreenHandler: PageScreenHandler
 						GameObject icon = Resources.Load(prefab) as GameObject;	
 						
 						
-						// Instantiate is given the loaded prefab directly, with no check that the
-						// load found one.
-						art = GameObject.Instantiate(icon);	
+						// Instantiate is given the loaded prefab only when the load found one;
+						// otherwise art is null and the item gets no model.
+						art = icon != null ? GameObject.Instantiate(icon) : null;	
 					
 						if(art != null && itemArea != null){		
 							
