@@ -138,12 +138,12 @@ using Domain.Vhorse;
 		
 			// Normal play always uses a heightmap of size 513. Only the world generation test
 			// takes the size from the zone generation data.
-			if (!UnityZoneGenService.WorldGenTest)
+			if (gs.zone != null && !UnityZoneGenService.WorldGenTest)
 			{
 				gs.zone.HeightMapSize = 513;
 				
 			}
-			else
+			else if (gs.zone != null)
 			{
 				UnityZoneGenData ugzd = gs.zd as UnityZoneGenData;
 				if (ugzd == null)
