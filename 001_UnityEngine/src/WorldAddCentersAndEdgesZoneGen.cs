@@ -33,10 +33,11 @@ public class WorldAddCentersAndEdgesZoneGen : IZoneGenerator
 		// Centers should be a lot farther apart than in the chunk system.
 		int		minEdgeDist = 129;
 		int		minCenterDist = 129;
-		if (gs.world != null && gs.zd.world.ZoneBlockSize > 0)	// from ZoneGenerator
+		if (gs.zd.world != null && gs.zd.world.ZoneBlockSize > 0) {	// from ZoneGenerator
 			minEdgeDist = Math.Max(minEdgeDist, gs.zd.world.ZoneBlockSize * 129 / 2);
-		// With ZoneBlockSize 0 this is 0 and the Count division below divides by zero.
-		minCenterDist = gs.world.ZoneBlockSize * 129;
+			// With ZoneBlockSize 0 the default spacing is kept, so the Count division below stays valid.
+			minCenterDist = gs.zd.world.ZoneBlockSize * 129;
+		}
 
 		var		ss = gs.fact.GetInstance<SamplingService>();
 		int		totalWorldSize = gs.zd.hwid;
