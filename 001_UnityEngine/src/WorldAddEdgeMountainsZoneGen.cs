@@ -78,10 +78,10 @@ public class WorldAddEdgeMountainsZoneGen : IZoneGenerator {
 				}
 					
 				// Near the outer edge of a hill (distance percent from 0.9 to 1.0), the height is
-				// multiplied by (dpval - 0.9) / 0.1.
+				// multiplied by (1.0 - dpval) / 0.1.
 				float dpval = gs.zd.wallDistancePercent[x,y];
 				if(dpval >= fadeStartPercent && dpval <= 1.0f)
-					hillHeight *= (dpval - fadeStartPercent) / (1.0f - fadeStartPercent);
+					hillHeight *= (1.0f - dpval) / (1.0f - fadeStartPercent);
 							
 				if(hillHeight != 0f) {
 						
@@ -293,7 +293,7 @@ public class WorldAddEdgeMountainsZoneGen : IZoneGenerator {
 			int ydir = 0;
 			int smallDist = Math.Min(x, gs.zd.hwid - x);
 			int largeDist = Math.Min(y, gs.zd.hhgt - y);
-			if(Math.Abs(smallDist) > Math.Abs(largeDist)) {
+			if(Math.Abs(smallDist) < Math.Abs(largeDist)) {
 				if(Math.Abs(x) < Math.Abs(gs.zd.hwid - x)) {
 					xdir = -1;
 				}
@@ -489,9 +489,9 @@ public class WorldAddEdgeMountainsZoneGen : IZoneGenerator {
 					if (length >= 1)
 						continue;
 
-					// Each cell keeps the largest fraction from any line, which is then used for
+					// Each cell keeps the smallest fraction from any line, which is then used for
 					// fading in SetWallHeights.
-					if (gs.zd.wallDistancePercent [cx, cy] < length) {
+					if (gs.zd.wallDistancePercent [cx, cy] > length) {
 						gs.zd.wallDistancePercent [cx, cy] = (float)length;
 					}
 
@@ -640,10 +640,9 @@ public class WorldAddEdgeMountainsZoneGen : IZoneGenerator {
 		gs.zd.checkedAdjacencies = new bool[gs.zd.hwid, gs.zd.hhgt];
 
 		MyRandom zrand = null;
-		// On large grids the seed comes from the clock, so zone assignment differs between runs
-		// for the same world seed.
+		// Zone assignment is seeded from the world seed, so it repeats for the same world seed.
 		if(gs.zd.TerrainGridSize > 10) {
-			zrand = new MyRandom((int)(DateTime.UtcNow.Ticks % 1000000000));
+			zrand = new MyRandom(gs.zd.world.Seed);
 		}
 		else {
 			zrand = new MyRandom(gs.zd.world.Seed);
