@@ -54,10 +54,9 @@ public class WorldSetBaseTerrainHeightsZoneGen : IZoneGenerator
         float H = 1.9f;
         int oct = 2;
 
-        // hwid / 513 is integer division, so any width below 513 makes this factor 0 and zeroes
-        // both Y and H.
-        Y *= (float)Math.Pow((double)(gs.zd.hwid / 513), 0.5);
-        H *= (float)Math.Pow((double)(gs.zd.hwid / 513), 0.95);
+        // Y and H scale with the heightmap width relative to 513.
+        Y *= (float)Math.Pow((double)gs.zd.hwid / 513.0, 0.5);
+        H *= (float)Math.Pow((double)gs.zd.hwid / 513.0, 0.95);
 
         float adjustmentStart = 0.85f;
 
