@@ -18,7 +18,10 @@ public class UnityZoneService : ZoneService
     {
         GameObject go = Resources.Load("skeletonNormal") as GameObject;
 
-        go = UnityEngine.Object.Instantiate<GameObject>(go);
+        if (go != null)
+        {
+            go = UnityEngine.Object.Instantiate<GameObject>(go);
+        }
 
         // Falls back to a capsule primitive when the prefab cannot be turned into an object.
         if (go == null)
@@ -200,9 +203,8 @@ public class UnityZoneService : ZoneService
             RpgMouseInputs.CameraOffset = RpgMouseInputs.StartCameraOffset;
         }
 
-        // The world stub's X and Z override the named entrance. entranceLocation is assigned here
-        // before the null check below, so it must not be null whenever a stub is given.
-        if(mtz.WorldStub != null)
+        // The world stub's X and Z override the named entrance when that entrance was found.
+        if(mtz.WorldStub != null && entranceLocation != null)
         {
             entranceLocation.X = mtz.WorldStub.X;
             entranceLocation.Z = mtz.WorldStub.Z; 
