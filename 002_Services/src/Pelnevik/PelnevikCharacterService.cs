@@ -46,8 +46,8 @@ namespace Services.Pelnevik
                 // An empty or null id falls back to the currently selected character.
                 charId = gs.user.Chars.CurrId;
             }
-            // The stub is read before any fallback below, so it reflects the id that was asked
-            // for, not the one finally loaded.
+            // The stub is read for the id that was asked for; the fallback below reads it again
+            // for the character it finally loads.
             CharacterStub ustub = gs.user.Chars.GetStub(charId);
 
             // check if we already have this character in our hand.
@@ -82,6 +82,7 @@ namespace Services.Pelnevik
                             // once, so the next login does not hit the missing id again.
                             gs.user.Chars.CurrId = ch.Id;
                             charId = ch.Id;
+                            ustub = gs.user.Chars.GetStub(charId);
                             IUserService us = (gs.fact.GetInstance<IUserService>());
                             us.Save(gs.user, gs.repoFact, "");
                             break;
@@ -101,7 +102,7 @@ namespace Services.Pelnevik
             // 
             if (ustub != null)
             {
-                // The state only switches when the requested id had a stub; otherwise gs.ch keeps
+                // The state only switches when the loaded id had a stub; otherwise gs.ch keeps
                 // its old value and the animal and appearance steps below work on it.
                 gs.prevCh = gs.ch;
                 gs.ch = ch;
