@@ -331,8 +331,10 @@ namespace Services.Rpg
             
             MyRandom rand = new MyRandom(pars.Seed);
             
-            //set this to 1 so we always get true circle
+            //set these to 1 so we always get true circle
             pars.MaxWidthSize = 1;
+            pars.MinWidthSize = 1;
+            pars.WidthSize = 1;
             
             //use a modified bressenham to get lines from each point to the next, to make our 
             //circle outline.
