@@ -61,14 +61,14 @@ namespace Services
                 }
                 //only the named command
                 if (action.Name != comm.Name) {
-                    return false;
+                    continue;
                 }
                 //allow a specific key
                 if (string.IsNullOrEmpty(action.Args)) return true;
                 if (action.Args == comm.GetVar("key")) return true;
-                return false;
+                continue;
             }
-            return true;
+            return false;
         }
 
         public bool HaveTutorialButton(GameState gs) {
@@ -132,6 +132,7 @@ namespace Services
             bool restartingTutorial = false;
             if (!restartingTutorial && ct != null) {
                 restartingTutorial = true;
+                if (ct.Completed) ct.CurrentTutorialStepId = 1;
                 ct.Completed = false;
             }
             if (ct == null) {
