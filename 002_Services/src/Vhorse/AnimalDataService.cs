@@ -104,7 +104,7 @@ namespace Services.Vhorse
 			{
 				IList<QueryParams> parms = new List<QueryParams>();
 				parms.Add(new QueryParams("OwnerId", OwnerId));
-				if (ChId != "" || ChId == null)
+				if (!String.IsNullOrEmpty(ChId))
 				{
 					parms.Add(new QueryParams("ChId", ChId));	
 				}
