@@ -57,6 +57,10 @@ namespace Services.Vhorse
                 {
                     animal.AddFlags(AnimalFlag.ForStud);
                 }
+                else
+                {
+                    animal.RemoveFlags(AnimalFlag.ForStud);
+                }
                 
             }                
             else
