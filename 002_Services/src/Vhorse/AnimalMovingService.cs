@@ -87,19 +87,19 @@ namespace Services.Vhorse
             long animalId = comm.GetLong("animalid");
 
             if (animalId < 1)
-                return new Result("Missing animal id", true);
+                return new Result("Missing animal id", false);
 
             IAnimalDataService animalData = gs.fact.GetInstance<IAnimalDataService>();
             Animal animal = animalData.LoadSimple(gs, animalId);
 
             if (animal == null)
             {
-                return new Result("That animal doesn't exist",true);
+                return new Result("That animal doesn't exist",false);
             }
 
             if (animal.OwnerId != gs.user.DatabaseId)
             {
-                return new Result("This isn't your animal!",true);
+                return new Result("This isn't your animal!",false);
             }
 
             // Moving an animal to the character it is already with toggles the tied flag instead
@@ -127,7 +127,7 @@ namespace Services.Vhorse
             }
             else
             {
-                return new Result("Animal failed to move",true);
+                return new Result("Animal failed to move",false);
             }
 
         }
