@@ -62,12 +62,12 @@ namespace Services.Vhorse
 				}
             }
 
-            if (tutServ.HaveTutorialCommand(gs) && tutServ.CanPerformTutorialCommand(gs, comm))
+            if (good && tutServ.HaveTutorialCommand(gs) && tutServ.CanPerformTutorialCommand(gs, comm))
             {
                 tutServ.FinishCurrentTutorialStep(gs);
             }
 
-            return new Result() { Ok = true, Msg = mess.ToString() };
+            return new Result() { Ok = good, Msg = mess.ToString() };
         }
 
         public bool TakeAnimalTurns(GameState gs, IList<Animal> animals, StringBuilder sb)
