@@ -18,7 +18,6 @@ namespace Services.Vhorse.Commands
             }
             var screenServ = gs.fact.GetInstance<IScreenService>();
             AnimalFull afull = res.Data as AnimalFull;
-            Animal aresult = res.Data as Animal;
             // Missing animal data shows the message in NameMessage and returns true, so the
             // failure appears only on screen.
             if (afull == null || afull.Data == null)
@@ -31,9 +30,9 @@ namespace Services.Vhorse.Commands
                 return true;
             }
             var aserv = gs.fact.GetInstance<AnimalMovingService>();
-            // The moving service receives res.Data cast to Animal, not the AnimalFull checked
+            // The moving service receives the data of the AnimalFull checked
             // above.
-            aserv.MoveAnimal(gs, aresult);
+            aserv.MoveAnimal(gs, afull.Data);
             return res.Ok;
         }
     }
