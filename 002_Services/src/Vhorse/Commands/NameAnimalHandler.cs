@@ -18,7 +18,6 @@ namespace Services.Vhorse.Commands
             }
             var screenServ = gs.fact.GetInstance<IScreenService>();
             AnimalFull afull = res.Data as AnimalFull;
-            Animal aresult = res.Data as Animal;
             // Missing animal data shows the message in NameMessage and returns true, so the
             // failure appears only on screen.
             if (afull == null || afull.Data == null)
@@ -30,11 +29,11 @@ namespace Services.Vhorse.Commands
                 screenServ.SetText(gs, "AnimalShow", "NameMessage", res.Msg, new string[0]);
                 return true;
             }
-            // The new name comes from the returned record. The naming service receives res.Data
-            // cast to Animal.
+            // The new name comes from the returned record. The naming service receives the
+            // record's inner animal data.
             String name = afull.Data.Name;
             var aserv = gs.fact.GetInstance<AnimalNamingService>();
-            aserv.NameAnimal(gs, aresult, name);
+            aserv.NameAnimal(gs, afull.Data, name);
             return res.Ok;
         }
     }
