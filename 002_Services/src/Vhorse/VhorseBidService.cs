@@ -50,7 +50,7 @@ namespace Services.Vhorse
                 IUserService userServ = gs.fact.GetInstance<IUserService>();
                 
                 //send notification to owner of bid amount
-                IUserStub to = userServ.LoadStubBy(gs,"DatabaseId",animal.OwnerId.ToString());
+                IUserStub to = animal == null ? null : userServ.LoadStubBy(gs,"DatabaseId",animal.OwnerId.ToString());
                 // The owner may not load as a user stub; the bid and the deduction still stand
                 // without the notification.
                 if (to != null)
@@ -90,6 +90,8 @@ namespace Services.Vhorse
             {
                 // The refund happens only after the delete succeeds, so a failed delete never
                 // refunds.
+                if (bid.BidderId != gs.user.DatabaseId && gs.fact.GetInstance<IUserService>().LoadStubBy(gs, "DatabaseId", bid.BidderId.ToString()) == null)
+                    return new Result("Failed to remove bid!", true);
                 if (RemoveAnimalBid(gs, bid))
                 {
                     // return to bidder
@@ -239,7 +241,8 @@ namespace Services.Vhorse
 
                 //send notification to bidder of accepted bid
                 IUserStub to = userServ.LoadStubBy(gs, "DatabaseId", bid.BidderId.ToString());
-                userServ.SendNotificationToUser(gs, NotificationTypes.AnimalBidAccepted, animal.Id, gs.user.DatabaseId, to.Id, bid.BidAmount.ToString());
+                if (to != null)
+                    userServ.SendNotificationToUser(gs, NotificationTypes.AnimalBidAccepted, animal.Id, gs.user.DatabaseId, to.Id, bid.BidAmount.ToString());
                 
                 return new Result() { Ok = true, Name = "AcceptBid", Data = animal };
             }
