@@ -758,6 +758,7 @@ namespace Services.Vhorse
             cds.AddCurrency(gs, CurrencyTypeId.Primary, -evdat.EntryFee, 0, TransTypeId.MoneyEvents, 0, animal.Id, "Entry", false, false, false, "");
 
             var eds = gs.fact.GetInstance<IVhorseEventDataService>();
+            if (ev.Entries == null) ev.Entries = new List<EventEntry>();
             ev.Entries.Add(newEntry);
             ev.Data.Entries = ev.Entries.Count;
             eds.SaveEvent(gs, evdat);
