@@ -81,7 +81,7 @@ public class GameRequestsScreenHandler : PageScreenHandler
             return;
         }
 
-        StartPos = startPos;
+        StartPos = startPos < 0 ? 0 : startPos;
         MaxNum = lst.Count;
 
         int cnt = 0;
@@ -100,7 +100,7 @@ public class GameRequestsScreenHandler : PageScreenHandler
 
 
         UIFactory uf = new UIFactory();
-        for (int n = StartPos; n < (startPos + NumPerPage) && n < lst.Count; n++)
+        for (int n = StartPos; n < (StartPos + NumPerPage) && n < lst.Count; n++)
         {
             GameRequest gr = lst[n];
             if (string.IsNullOrEmpty(gr.Id))
