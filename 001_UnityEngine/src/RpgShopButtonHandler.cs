@@ -90,7 +90,8 @@ public class RpgShopButtonHandler : BaseBehaviour
 		}
 		else
 		{
-			gs.Message(res.Msg);
+			if (res != null)
+				gs.Message(res.Msg);
 
 			if (si != null)
 			{
