@@ -88,12 +88,19 @@ namespace Games.Tests
 			GameState seller = srv.NewPlayer("Dan");
 			GameState buyer = srv.NewPlayer("Eve");
 			Animal a = srv.NewAnimal(seller, 1, false, 48);
+			srv.Run(seller, "MarketAnimal", null, "animalid=" + a.Id, "price=500", "isstud=1", "issale=1");
 			srv.Run(seller, "MarketAnimal", null, "animalid=" + a.Id, "price=500", "issale=1");
 			Assert.Equal(500, srv.Load(seller, a.Id).Price);
+			Assert.False(srv.Load(seller, a.Id).HasFlag(AnimalFlag.ForStud));
 
 			Assert.Null(srv.Run1(buyer, "PlaceBid", null, "animalid=" + a.Id, "bidamount=600").Data);
 			srv.Pay(buyer, 1000, 0, false);
 			AnimalBids bid = (AnimalBids)srv.Run1(buyer, "PlaceBid", null, "animalid=" + a.Id, "bidamount=600").Data;
+			Assert.Equal(400, srv.Money(buyer));
+
+			// A bid on a horse that no longer loads is kept, and cancelling it gives the money back.
+			AnimalBids gone = (AnimalBids)srv.Run1(buyer, "PlaceBid", null, "animalid=999999", "bidamount=100").Data;
+			srv.Run(buyer, "RemoveBid", null, "bidid=" + gone.Id);
 			Assert.Equal(400, srv.Money(buyer));
 
 			Assert.Null(srv.Run1(buyer, "AcceptBid", null, "bidid=" + bid.Id).Data);
