@@ -11,8 +11,8 @@ using Debug = UnityEngine.Debug;
 namespace Games.Tests
 {
 	/// <summary>
-	/// Genrpg play in a zone: the shop (F5), the inventory screen (F4), monsters, spells, projectiles
-	/// and item pickups (F6), each told in the chat log (F7); then the rules they rest on. The user
+	/// Genrpg play in a zone: the shop, the inventory screen, monsters, spells, projectiles and item
+	/// pickups, each told in the chat log; then the rules they rest on. The user
 	/// signs up on the game server; the zone's room runs in-process as the code has it.
 	/// </summary>
 	public class GenrpgPlayTests

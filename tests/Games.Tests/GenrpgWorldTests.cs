@@ -12,8 +12,8 @@ using Debug = UnityEngine.Debug;
 namespace Games.Tests
 {
 	/// <summary>
-	/// The Genrpg world: enter the world (F1), walk between zones (F2), the zone and world maps
-	/// (F3), moving and the camera (H6), and the rules of the zone pipeline. Genrpg's Login offers
+	/// The Genrpg world: enter the world, walk between zones, the zone and world maps, moving and
+	/// the camera, and the rules of the zone pipeline. Genrpg's Login offers
 	/// no play-locally, so the user signs up on the game server; the zone's room runs in-process
 	/// (SetupLocalServer) as the code has it.
 	/// </summary>

@@ -10,7 +10,7 @@ using Xunit;
 namespace Games.Tests
 {
 	/// <summary>
-	/// Vhorse clubs (jobs E1-E7) through the player and the game server, two accounts each; then the
+	/// Vhorse clubs through the player and the game server, two accounts each; then the
 	/// club rules on the server side.
 	/// </summary>
 	public class GuildTests
@@ -18,7 +18,7 @@ namespace Games.Tests
 		private const string Prefix = "Vhorse";
 
 		[Fact]
-		public void E1_SearchAndMyClubsOnEmptyThenFilledStore()
+		public void SearchAndMyClubsOnEmptyThenFilledStore()
 		{
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
@@ -43,7 +43,7 @@ namespace Games.Tests
 		}
 
 		[Fact]
-		public void E2_ShowClubToItsOwnerAndToAVisitor()
+		public void ShowClubToItsOwnerAndToAVisitor()
 		{
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
@@ -64,7 +64,7 @@ namespace Games.Tests
 		}
 
 		[Fact]
-		public void E3_CreateIsForSubscribersWhoPayTheStartCost()
+		public void CreateIsForSubscribersWhoPayTheStartCost()
 		{
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
@@ -90,7 +90,7 @@ namespace Games.Tests
 		}
 
 		[Fact]
-		public void E4_ApplyWithAMessageThenApplyAgainUpdatesIt()
+		public void ApplyWithAMessageThenApplyAgainUpdatesIt()
 		{
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
@@ -111,7 +111,7 @@ namespace Games.Tests
 		}
 
 		[Fact]
-		public void E5_ReviewApplicationsDeclineThenAdmit()
+		public void ReviewApplicationsDeclineThenAdmit()
 		{
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
@@ -138,7 +138,7 @@ namespace Games.Tests
 		}
 
 		[Fact]
-		public void E6_PromoteThenRemoveAMember()
+		public void PromoteThenRemoveAMember()
 		{
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
@@ -166,7 +166,7 @@ namespace Games.Tests
 		}
 
 		[Fact]
-		public void E7_BankDepositAndWithdrawByTierRight()
+		public void BankDepositAndWithdrawByTierRight()
 		{
 			using (ServerRun srv = new ServerRun(Prefix))
 			{

@@ -15,9 +15,9 @@ using Debug = UnityEngine.Debug;
 namespace Games.Tests
 {
 	/// <summary>
-	/// The session jobs: play locally (A5), resume on restart (A3), log out (A7), sign up and log in
-	/// on the game server (A4, A2), Facebook log-in (A6), the keep-alive ping (H8), and the checks the
-	/// login and sign-up screens make.
+	/// The session jobs: play locally, resume on restart, log out, sign up and log in on the game
+	/// server, Facebook log-in, the keep-alive ping, and the checks the login and sign-up screens
+	/// make.
 	/// </summary>
 	public class SessionTests
 	{

@@ -4,7 +4,7 @@ using Xunit;
 namespace Games.Tests
 {
 	/// <summary>
-	/// Issue 3: each start reaches the Login screen; generic navigation; message box and messages.
+	/// Each start reaches the Login screen; generic navigation; message box and messages.
 	/// </summary>
 	public class StartTests
 	{

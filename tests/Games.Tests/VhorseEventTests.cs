@@ -11,15 +11,15 @@ using Event = Domain.Vhorse.Event;
 namespace Games.Tests
 {
 	/// <summary>
-	/// Vhorse events: search (D1), view (D2), create (D3), enter and scoring on the server's turn
-	/// (D4), through the player and the game server; then the create, entry and prize rules.
+	/// Vhorse events: search, view, create, enter and scoring on the server's turn, through the
+	/// player and the game server; then the create, entry and prize rules.
 	/// </summary>
 	public class VhorseEventTests
 	{
 		private const string Prefix = "Vhorse";
 
 		[Fact]
-		public void D3_CreateEventIsRefusedToFreeAccountsThenCheckedAndCreated()
+		public void CreateEventIsRefusedToFreeAccountsThenCheckedAndCreated()
 		{
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
@@ -44,7 +44,7 @@ namespace Games.Tests
 		}
 
 		[Fact]
-		public void D1_SearchListsMatchingEventsAndClearEmptiesTheForm()
+		public void SearchListsMatchingEventsAndClearEmptiesTheForm()
 		{
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
@@ -65,7 +65,7 @@ namespace Games.Tests
 		}
 
 		[Fact]
-		public void D2_ViewShowsTheEventWithEntriesAndMyHorses()
+		public void ViewShowsTheEventWithEntriesAndMyHorses()
 		{
 			using (ServerRun srv = new ServerRun(Prefix))
 			{
@@ -85,7 +85,7 @@ namespace Games.Tests
 		}
 
 		[Fact]
-		public void D4_EnterAHorseThenTheServersTurnScoresAndEachLogShowsThePlace()
+		public void EnterAHorseThenTheServersTurnScoresAndEachLogShowsThePlace()
 		{
 			using (ServerRun srv = new ServerRun(Prefix))
 			{

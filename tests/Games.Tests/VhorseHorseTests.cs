@@ -9,10 +9,9 @@ using Xunit;
 namespace Games.Tests
 {
 	/// <summary>
-	/// The Vhorse horse jobs through the player and the game server: claim (B2), search and browse
-	/// (B9), view (B10), move (C3), name (C4), train (C5), market (C6), buy (C7), bid (C8), accept
-	/// (C9), release (C10), breed (C11), foundation pair (C12), take a turn (C13); then the breeding
-	/// rules the server checks.
+	/// The Vhorse horse jobs through the player and the game server: claim, search and browse, view,
+	/// move, name, train, market, buy, bid, accept, release, breed, foundation pair, take a turn;
+	/// then the breeding rules the server checks.
 	/// </summary>
 	public class VhorseHorseTests
 	{

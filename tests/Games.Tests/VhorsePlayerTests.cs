@@ -11,10 +11,9 @@ using Debug = UnityEngine.Debug;
 namespace Games.Tests
 {
 	/// <summary>
-	/// The Vhorse player and social jobs, through the player and the game server: ranches (B3),
-	/// ranch profile and name (B4), another player's profile (B6), friends (B7), player log (B8),
-	/// avatar (B11), inventory (B12), store (B13), options, help, home, Discord and quit (B14);
-	/// then the rules they rest on.
+	/// The Vhorse player and social jobs, through the player and the game server: ranches, ranch
+	/// profile and name, another player's profile, friends, player log, avatar, inventory, store,
+	/// options, help, home, Discord and quit; then the rules they rest on.
 	/// </summary>
 	public class VhorsePlayerTests
 	{

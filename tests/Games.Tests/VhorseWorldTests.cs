@@ -13,9 +13,9 @@ using Xunit;
 namespace Games.Tests
 {
 	/// <summary>
-	/// The Vhorse world through the player, the game server and its rooms: go riding (B1), visit a
-	/// ranch (B5), ride a horse (C1), catch a wild horse (C2), movement and camera (H6), developer
-	/// keys (H7), chat (B15); then the rules they rest on.
+	/// The Vhorse world through the player, the game server and its rooms: go riding, visit a ranch,
+	/// ride a horse, catch a wild horse, movement and camera, developer keys, chat; then the rules
+	/// they rest on.
 	/// </summary>
 	public class VhorseWorldTests
 	{
