@@ -71,7 +71,7 @@ public class AddRocksZoneGen : IZoneGenerator
 		int dy = endy - starty;
 
 		IArtService ias = gs.fact.GetInstance<IArtService>();
-		IZoneGenService ugs = gs.fact.GetInstance<IZoneGenService>();
+		IZoneGenService zgs = gs.fact.GetInstance<IZoneGenService>();
 
 		RpgGameData data = gs.data as RpgGameData;
 		if (data == null)
@@ -174,7 +174,7 @@ public class AddRocksZoneGen : IZoneGenerator
 					x = x - (x % skipSize);
 					y = y - (y % skipSize);
 
-					WorldObject wo0 = ugs.FindWorldLocation(gs, x, y, 5);
+					WorldObject wo0 = zgs.FindWorldLocation(gs, x, y, 5);
 					if (wo0 != null)
 						continue;
 
@@ -234,7 +234,7 @@ public class AddRocksZoneGen : IZoneGenerator
 		{
 			for (int y = starty; y < endy; y += skipSize)
 			{
-				WorldObject wo0 = ugs.FindWorldLocation(gs, x, y, 5);
+				WorldObject wo0 = zgs.FindWorldLocation(gs, x, y, 5);
 				if (wo0 != null)
 					continue;
 
@@ -397,7 +397,7 @@ public class AddRocksZoneGen : IZoneGenerator
 
 				// This handler will set the default shader and colormap stuff
 				stub.OnPlacedHandler = new OnWorldStubPlaced(OnRockPlaced);
-				ugs.AddStaticWorldObject(gs, stub);
+				zgs.AddStaticWorldObject(gs, stub);
 			}
 		}
 	}

@@ -95,7 +95,7 @@ private IEnumerator InnerGenerate(GameState gs, Zone zone, ZoneType zoneType, in
 	// Every random stream is seeded from zone values, so the same zone always produces the same
 	// placement and the same removal choices when categories are trimmed.
 	MyRandom choiceRand = new MyRandom(zone.Seed + 3241 + zone.Id * 13 + zone.ZoneTypeId * 5);
-	IZoneGenService ugs = gs.fact.GetInstance<IZoneGenService>();
+	IZoneGenService zgs = gs.fact.GetInstance<IZoneGenService>();
 
 	IList<TreeCategory> categories = SetupTreeCategories(gs, zone, zoneType);
 	if (categories == null)
@@ -531,7 +531,7 @@ protected void AddTreeListToZone(GameState gs, Zone zone, ZoneType zoneType, int
         return;
     }
     IList<TreeCategory> categories = SetupTreeCategories(gs, zone, zoneType);
-    IZoneGenService ugs = gs.fact.GetInstance<IZoneGenService>();
+    IZoneGenService zgs = gs.fact.GetInstance<IZoneGenService>();
 
     float waterHeight = gs.zd.WaterHeight;
 	MyRandom rand = new MyRandom(gs.zone.Seed % 1000000000 + listIndex * 13254);
@@ -685,7 +685,7 @@ protected void AddTreeListToZone(GameState gs, Zone zone, ZoneType zoneType, int
 
         	// don't put trees near spawn points. that'll cause save/load issues because the system won't remember to neab out
         	// the tree
-			Location wo = ugs.FindWorldLocation(gs, i, j, 5);
+			Location wo = zgs.FindWorldLocation(gs, i, j, 5);
 			if (wo != null && !isWaterItem)
 			{
 				continue;
@@ -1186,8 +1186,8 @@ private void AddTreeActual(GameState gs, Zone zone, FullTreePrototype full, Tree
 
         if (!UnityZoneGenService.WorldGenTest)
         {
-	        IZoneGenService ugs = gs.fact.GetInstance<IZoneGenService>();
-	        ugs.AddStaticWorldObject(gs, stub);
+	        IZoneGenService zgs = gs.fact.GetInstance<IZoneGenService>();
+	        zgs.AddStaticWorldObject(gs, stub);
 	    }
     }
 }

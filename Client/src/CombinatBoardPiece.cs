@@ -50,18 +50,18 @@ public class CombinatBoardPiece : BoardPiece
                 // A piece not found in its team's NextPieces keeps its default position.
                 if (ipos >= 0)
                 {
-                    float gapW = Screen.height * 0.68f;
+                    float ypos = Screen.height * 0.68f;
                     float sgapW = GetNewPieceGapSize(gs) * 0.720f;
                     float sgapH = GetNewPieceGapSize(gs) * 0.720f;
                     float xpos = sgapW * 0.53f;
                     // Each team's row sits one scaled gap lower by team id, so team 0 is at 68% of
                     // screen height and team 1 is one gap below it.
-                    gapW -= ((float)piece.TeamId * sgapH);
+                    ypos -= ((float)piece.TeamId * sgapH);
                     // Pieces in the row step right by one gap per index. With a gap of 50, index 2
                     // sits at 50*0.72*(0.53+2), about 91.
                     xpos += (sgapW * ((float)ipos));
 
-                    GameObjectUtils.MoveObjectToScreenPos(go, xpos, gapW, ObjScreenUtils.PieceZDepth, "Piece");
+                    GameObjectUtils.MoveObjectToScreenPos(go, xpos, ypos, ObjScreenUtils.PieceZDepth, "Piece");
                 }
             }
         }

@@ -263,8 +263,8 @@ public class SunScript : BaseBehaviour
         if (gs.zone == null) return false;
         RpgGameData rd = gs.data as RpgGameData;
         if (rd == null) return false;
-        ZoneType zd = rd.Get<ZoneType>(gs.zone.ZoneTypeId);
-        if (zd == null) return false;
+        ZoneType zoneType = rd.Get<ZoneType>(gs.zone.ZoneTypeId);
+        if (zoneType == null) return false;
 
         return true;
     }

@@ -190,11 +190,11 @@ public class VhorseAnimalShowScreenHandler : PageScreenHandler
 
 		horse2 = GameObject.Instantiate(horse1);
 
-		string poop = " ";
+		string colorName = " ";
 
 		if (animal.ColorName != null)
 		{
-			poop = animal.ColorName;
+			colorName = animal.ColorName;
 		}
 
 		go = factory.Create(gs, "Sprite", parent, "NonEnergyBar", new Rect(-20, -130 * bigScale, 200, 11), string.Empty, string.Empty, "lvlbar_empty", default(Color), UIWidget.Pivot.Center, string.Empty, string.Empty);
@@ -274,8 +274,8 @@ public class VhorseAnimalShowScreenHandler : PageScreenHandler
         
 		int shortrow = -380;
 		int colrow = 190;
-		int colH = 120;
-		int colW = 30;
+		int colW = 120;
+		int colH = 30;
 
 		string fathername = (!string.IsNullOrEmpty(animal.FatherName)) ? animal.FatherName : "Unknown";
 		string mothername = (!string.IsNullOrEmpty(animal.MotherName)) ? animal.MotherName : "Unknown";
@@ -288,7 +288,7 @@ public class VhorseAnimalShowScreenHandler : PageScreenHandler
 
 		go = factory.Create(gs, "Label", parent, "shortDesc", new Rect(0, 280, 750, 20), title, string.Empty, "center", default(Color), UIWidget.Pivot.Center, string.Empty, string.Empty);
 
-		go = factory.Create(gs, "Label", parent, "colorDesc", new Rect(0, 250, 750, 20), poop, string.Empty, "center", default(Color), UIWidget.Pivot.Center, string.Empty, string.Empty);
+		go = factory.Create(gs, "Label", parent, "colorDesc", new Rect(0, 250, 750, 20), colorName, string.Empty, "center", default(Color), UIWidget.Pivot.Center, string.Empty, string.Empty);
 
 		go = factory.Create(gs, "Label", parent, "showDesc", new Rect(0, 210, 400, 20), subtitle, string.Empty, "center", default(Color), UIWidget.Pivot.Center, string.Empty, string.Empty);
 
@@ -484,7 +484,7 @@ public class VhorseAnimalShowScreenHandler : PageScreenHandler
 
 				if (abs.CanCatchWildAnimal(gs, wildAnimal.SpeciesTypeId))
 				{
-					go = factory.Create(gs, "Button", parent, "CatchButton", new Rect(shortrow, colrow, colH, colW), "Catch", "VhorseAnimalShowButtonHandler", "ButtonNormal",
+					go = factory.Create(gs, "Button", parent, "CatchButton", new Rect(shortrow, colrow, colW, colH), "Catch", "VhorseAnimalShowButtonHandler", "ButtonNormal",
 						default(Color), UIWidget.Pivot.Center, string.Empty, string.Empty);
 				}
 			}

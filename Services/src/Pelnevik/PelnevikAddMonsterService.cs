@@ -183,16 +183,16 @@ namespace Services.Pelnevik
 
             for (int i = 0; i < quantity; i++)
             {
-                int typeid = breedingService.GetWildCatchBreedTypeId(gs, gs.zone.ZoneTypeId);
-                int sex = 0;
+                int breedTypeId = breedingService.GetWildCatchBreedTypeId(gs, gs.zone.ZoneTypeId);
+                int skinTypeId = 0;
 
-                int generation = 1;
+                int speciesTypeId = 1;
 
                 try
                 {
                     // Wild horses are created as owned by the user only so the breeding call
                     // succeeds. Owner and breeder are then cleared to 0.
-                    Animal animal = breedingService.CreateNewAnimal(gs, gs.user.DatabaseId, gs.user.DatabaseId, generation, typeid, sex, 3L, 4L, "");
+                    Animal animal = breedingService.CreateNewAnimal(gs, gs.user.DatabaseId, gs.user.DatabaseId, speciesTypeId, breedTypeId, skinTypeId, 3L, 4L, "");
 
                     if (animal != null)
                     {
@@ -224,22 +224,20 @@ namespace Services.Pelnevik
         {
             if (Params.Bad(gs, comm) || gs.zone == null) return Params.Failure(gs, comm);
 
-            // quantity stays at 1 when Data is absent. A failed TryParse sets it to 0.
-            int quantity = 1;
+            // speciesTypeId stays at 1 when Data is absent. A failed TryParse sets it to 0.
+            int speciesTypeId = 1;
 
             if (comm.Data != null)
-                int.TryParse(comm.Data.ToString(), out quantity);
+                int.TryParse(comm.Data.ToString(), out speciesTypeId);
 
 
-            int generation = 0;
+            int skinTypeId = 0;
 
             AnimalBreedingService breedingService = gs.fact.GetInstance<AnimalBreedingService>();
 
-            int typeid = breedingService.GetWildCatchBreedTypeId(gs, gs.zone.ZoneTypeId);
+            int breedTypeId = breedingService.GetWildCatchBreedTypeId(gs, gs.zone.ZoneTypeId);
 
-            // quantity and generation go into the argument positions GenerateWorldAnimals uses for
-            // generation and sex.
-            Animal animal = breedingService.CreateNewAnimal(gs, gs.user.DatabaseId, gs.user.DatabaseId, quantity, typeid, generation, 3L, 4L, "");
+            Animal animal = breedingService.CreateNewAnimal(gs, gs.user.DatabaseId, gs.user.DatabaseId, speciesTypeId, breedTypeId, skinTypeId, 3L, 4L, "");
 
             if (animal != null)
             {

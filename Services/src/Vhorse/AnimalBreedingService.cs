@@ -1700,11 +1700,11 @@ namespace Services.Vhorse
                 return new Result("Error: Has Animals", true);
             }
             bool test = ClaimFreeAnimal(gs);
-			int wildBreedId = 0;
+			int skinTypeId = 0;
 			int speciesTypeId = 1;
 			int breedTypeId = 68;
 			Animal animalNew = CreateNewAnimal(gs, gs.user.DatabaseId, gs.user.DatabaseId,
-				speciesTypeId,  breedTypeId, wildBreedId, AnimalBreedingService.WildMotherId, AnimalBreedingService.WildFatherId, "");
+				speciesTypeId,  breedTypeId, skinTypeId, AnimalBreedingService.WildMotherId, AnimalBreedingService.WildFatherId, "");
            
 			if (animalNew != null)
 			{
