@@ -61,9 +61,9 @@ public class AchievementsScreenHandler: PageScreenHandler
         }
 
         // Remove usable/wearable/other popups.
-        IScreenService pup = gs.fact.GetInstance<IScreenService>();
+        IScreenService screenService = gs.fact.GetInstance<IScreenService>();
         // Only the popups are removed; this screen stays.
-        pup.RemoveAllScreens(gs, false, true);
+        screenService.RemoveAllScreens(gs, false, true);
 
         if (startPos < 0)
         {

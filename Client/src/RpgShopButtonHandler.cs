@@ -53,7 +53,7 @@ public class RpgShopButtonHandler : BaseBehaviour
 			else
 			{
 				// Act like results are coming back from server
-				ResultHandlerService ssss = gs.fact.GetInstance<ResultHandlerService>();
+				ResultHandlerService resultHandler = gs.fact.GetInstance<ResultHandlerService>();
 
 				System.Collections.Generic.IList<Result> results = gs.rs.Results;
 				// A fresh list is set before the replay, so results added while handling stay out
@@ -72,7 +72,7 @@ public class RpgShopButtonHandler : BaseBehaviour
 					// One failing result is logged without stopping the rest of the replay.
 					try
 					{
-						ssss.HandleResult(gs, rs);
+						resultHandler.HandleResult(gs, rs);
 					}
 					catch (System.Exception ex)
 					{

@@ -177,12 +177,12 @@ public class RpgShopScreenHandler : PageScreenHandler
 	{
 		if (gs == null || gs.fact == null || si == null || pageCont == null) { return; }
 
-		CombinatService cs23 = gs.fact.GetInstance<IGameService>() as CombinatService;
+		CombinatService combinatService = gs.fact.GetInstance<IGameService>() as CombinatService;
 		// This image is used as the background when no combinat service is registered.
 		string imgName2 = "ARTBASE/Piece_Back_00.png";
-		if (cs23 != null)
+		if (combinatService != null)
 		{
-			imgName2 = cs23.GetBGImageName(gs, "00");
+			imgName2 = combinatService.GetBGImageName(gs, "00");
 		}
 
 		string back = si.IconUrl;

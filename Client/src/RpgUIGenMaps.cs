@@ -167,13 +167,13 @@ public class AchievementPopupButtonHandler: BaseBehaviour
             return;
         }
 
-        AchievementMessageQueue posce = gs.GetComponent<AchievementMessageQueue>();
-        if (posce == null)
+        AchievementMessageQueue amq = gs.GetComponent<AchievementMessageQueue>();
+        if (amq == null)
         {
             return;
         }
 
-        AchievementType ach = posce.GetCurrentAchievement();
+        AchievementType ach = amq.GetCurrentAchievement();
         if (ach == null)
         {
             return;

@@ -1009,9 +1009,9 @@ public class UIFactory
     GameObject go = null;
 
     // Reuse an existing screen of that name if there is one.
-    IScreenService srvscrv = gs.fact.GetInstance<IScreenService>();
+    IScreenService screenService = gs.fact.GetInstance<IScreenService>();
     // An existing screen of the same name is returned unchanged, without adding a camera.
-    go = srvscrv.GetScreen (gs, name) as GameObject;
+    go = screenService.GetScreen (gs, name) as GameObject;
     if (go != null)
       return go;
 

@@ -67,16 +67,16 @@ public class UnityItemGenService : BaseItemGenService<UnityWorldItem, GameObject
 		sc.isTrigger = true;
 		sc.radius = 2;
 		
-		var iwcm = prefab.GetComponent<UnityWorldItem>() as UnityWorldItem;
+		var worldItem = prefab.GetComponent<UnityWorldItem>() as UnityWorldItem;
 		
-		if(iwcm == null)
+		if(worldItem == null)
 		{
-			iwcm = prefab.AddComponent<UnityWorldItem>();
+			worldItem = prefab.AddComponent<UnityWorldItem>();
 		}
 		
-		iwcm.WorldObject = prefab;
+		worldItem.WorldObject = prefab;
 		
-		iwcm.GenData = idata.Iwd;
+		worldItem.GenData = idata.Iwd;
 	}
 	
 	

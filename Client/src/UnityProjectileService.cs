@@ -111,9 +111,9 @@ public class UnityProjectileService : BaseProjectileService<UnityWorldProjectile
 		}
 		else
 		{
-			var ardler = gs.fact.GetInstance<IArtService>();
+			var artService = gs.fact.GetInstance<IArtService>();
 			// pdata goes along as callback data so OnDownloadProjectile can recover it.
-			ardler.Load(gs, "spelleffectprefabs", pdata.ArtUrl, OnDownloadProjectile, pdata);
+			artService.Load(gs, "spelleffectprefabs", pdata.ArtUrl, OnDownloadProjectile, pdata);
 		}
 	}
 

@@ -951,7 +951,6 @@ public class UnityZoneGenService : ZoneGenService
         }
 
         yield return 1;
-        System.Random wierdr = new System.Random((patch.X * 1243) + (patch.Y * 233));
         yield return 1;
         float[,,] finalAlphas = new float[size, size, currchannels];
         yield return 1;

@@ -49,28 +49,28 @@ public class VhorseAnimalSearchButtonHandler : BaseBehaviour
 		
 		
 		VhorseGameData gd = gs.data as VhorseGameData;
-		int seliage = 0;
+		int minAge = 0;
 		// Default upper bound before the max-age field is read.
-		int altage = 30 * gd.TurnsPerYear;
+		int maxAge = 30 * gd.TurnsPerYear;
 		
 		IList<QueryParams> ilist = new List<QueryParams>();
 		
 		if (screenService.GetInt(gs,"AnimalSearch","AgeMinInput") > 0) {
-			seliage = screenService.GetInt(gs,"AnimalSearch","AgeMinInput");
-			seliage *= gd.TurnsPerYear;
+			minAge = screenService.GetInt(gs,"AnimalSearch","AgeMinInput");
+			minAge *= gd.TurnsPerYear;
 		}
 		
 		// The minimum-age filter is always added, even at 0, so the list is never empty and the
 		// empty check never fires.
-		ilist.Add(new QueryParams("Age",seliage, ">="));
+		ilist.Add(new QueryParams("Age",minAge, ">="));
 		
 		int age = screenService.GetInt(gs,"AnimalSearch","AgeMaxInput");
-		altage *= gd.TurnsPerYear;
+		maxAge *= gd.TurnsPerYear;
 		// The maximum applies only when positive and not below the minimum, both in turns.
-		if (age * gd.TurnsPerYear >= seliage && age > 0) {
-			altage = age * gd.TurnsPerYear;
+		if (age * gd.TurnsPerYear >= minAge && age > 0) {
+			maxAge = age * gd.TurnsPerYear;
 			
-			ilist.Add(new QueryParams("Age",altage, "<="));
+			ilist.Add(new QueryParams("Age",maxAge, "<="));
 		}
 		
 		

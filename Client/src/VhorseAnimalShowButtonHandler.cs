@@ -355,7 +355,6 @@ public class VhorseAnimalShowButtonHandler : BaseBehaviour {
                     float trainamt = att.GetTrainAmount(ast.Id).Scale;
                     if(trainamt > 0) {
                         string myiter = "bonnums"+ast.Id;
-                        AnimalStatType gast = gd.Get<AnimalStatType>(ast.Id);
                         float statbase = animal.GetStat(ast.Id).Base;
                         float statbon = animal.GetStat(ast.Id).Bonus;
                         float newstat = statbase+statbon;
@@ -385,9 +384,9 @@ public class VhorseAnimalShowButtonHandler : BaseBehaviour {
             GameObject avatar = GameObjectUtils.FindChild(ash.horse2, "avatar");
             Animation anm = GameObjectUtils.GetComponentNamed<Animation>(anobj,String.Empty);
 
-            Animation anmava = null;
+            Animation avatarAnimation = null;
             if(avatar != null) {
-                anmava = GameObjectUtils.GetComponentNamed<Animation>(avatar,String.Empty);
+                avatarAnimation = GameObjectUtils.GetComponentNamed<Animation>(avatar,String.Empty);
             }
 
             string anmname = "Anim_idle_001";
@@ -417,23 +416,23 @@ public class VhorseAnimalShowButtonHandler : BaseBehaviour {
 
                 // The rider avatar mirrors the horse's animation only while the character is
                 // riding this animal.
-                if(anmava != null && ch.CurrentRidingAnimalId == ash.animal.Data.Id) {
-                    anmava.Stop();
-                    anmava[anmname].wrapMode = WrapMode.Once;
+                if(avatarAnimation != null && ch.CurrentRidingAnimalId == ash.animal.Data.Id) {
+                    avatarAnimation.Stop();
+                    avatarAnimation[anmname].wrapMode = WrapMode.Once;
                 }
                 // WrapMode.Once lets the queued repeats end. Idle is queued last, so the model
                 // returns to rest.
                 anm[anmname].wrapMode = WrapMode.Once;
                 for(int i = 1; i <= anmtimes; i++) {
                     anm.PlayQueued(anmname);
-                    if(anmava != null && ch.CurrentRidingAnimalId == ash.animal.Data.Id) {
+                    if(avatarAnimation != null && ch.CurrentRidingAnimalId == ash.animal.Data.Id) {
                         Debug.Log(anmname);
-                        anmava.PlayQueued(anmname);
+                        avatarAnimation.PlayQueued(anmname);
                     }
                 }
                 anm.PlayQueued("Anim_idle_001");
-                if(ch.CurrentRidingAnimalId == ash.animal.Data.Id && anmava != null) {
-                    anmava.PlayQueued("Anim_idle_001");
+                if(ch.CurrentRidingAnimalId == ash.animal.Data.Id && avatarAnimation != null) {
+                    avatarAnimation.PlayQueued("Anim_idle_001");
                 }
             }
         }
@@ -557,7 +556,6 @@ public class VhorseAnimalShowButtonHandler : BaseBehaviour {
                     if(result == 0) {
                         foreach(AnimalStatType ast in gd.AnimalStatTypes) {
                             string myiter = "statnums"+ast.Id;
-                            AnimalStatType gast = gd.Get<AnimalStatType>(ast.Id);
                             float statbase = animal.GetStat(ast.Id).Base;
 
                             if(ast.Id == pos) {

@@ -24,10 +24,10 @@ public class VhorsePlayerShowScreenHandler : PageScreenHandler {
         GameObject o = null;
         GameObjectUtils.DestroyAllChildren(p);
 
-        VhorseDataUserFull alk = obj as VhorseDataUserFull;
-        if(alk != null && alk.Data != null)
+        VhorseDataUserFull shownUser = obj as VhorseDataUserFull;
+        if(shownUser != null && shownUser.Data != null)
         {
-           user = alk;
+           user = shownUser;
         }
         
         SetText("ErrorText", String.Empty);

@@ -384,7 +384,7 @@ public class VhorseStoreItemScreenHandler : PageScreenHandler
 				SetText("bonusStr","" +Math.Round(str));
 				SetText("bonusAgi","" +Math.Round(agil));
 				
-				UnityEngine.Color clwoo = new UnityEngine.Color(0.97f,.79f,.4f);
+				UnityEngine.Color gold = new UnityEngine.Color(0.97f,.79f,.4f);
 				UILabel label = GameObjectUtils.GetComponentNamed <UILabel> (gameObject, "bonusSpeed");
 				if (label != null)
 				{
@@ -398,7 +398,7 @@ public class VhorseStoreItemScreenHandler : PageScreenHandler
 					
 					if (speed > animal.GetStat(6).Bonus)
 					{
-						label.color = clwoo;
+						label.color = gold;
 					}
 				}
 				label = GameObjectUtils.GetComponentNamed <UILabel> (gameObject, "bonusIntel");
@@ -412,7 +412,7 @@ public class VhorseStoreItemScreenHandler : PageScreenHandler
 					
 					if (intel > animal.GetStat(5).Bonus)
 					{
-						label.color = clwoo;
+						label.color = gold;
 					}
 				}
 				
@@ -428,7 +428,7 @@ public class VhorseStoreItemScreenHandler : PageScreenHandler
 					
 					if (move > animal.GetStat(4).Bonus)
 					{
-						label.color = clwoo;
+						label.color = gold;
 					}
 				}
 				
@@ -444,7 +444,7 @@ public class VhorseStoreItemScreenHandler : PageScreenHandler
 					
 					if (endur > animal.GetStat(3).Bonus)
 					{
-						label.color = clwoo;
+						label.color = gold;
 					}
 				}
 				
@@ -460,7 +460,7 @@ public class VhorseStoreItemScreenHandler : PageScreenHandler
 					
 					if (str > animal.GetStat(2).Bonus)
 					{
-						label.color = clwoo;
+						label.color = gold;
 					}
 				}
 				
@@ -476,7 +476,7 @@ public class VhorseStoreItemScreenHandler : PageScreenHandler
 					
 					if (agil > animal.GetStat(1).Bonus)
 					{
-						label.color = clwoo;
+						label.color = gold;
 					}
 				}
 				float mscale =	1.0f;

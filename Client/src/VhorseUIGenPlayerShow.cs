@@ -64,7 +64,7 @@ public class VhorseUIGenPlayerShow : BaseUIGen
         float rratio = (lratio * 2f) + offsetdef;
         float crratioinit = screenxleft + (lratio / 2) + offsetdef;
 
-        Color whatgold = new Color(0.97f, 0.79f, 0.40f);
+        Color gold = new Color(0.97f, 0.79f, 0.40f);
 
         // If the factory cannot make the error label, the screen is returned with only its root
         // and handler and none of the other widgets.
@@ -80,7 +80,7 @@ public class VhorseUIGenPlayerShow : BaseUIGen
 
         // The ranch name sits one offset below the top edge and 1.5 offsets in from the left edge.
         newObj = factory.Create(gs, "Label", uiRoot, "RanchNamelbl", new Rect(namelbl, ty, screenwidth * 0.45f, 40), "Unnamed Ranch",
-        string.Empty, "left", whatgold, UIWidget.Pivot.Center, string.Empty, "WTF");
+        string.Empty, "left", gold, UIWidget.Pivot.Center, string.Empty, "WTF");
 
         UILabel namelblro = GameObjectUtils.GetComponentNamed<UILabel>(newObj, "RanchNamelbl");
         // Scaling by screen width over 900 gives a 1800-wide screen a name at twice the normal
@@ -113,14 +113,14 @@ public class VhorseUIGenPlayerShow : BaseUIGen
         screenxleft = 0.02f * screenwidth + 20;
 
         newObj = factory.Create(gs, "Label", uiRoot, "MyLevelText", new Rect(screenxleft, ty + 5, lratio * 0.32f, 30),
-        "Level 0 ", string.Empty, "left", whatgold, UIWidget.Pivot.Center, string.Empty, "SWISS");
+        "Level 0 ", string.Empty, "left", gold, UIWidget.Pivot.Center, string.Empty, "SWISS");
 
         // The XP bar and its text start half a panel width to the right of the level label.
         screenxleft = screenxleft + (lratio * 0.5f);
 
         // Left pivot lets the bar's width be changed without moving its left edge.
         newObj = factory.Create(gs, "Sprite", uiRoot, "NonEnergyBar", new Rect(screenxleft, ty, lratio * 0.65f, 50),
-        string.Empty, string.Empty, "lvlbar_empty", whatgold, UIWidget.Pivot.Left, string.Empty, string.Empty);
+        string.Empty, string.Empty, "lvlbar_empty", gold, UIWidget.Pivot.Left, string.Empty, string.Empty);
 
         newObj = factory.Create(gs, "Label", uiRoot, "MyXPText", new Rect(screenxleft, ty - 35, lratio * 0.25f, 10),
         "99/100 XP", string.Empty, string.Empty, Color.white, UIWidget.Pivot.Center, string.Empty, "SWISS");
@@ -308,7 +308,7 @@ public class VhorseUIGenPlayerShow : BaseUIGen
         ty = ty2;
 
         newObj = factory.Create(gs, "Label", uiRoot, "InfoLabel", new Rect(crratioinit + 10, ty, lratio, 20),
-        "Subscription Includes:", string.Empty, "left", whatgold, UIWidget.Pivot.Center, string.Empty, "SWISS");
+        "Subscription Includes:", string.Empty, "left", gold, UIWidget.Pivot.Center, string.Empty, "SWISS");
 
         // Uses the stats column's right x and the second row's y, so the arrow points from the
         // stats panel toward the info list.

@@ -77,7 +77,7 @@ public class VhorseUIGenStoreItem : BaseUIGen
         float fh = BaseUIGen.ScaledHeight();
         float top = fh - 100;
 
-        Color cgolden = new Color(0.97f, 0.79f, 0.4f);
+        Color gold = new Color(0.97f, 0.79f, 0.4f);
 
         // error message
         goCreatedElement = factory.Create(gs, "Label", goRootContainer, "ErrorText",
@@ -116,7 +116,7 @@ public class VhorseUIGenStoreItem : BaseUIGen
         // The name and stat labels use two rows, at itemboxtop + 65 and itemboxtop + 35. The four
         // ItemStat labels reuse these same two rows.
         goCreatedElement = factory.Create(gs, "Label", goRootContainer, "stat",
-            new Rect(left + pad + 6, itemboxtop + 35, 200, 30), "Item Stats", string.Empty, "left", cgolden, UIWidget.Pivot.Center, "", "WTF");
+            new Rect(left + pad + 6, itemboxtop + 35, 200, 30), "Item Stats", string.Empty, "left", gold, UIWidget.Pivot.Center, "", "WTF");
         
         // line
         goCreatedElement = factory.Create(gs, "Sprite", goRootContainer, "bgItemline",
@@ -160,7 +160,7 @@ public class VhorseUIGenStoreItem : BaseUIGen
         // 315.3 / 2.25 ≈ 114.5, so the label sits at about 154.5.
         goCreatedElement = factory.Create(gs, "Label", goRootContainer, "PriceTxt",
             new Rect(left + w / 2 + pad, statboxdepth + 40, 300f, 40f), "00",
-            string.Empty, string.Empty, cgolden,
+            string.Empty, string.Empty, gold,
            UIWidget.Pivot.Center, "", "WTF");
 
         // The stat box is 80% of a box height plus depth. statleft places it one box width and one
@@ -174,7 +174,7 @@ public class VhorseUIGenStoreItem : BaseUIGen
         // target name
         goCreatedElement = factory.Create(gs, "Label", goRootContainer, "AnimalName",
             new Rect(statleft, boxh*0.36f + 60, 180f, 20f), "",
-            string.Empty, string.Empty, cgolden,
+            string.Empty, string.Empty, gold,
             UIWidget.Pivot.Center, "", "WTF");
 
         goCreatedElement = factory.Create(gs, "Sprite", goRootContainer, "bgItemline",
@@ -244,7 +244,7 @@ public class VhorseUIGenStoreItem : BaseUIGen
         // height below centre.
         goCreatedElement = factory.Create(gs, "Label", goRootContainer, "OrbText",
             new Rect(statleft - w*0.5f, 0 - (fh * 0.22f), w*2, 60f), "??",
-            string.Empty, "left", cgolden, UIWidget.Pivot.Center, "", "SWISS");
+            string.Empty, "left", gold, UIWidget.Pivot.Center, "", "SWISS");
 
         // ORB ICON
         goCreatedElement = factory.Create(gs, "Sprite", goRootContainer, "orbball",
@@ -259,7 +259,7 @@ public class VhorseUIGenStoreItem : BaseUIGen
         // The 1x1 horsepanel sprite and this label occupy the same point, at 33% of the width
         // right of centre.
         goCreatedElement = factory.Create(gs, "Label", goRootContainer, "lblpanel",
-            new Rect(fw * 0.33f, 0 - (0.22f * fh), 200, 30), string.Empty, string.Empty, string.Empty, cgolden, UIWidget.Pivot.Center, "", "SWISS");
+            new Rect(fw * 0.33f, 0 - (0.22f * fh), 200, 30), string.Empty, string.Empty, string.Empty, gold, UIWidget.Pivot.Center, "", "SWISS");
 
         // ROTATE LEFT BUTTON
         goCreatedElement = factory.Create(gs, "Button", goRootContainer, "RotateHorseLeft",
@@ -293,7 +293,7 @@ public class VhorseUIGenStoreItem : BaseUIGen
         // title
         goCreatedElement = factory.Create(gs, "Label", goRootContainer, "pagelbl",
             new Rect(left + txtgap, bot + 120, 600f, 100f), "FEATURED GOODS",
-            string.Empty, string.Empty, cgolden, UIWidget.Pivot.Center, "", "WTF");
+            string.Empty, string.Empty, gold, UIWidget.Pivot.Center, "", "WTF");
         UILabel lblPagelbl = GameObjectUtils.GetComponentNamed<UILabel>(goCreatedElement, "pagelbl");
         if (lblPagelbl != null)
         {
@@ -307,23 +307,23 @@ public class VhorseUIGenStoreItem : BaseUIGen
         float ls = (100.0f*(s/2))*-1;
         goCreatedElement = factory.Create(gs, "Button", goRootContainer, "ButtonViewStore",
             new Rect(ls, bot + 120, 90, 90), "ORBS", "VhorseStoreButtonHandler",
-            "gui_currency_orb_00", cgolden, UIWidget.Pivot.Center, string.Empty, "WTF");
+            "gui_currency_orb_00", gold, UIWidget.Pivot.Center, string.Empty, "WTF");
 
         goCreatedElement = factory.Create(gs, "Button", goRootContainer, "submenubut01_00_None",
             new Rect(ls + 100, bot + 120, 100, 30), "GOODIES", "VhorseStoreButtonHandler",
-            "gui_meter_housing", cgolden, UIWidget.Pivot.Center, string.Empty, "WTF");
+            "gui_meter_housing", gold, UIWidget.Pivot.Center, string.Empty, "WTF");
 
         goCreatedElement = factory.Create(gs, "Button", goRootContainer, "submenubut02_00_None",
             new Rect(ls + 220, bot + 120, 120, 30), "TACK SHOP", "VhorseStoreButtonHandler",
-            "gui_meter_housing", cgolden, UIWidget.Pivot.Center, string.Empty, "WTF");
+            "gui_meter_housing", gold, UIWidget.Pivot.Center, string.Empty, "WTF");
 
         goCreatedElement = factory.Create(gs, "Button", goRootContainer, "submenubut03_00_None",
             new Rect(ls + 355, bot + 120, 130, 30), "AVATAR SHOP", "VhorseStoreButtonHandler",
-            "gui_meter_housing", cgolden, UIWidget.Pivot.Center, string.Empty, "WTF");
+            "gui_meter_housing", gold, UIWidget.Pivot.Center, string.Empty, "WTF");
 
         goCreatedElement = factory.Create(gs, "Button", goRootContainer, "submenubut06_00_None",
             new Rect(ls + 500, bot + 120, 140, 30), "ACCESSORIES", "VhorseStoreButtonHandler",
-            "gui_meter_housing", cgolden, UIWidget.Pivot.Center, string.Empty, "WTF");
+            "gui_meter_housing", gold, UIWidget.Pivot.Center, string.Empty, "WTF");
 
         // TOKENS
         float amts = right - 150;
@@ -331,7 +331,7 @@ public class VhorseUIGenStoreItem : BaseUIGen
         // amount, and the money group sits 135 further left than the token group.
         goCreatedElement = factory.Create(gs, "Label", goRootContainer, "TokenText",
             new Rect(amts-10, bot + 30, 200, 30), "000",
-            string.Empty, "left", cgolden, UIWidget.Pivot.Center, "", "WTF");
+            string.Empty, "left", gold, UIWidget.Pivot.Center, "", "WTF");
 
         goCreatedElement = factory.Create(gs, "Sprite", goRootContainer, "orbicon",
             new Rect(amts - 25, bot + 30, 20, 20), string.Empty, string.Empty, "gui_currency_orb_00");
@@ -343,7 +343,7 @@ public class VhorseUIGenStoreItem : BaseUIGen
 
         goCreatedElement = factory.Create(gs, "Label", goRootContainer, "MoneyText",
             new Rect(amts-130, bot + 30, 200, 30), "000",
-            string.Empty, "left", cgolden, UIWidget.Pivot.Center, "", "WTF");
+            string.Empty, "left", gold, UIWidget.Pivot.Center, "", "WTF");
 
         // close button is a good idea... until it is not
         AddNewCloseButton(gs, goRootContainer);
