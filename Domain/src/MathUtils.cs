@@ -29,7 +29,7 @@ namespace Domain
 			{
 				return min;
 			}
-			return (int)rand.Next(min, (int)Math.Min((long)max + 1, int.MaxValue));
+			return rand.Next(min, (int)Math.Min((long)max + 1, int.MaxValue));
 		}
 
 		public static int Clamp(int min, int value, int max)

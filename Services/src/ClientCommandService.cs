@@ -220,7 +220,7 @@ namespace Services
 			}
 			gs.Log("Send To Server: " + CommandNames(list));
 			string postData = new CommandResultSerializer().SerializeCommands(list);
-			www.GetData(gs, url, postData, store ? (ClientStringCallback)OnStored : OnServerText);
+			www.GetData(gs, url, postData, store ? OnStored : OnServerText);
 			return true;
 		}
 

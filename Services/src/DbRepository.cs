@@ -291,7 +291,7 @@ namespace Services
 					T obj = default(T);
 					using (SqliteCommand cmd = _fact.Command("SELECT Data FROM " + Table + " WHERE Id = @id", trans))
 					{
-						cmd.Parameters.AddWithValue("@id", table.IntegerKey ? (object)id : id.ToString(CultureInfo.InvariantCulture));
+						cmd.Parameters.AddWithValue("@id", table.IntegerKey ? id : id.ToString(CultureInfo.InvariantCulture));
 						object data = cmd.ExecuteScalar();
 						if (data != null && !(data is DBNull))
 						{
@@ -302,7 +302,7 @@ namespace Services
 					{
 						return false;
 					}
-					WriteRow(table, obj, table.IntegerKey ? (object)id : id.ToString(CultureInfo.InvariantCulture), trans);
+					WriteRow(table, obj, table.IntegerKey ? id : id.ToString(CultureInfo.InvariantCulture), trans);
 					trans.Commit();
 					return true;
 				}

@@ -53,7 +53,7 @@ namespace UnityEngine
 				EngineLoop.AddRoot(clone);
 			}
 			EngineLoop.ApplyLiveChange(clone, before);
-			return go != null ? (Object)clone : map[comp];
+			return go != null ? clone : map[comp];
 		}
 
 		private static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)

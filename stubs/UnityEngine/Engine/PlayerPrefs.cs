@@ -24,7 +24,7 @@ namespace UnityEngine
 		{
 			if (_file == null)
 			{
-				string unused = Application.persistentDataPath;
+				_ = Application.persistentDataPath;
 			}
 		}
 
