@@ -111,7 +111,7 @@ namespace Games.Tests
 		public void DomainSerializer_MakeCopyIsDeepAndSameType()
 		{
 			VhorseCharacter ch = new VhorseCharacter() { Id = "c1" };
-			ch.Currencies.Add(new CharacterCurrency() { CurrencyTypeId = 2, Quantity = 5 });
+			ch.Currencies.Add(new CharacterCurrency() { CurrencyTypeId = CurrencyTypeId.Primary, Quantity = 5 });
 			object copy = DomainSerializer.MakeCopy(ch);
 			Assert.IsType<VhorseCharacter>(copy);
 			VhorseCharacter vc = (VhorseCharacter)copy;

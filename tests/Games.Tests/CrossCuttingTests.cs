@@ -16,7 +16,7 @@ namespace Games.Tests
 		/// </summary>
 		private static void GiveMoney(PlayerRun p, long amount)
 		{
-			p.GS.fact.GetInstance<CurrencyService>().AddCurrency(p.GS, 2, amount, 0, 0, 0, amount, "Test");
+			p.GS.fact.GetInstance<CurrencyService>().AddCurrency(p.GS, CurrencyTypeId.Primary, amount, 0, 0, 0, amount, "Test");
 		}
 
 		private static long Quantity(PlayerRun p, int currencyTypeId)
@@ -38,11 +38,11 @@ namespace Games.Tests
 			Assert.DoesNotContain("ShopButton2", s);
 			s = p.Do("click Shop ShopButton1");
 			Assert.Contains("label MoneyText: 10  D", s);
-			Assert.Equal(600, Quantity(p, 3));
+			Assert.Equal(600, Quantity(p, CurrencyService.ExpId));
 
 			PlayerRun again = new PlayerRun("CombinatMain", p.DataFolder);
 			Assert.Contains("label MoneyText: 10  D", again.Screens);
-			Assert.Equal(600, Quantity(again, 3));
+			Assert.Equal(600, Quantity(again, CurrencyService.ExpId));
 		}
 
 		[Fact]
@@ -54,17 +54,17 @@ namespace Games.Tests
 				ICharacterService chars = p.GS.fact.GetInstance<ICharacterService>();
 				GameState server = new GameState() { ch = chars.Load(p.GS.ch.Id, srv.Repo) };
 				CurrencyService money = new CurrencyService();
-				money.AddCurrency(server, 2, 50, 0, 0, 0, 50, "Test");
+				money.AddCurrency(server, CurrencyTypeId.Primary, 50, 0, 0, 0, 50, "Test");
 				chars.Save(server.ch, srv.Repo);
 				GiveMoney(p, 50);
 
 				p.Do("click MainMenu ShopButton");
 				Assert.Contains("(shown: You bought Experience Boost)", p.Do("click Shop ShopButton1"));
-				Assert.Equal(0, Quantity(p, 2));
-				Assert.Equal(100, Quantity(p, 3));
+				Assert.Equal(0, Quantity(p, CurrencyTypeId.Primary));
+				Assert.Equal(100, Quantity(p, CurrencyService.ExpId));
 				server.ch = chars.Load(p.GS.ch.Id, srv.Repo);
-				Assert.Equal(0, money.GetQuantity(server, 2));
-				Assert.Equal(100, money.GetQuantity(server, 3));
+				Assert.Equal(0, money.GetQuantity(server, CurrencyTypeId.Primary));
+				Assert.Equal(100, money.GetQuantity(server, CurrencyService.ExpId));
 			}
 		}
 
@@ -180,8 +180,8 @@ namespace Games.Tests
 			p.Do("click MainMenu ShopButton");
 			string s = p.Do("click Shop ShopButton1");
 			Assert.Contains("(shown: You don't have enough Money)", s);
-			Assert.Equal(49, Quantity(p, 2));
-			Assert.Equal(0, Quantity(p, 3));
+			Assert.Equal(49, Quantity(p, CurrencyTypeId.Primary));
+			Assert.Equal(0, Quantity(p, CurrencyService.ExpId));
 		}
 
 		[Fact]
@@ -192,7 +192,7 @@ namespace Games.Tests
 			Assert.Contains("button Button1: Buy $0.99", s);
 			Assert.Contains("(shown: Just a moment...)", p.Do("click Monetization Button1"));
 			Assert.Equal(0, p.GS.user.Tokens);
-			Assert.Equal(0, Quantity(p, 2));
+			Assert.Equal(0, Quantity(p, CurrencyTypeId.Primary));
 			Assert.Empty(p.GS.user.MonetizationItemsBought);
 		}
 

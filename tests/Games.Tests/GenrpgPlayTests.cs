@@ -29,7 +29,7 @@ namespace Games.Tests
 			if (money > 0)
 			{
 				// The test's own grant, in the game server's store: new characters have no money.
-				p = srv.Give<Domain.Genrpg.GenrpgUser, Domain.Genrpg.GenrpgCharacter>(p, (u, c) => c.Currencies.Add(new CharacterCurrency() { CurrencyTypeId = 2, Quantity = money }));
+				p = srv.Give<Domain.Genrpg.GenrpgUser, Domain.Genrpg.GenrpgCharacter>(p, (u, c) => c.Currencies.Add(new CharacterCurrency() { CurrencyTypeId = CurrencyTypeId.Primary, Quantity = money }));
 			}
 			p.Do("click MainMenu NewGameButton");
 			for (int i = 0; i < 3000 && (UnityZoneGenService.MovingToZone || PlayerObject.Get() == null || PlayerObject.Get().transform.position.x == 0f); i++)
@@ -304,10 +304,10 @@ namespace Games.Tests
 			Result buy = srv.Run1(gs, "BuyShopItem", null, "shopitemid=1");
 			Assert.Equal("You don't have enough Money", buy.Msg);
 			Assert.Single(ch.GetItems().Items);
-			gs.fact.GetInstance<CurrencyService>().AddCurrency(gs, 2, 50, 0, 0, 0, 50, "test");
+			gs.fact.GetInstance<CurrencyService>().AddCurrency(gs, CurrencyTypeId.Primary, 50, 0, 0, 0, 50, "test");
 			Assert.True(srv.Run1(gs, "BuyShopItem", null, "shopitemid=1").Ok);
 			Item sword = ch.GetItems().Items.Find(i => i.Name == "Rusty Sword");
-			Assert.Equal(0, gs.fact.GetInstance<CurrencyService>().GetQuantity(gs, 2));
+			Assert.Equal(0, gs.fact.GetInstance<CurrencyService>().GetQuantity(gs, CurrencyTypeId.Primary));
 
 			// An item equips only into a slot of its type: the sword into either hand, not the head.
 			Assert.Equal("Rusty Sword can't be worn on the Head", srv.Run1(gs, "EquipItem", null, "itemid=" + sword.Id, "slotid=1").Msg);

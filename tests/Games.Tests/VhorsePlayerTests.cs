@@ -145,7 +145,7 @@ namespace Games.Tests
 				a.Do("click AnimalShow MarketButton");
 
 				PlayerRun b = PlayerRun.NewUser(srv, "Vhorse", "Bobby");
-				b = srv.Give(b, (VhorseUser u, VhorseCharacter ch) => ch.Currencies.Add(new CharacterCurrency() { CurrencyTypeId = 2, Quantity = 1000 }));
+				b = srv.Give(b, (VhorseUser u, VhorseCharacter ch) => ch.Currencies.Add(new CharacterCurrency() { CurrencyTypeId = CurrencyType.SuperbucksId, Quantity = 1000 }));
 				long bId = b.GS.user.DatabaseId;
 				b.ShowHorse(horse);
 				b.Do("click AnimalShow BuyButton");
@@ -217,7 +217,7 @@ namespace Games.Tests
 				a = srv.Give(a, (VhorseUser u, VhorseCharacter ch) =>
 				{
 					u.Tokens = 600;
-					ch.Currencies.Add(new CharacterCurrency() { CurrencyTypeId = 2, Quantity = 1000 });
+					ch.Currencies.Add(new CharacterCurrency() { CurrencyTypeId = CurrencyType.SuperbucksId, Quantity = 1000 });
 				});
 				a.Do("click HUD ButtonStore");
 				Shows("bgspecialName4: 1,000 Coins", a.Do("click Store submenubut01_00_None"));
