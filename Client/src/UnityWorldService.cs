@@ -82,15 +82,15 @@ public class UnityWorldService : WorldService
 			return;
 		}
 		gs.zone = zd;
-		var wesvc = gs.fact.GetInstance<IZoneGenService>();
-		wesvc.InstantiateZone(gs, worldId, zoneId, charid);
-		var ccs = gs.fact.GetInstance<IClientConnectorService>();
-		if (ccs != null)
+		var zgs = gs.fact.GetInstance<IZoneGenService>();
+		zgs.InstantiateZone(gs, worldId, zoneId, charid);
+		var connector = gs.fact.GetInstance<IClientConnectorService>();
+		if (connector != null)
 		{
             if(UsingRemoteServer)
-			    ccs.ConnectToZone(gs, worldId, zoneId, roomId, entrance);
+			    connector.ConnectToZone(gs, worldId, zoneId, roomId, entrance);
 		    else
-                ccs.LocalConnectToZone(gs, worldId, zoneId, roomId, entrance);
+                connector.LocalConnectToZone(gs, worldId, zoneId, roomId, entrance);
 		}
 	}
 

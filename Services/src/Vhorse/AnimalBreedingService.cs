@@ -1559,12 +1559,12 @@ namespace Services.Vhorse
 
 				currencyf.AddCurrency(gs, 2, -price, 0, 14, 0, father.Id, "Stud", false, false, false); // 14 = stud fee
 
-				IUserService uFact = gs.fact.GetInstance<IUserService>();
-                IUserStub sendstub = uFact.LoadStubBy(gs, "DatabaseId", father.OwnerId + "");
-                uFact.SendCurrencyToUser(gs, sendstub.Id, 2, father.Price, "Animal Studded (#" + father.Id + ") to id#" + mother.Id);
+				IUserService userServ = gs.fact.GetInstance<IUserService>();
+                IUserStub sendstub = userServ.LoadStubBy(gs, "DatabaseId", father.OwnerId + "");
+                userServ.SendCurrencyToUser(gs, sendstub.Id, 2, father.Price, "Animal Studded (#" + father.Id + ") to id#" + mother.Id);
                 string notifName = "animalstud";
-                NotificationType tZ = gs.data.GetNotificationType(notifName);
-                uFact.SendNotificationToUser(gs, tZ.Id, father.Id, mother.Id, sendstub.Id, "" + price);
+                NotificationType notifType = gs.data.GetNotificationType(notifName);
+                userServ.SendNotificationToUser(gs, notifType.Id, father.Id, mother.Id, sendstub.Id, "" + price);
 			}
 			Animal childanimal = CreateNewAnimal(gs, gs.user.DatabaseId, gs.user.DatabaseId, mother.SpeciesTypeId, resultBreedId, 0, motherId, fatherId, "");
             childanimal.ChId = gs.ch.Id;
