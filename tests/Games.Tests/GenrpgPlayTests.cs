@@ -282,14 +282,14 @@ namespace Games.Tests
 			MonsterGenData md = new MonsterGenData() { MonsterTypeId = 1, Level = 1, X = 50, Z = 60 };
 			Assert.True(srv.Run1(gs, "AddMonster", md).Ok);
 			IMonster mob = gs.fact.GetInstance<IMonsterGenService>().FindMonster(gs, md.Id).DataObject;
-			Assert.Equal(100, mob.GetStat((int)CStatGroupEnum.Primary, (int)CPrimaryStatEnum.Life));
+			Assert.Equal(MonsterStat.StartLife, mob.GetStat((int)CStatGroupEnum.Primary, (int)CPrimaryStatEnum.Life));
 			Spell frost = gs.data.Get<Spell>(2);
 			ProjectileGenData pd = new ProjectileGenData() { Id = "p1", AttackerId = ch.Id, TargetId = md.Id, Spell = frost };
 			Assert.True(srv.Run1(gs, "AddProjectile", pd).Ok);
 			Result hit = srv.Run1(gs, "ProjectileHitMonster", null, "projectileid=p1", "monsterid=" + md.Id);
 			Assert.True(hit.Ok, hit.Msg);
-			Assert.Equal(100 - frost.Damage, ((ProjectileHitData)hit.Data).Life);
-			Assert.Equal(100 - frost.Damage, mob.GetStat((int)CStatGroupEnum.Primary, (int)CPrimaryStatEnum.Life));
+			Assert.Equal(MonsterStat.StartLife - frost.Damage, ((ProjectileHitData)hit.Data).Life);
+			Assert.Equal(MonsterStat.StartLife - frost.Damage, mob.GetStat((int)CStatGroupEnum.Primary, (int)CPrimaryStatEnum.Life));
 			Assert.False(srv.Run1(gs, "ProjectileHitMonster", null, "projectileid=p1", "monsterid=" + md.Id).Ok);
 			Assert.False(srv.Run1(gs, "ProjectileHitMonster", null, "projectileid=nope", "monsterid=" + md.Id).Ok);
 

@@ -95,7 +95,7 @@ namespace Games.Tests
 			{
 				for (int y = 0; y < gs.zd.TerrainGridSize; y++)
 				{
-					list.Add(((TerrainData)gs.zd.terrainData[x, y]).GetHeights(0, 0, 129, 129));
+					list.Add(((TerrainData)gs.zd.terrainData[x, y]).GetHeights(0, 0, TerrainController.HeightmapResBase, TerrainController.HeightmapResBase));
 				}
 			}
 			return list;
