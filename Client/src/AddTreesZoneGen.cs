@@ -235,7 +235,7 @@ private IEnumerator InnerGenerate(GameState gs, Zone zone, ZoneType zoneType, in
         }
         if (index >= 0 && gs.zd.currentZoneType != null)
         {
-            tlist[i] = CopyZoneTreeType(ztt);
+            tlist[i] = DomainSerializer.MakeCopy(ztt) as ZoneTreeType;
             if (index < gs.zd.currentZoneType.TreeTypes.Count)
             {
                 // This writes into a local copy of the entry, so zone.TreeTypes is left as it was.
@@ -1227,16 +1227,6 @@ private void OnDownloadTree(GameState gs, StaticWorldObjectStub stub, object obj
       		cc.center += new Vector3(ftp.treeType.ColliderOffsetX, 0, ftp.treeType.ColliderOffsetZ);
       	}
     }
-}
-
-private ZoneTreeType CopyZoneTreeType(ZoneTreeType src)
-{
-    ZoneTreeType copy = new ZoneTreeType();
-    copy.TreeTypeId = src.TreeTypeId;
-    copy.FrequencyScale = src.FrequencyScale;
-    copy.AmplitudeScale = src.AmplitudeScale;
-    copy.ChanceScale = src.ChanceScale;
-    return copy;
 }
 
 private ZoneTreeType GetRandomZoneTreeType(int treeTypeId, MyRandom rand)

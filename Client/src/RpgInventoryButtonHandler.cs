@@ -89,11 +89,7 @@ public class RpgInventoryButtonHandler : BaseBehaviour
 							// Does something already occupy this slot ?
 							Item currItem = inv.GetEquipBySlot(gs, rch, es.Id);
 							// An occupied first slot leaves the item for the second slot.
-							if(currItem != null)
-							{
-								// Can't put this item there
-							}
-							else if (inv.EquipItem(gs, rch, it.Id, es.Id))
+							if (currItem == null && inv.EquipItem(gs, rch, it.Id, es.Id))
 							{
 								comm = new Command();
 								comm.Name = "EquipItem";

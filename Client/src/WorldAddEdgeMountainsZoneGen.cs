@@ -639,14 +639,8 @@ public class WorldAddEdgeMountainsZoneGen : IZoneGenerator {
 
 		gs.zd.checkedAdjacencies = new bool[gs.zd.hwid, gs.zd.hhgt];
 
-		MyRandom zrand = null;
 		// Zone assignment is seeded from the world seed, so it repeats for the same world seed.
-		if(gs.zd.TerrainGridSize > 10) {
-			zrand = new MyRandom(gs.zd.world.Seed);
-		}
-		else {
-			zrand = new MyRandom(gs.zd.world.Seed);
-		}
+		MyRandom zrand = new MyRandom(gs.zd.world.Seed);
 		int zoneId = -1;
 		foreach(Location center in gs.zd.zoneCenters) {
 			if(availableZoneForSpawning.Count < 1)

@@ -90,15 +90,15 @@ namespace Services.Vhorse
             {
                 // The refund happens only after the delete succeeds, so a failed delete never
                 // refunds.
-                if (bid.BidderId != gs.user.DatabaseId && gs.fact.GetInstance<IUserService>().LoadStubBy(gs, "DatabaseId", bid.BidderId.ToString()) == null)
+                IUserService userServ = gs.fact.GetInstance<IUserService>();
+                IUserStub to = bid.BidderId != gs.user.DatabaseId ? userServ.LoadStubBy(gs, "DatabaseId", bid.BidderId.ToString()) : null;
+                if (bid.BidderId != gs.user.DatabaseId && to == null)
                     return new Result("Failed to remove bid!", true);
                 if (RemoveAnimalBid(gs, bid))
                 {
                     // return to bidder
                     if (bid.BidderId != gs.user.DatabaseId)
                     {
-                        IUserService userServ = gs.fact.GetInstance<IUserService>();
-                        IUserStub to = userServ.LoadStubBy(gs, "DatabaseId", bid.BidderId.ToString());
                         userServ.SendCurrencyToUser(gs, to.Id, CurrencyType.SuperbucksId, bid.BidAmount, "BidCancel");
                     }
                     else 
