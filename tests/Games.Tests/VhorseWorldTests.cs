@@ -235,10 +235,13 @@ namespace Games.Tests
 			Assert.Empty(fx.fact.GetInstance<IAnimalDataService>().LoadUserAnimals(gs, gs.user.DatabaseId, gs.ch.Id));
 
 			fx.fact.GetInstance<CurrencyService>().AddCurrency(gs, 50001, 1, 0, 0, 0, 1, "test");
-			res = fx.Run1(gs, "FindWildAnimalInWorld", new Animal() { Id = -200, Name = "Unnamed", SpeciesTypeId = 1, BreedTypeId = 3 });
+			res = fx.Run1(gs, "FindWildAnimalInWorld", new Animal() { Id = -200, Name = "Unnamed", SpeciesTypeId = 1, BreedTypeId = 3, Wins = 9 });
 			Assert.True(res.Ok);
 			Animal caught = Assert.Single(fx.fact.GetInstance<IAnimalDataService>().LoadUserAnimals(gs, gs.user.DatabaseId, gs.ch.Id));
 			Assert.Equal(gs.user.DatabaseId, caught.OwnerId);
+			// The horse caught is made on the server, not taken as the client sent it.
+			Assert.Equal(0, caught.Wins);
+			Assert.NotEmpty(fx.fact.GetInstance<IAnimalDataService>().LoadFull(gs, caught.Id).Data.Stats);
 			Assert.Equal(0, fx.fact.GetInstance<CurrencyService>().GetQuantity(gs, 50001));
 			Assert.False(fx.fact.GetInstance<Services.Vhorse.AnimalBreedingService>().CanCatchWildAnimal(gs, 1));
 

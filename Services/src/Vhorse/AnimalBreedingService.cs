@@ -516,6 +516,9 @@ namespace Services.Vhorse
 		{
             if (Params.Bad(gs, comm)) return Params.Failure(gs, comm);
             Animal animal = comm.Data as Animal;
+            // The animal caught is the room's own wild animal of that id, else a new wild one.
+            VhorseGameRoom worldRoom = gs.room as VhorseGameRoom;
+            animal = animal == null || worldRoom == null ? null : worldRoom.FindAnimalById(animal.Id);
             if (animal != null)
             {
                 animal.Id = 0;

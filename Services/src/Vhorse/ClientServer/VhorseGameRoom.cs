@@ -122,6 +122,19 @@ namespace Services.Vhorse.ClientServer
           monGenServ.Destroy(gs, foundWm);
         }
         /// <summary>
+        /// A copy of the world animal with the given Id; null when none has it.
+        /// </summary>
+        public Animal FindAnimalById(long id) {
+          if (this.Monsters == null) return null;
+          foreach (IWorldMonster wm in this.Monsters.Values) {
+            VhorseMonsterGenData vmgd = wm.GenData as VhorseMonsterGenData;
+            if (vmgd != null && vmgd.Animal != null && vmgd.Animal.Id == id) {
+              return DomainSerializer.MakeCopy(vmgd.Animal) as Animal;
+            }
+          }
+          return null;
+        }
+        /// <summary>
         /// Renames the world animal id from oldId to newId.
         /// </summary>
         public void ReplaceAnimalId(GameState gs, long oldId, long newId) {
