@@ -312,6 +312,16 @@ namespace Games.Tests
 			Animal stallion = fx.NewAnimal(gs, 1, false, 48);
 			Assert.Equal("Mother: Animal is not old enough to breed", fx.Run1(gs, "BreedAnimals", null, "motherid=" + filly.Id, "fatherid=" + stallion.Id).Msg);
 			Assert.Equal("Mother: This mother is not female", fx.Run1(gs, "BreedAnimals", null, "motherid=" + stallion.Id, "fatherid=" + mare.Id).Msg);
+
+			// No stud fee is taken when the foal can't be made.
+			GameState dan = fx.NewPlayer("Dan");
+			Animal stud = fx.NewAnimal(dan, 3, false, 48);
+			fx.Run(dan, "MarketAnimal", null, "animalid=" + stud.Id, "price=500", "isstud=1", "issale=1");
+			Animal mustang = fx.NewAnimal(gs, 3, true, 48);
+			fx.Pay(gs, 1000, 0, true);
+			((VhorseGameData)fx.data).Get<BreedType>(3).Stats.Clear();
+			Assert.Equal("This breed doesn't have the correct set of stats", fx.Run1(gs, "BreedAnimals", null, "motherid=" + mustang.Id, "fatherid=" + stud.Id).Msg);
+			Assert.Equal(1000, fx.Money(gs));
 		}
 
 		/// <summary>

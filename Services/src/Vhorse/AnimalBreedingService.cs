@@ -1550,6 +1550,12 @@ namespace Services.Vhorse
 				    }
 			    }
 			}
+			Animal childanimal = CreateNewAnimal(gs, gs.user.DatabaseId, gs.user.DatabaseId, mother.SpeciesTypeId, resultBreedId, 0, motherId, fatherId, "");
+            childanimal.ChId = gs.ch.Id;
+			if (childanimal.Id < 0)
+			{
+				return new Result(childanimal.Name, true);
+			}
             if (!(father.OwnerId == gs.user.DatabaseId))
             {
 				CurrencyService currencyf = gs.fact.GetInstance<CurrencyService>();
@@ -1568,12 +1574,6 @@ namespace Services.Vhorse
                 string notifName = "animalstud";
                 NotificationType notifType = gs.data.GetNotificationType(notifName);
                 userServ.SendNotificationToUser(gs, notifType.Id, father.Id, mother.Id, sendstub.Id, "" + price);
-			}
-			Animal childanimal = CreateNewAnimal(gs, gs.user.DatabaseId, gs.user.DatabaseId, mother.SpeciesTypeId, resultBreedId, 0, motherId, fatherId, "");
-            childanimal.ChId = gs.ch.Id;
-			if (childanimal.Id < 0)
-			{
-				return new Result(childanimal.Name, true);
 			}
 			dserv.Save(gs, childanimal);
 		
