@@ -212,6 +212,10 @@ namespace Games.Tests
 			string[] vars = { "guildid=" + id, "amount=100" };
 			fx.Run1(ann, "DepositGuildMoney", null, vars);
 			GameState bob = fx.NewPlayer("Bob");
+			// An application is always the sender's own, whatever user it names.
+			GameState cal = fx.NewPlayer("Cal");
+			fx.Run1(cal, "ApplyToGuild", new GuildApplication() { GuildId = id, UserId = bob.user.DatabaseId });
+			Assert.NotNull(fx.fact.GetInstance<IGuildDataService>().GetGuildApplication(ann, id, cal.user.DatabaseId));
 			fx.Run1(bob, "ApplyToGuild", new GuildApplication() { GuildId = id, UserId = bob.user.DatabaseId });
 			fx.Run1(ann, "AdmitGuildMember", null, "guildid=" + id, "userid=" + bob.user.DatabaseId);
 			Assert.Equal("You aren't allowed to add money into this guild.", fx.Run1(bob, "WithdrawGuildMoney", null, vars).Msg);
@@ -224,6 +228,9 @@ namespace Games.Tests
 			}
 			Assert.Equal("You can't promote or demote someone who's at your tier or higher.", fx.Run1(ann, "PromoteGuildMember", null, "guildid=" + id, "userid=" + bob.user.DatabaseId).Msg);
 			Assert.Equal(1, fx.fact.GetInstance<IGuildDataService>().GetGuildMember(ann, id, bob.user.DatabaseId).Tier);
+			// A member who is not the owner may leave.
+			Assert.Equal("Member Removed", fx.Run1(bob, "RemoveGuildMember", null, "guildid=" + id, "userid=" + bob.user.DatabaseId).Msg);
+			Assert.Null(fx.fact.GetInstance<IGuildDataService>().GetGuildMember(ann, id, bob.user.DatabaseId));
 		}
 
 		[Fact]

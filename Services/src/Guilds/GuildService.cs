@@ -181,6 +181,7 @@ namespace Services.Guilds
 			{
 				return new Result("No application found!", true);
 			}
+			newApp.UserId = gs.user.DatabaseId;
 			IList<GuildApplication> apps = dataServ.GetGuildApplications(gs, newApp.GuildId);
 			//find existing app we may have
 			GuildApplication oldApp = null;
@@ -375,7 +376,7 @@ namespace Services.Guilds
 					return new Result("You can't remove yourself from your own guild.", true);
 				}
 			}
-			if(!this.CanPerformAction(gs, gs.user.DatabaseId, guildId, 8))
+			if(userId != gs.user.DatabaseId && !this.CanPerformAction(gs, gs.user.DatabaseId, guildId, 8))
 			{
 				return new Result("You can't remove people from this guild.", true);
 			}
@@ -394,7 +395,7 @@ namespace Services.Guilds
 			{	
 				return new Result("That member isn't in this guild", true);
 			}
-			if(memToModify.Tier <= tier.Tier)
+			if(userId != gs.user.DatabaseId && memToModify.Tier <= tier.Tier)
 			{
 				return new Result("You can't remove someone at your tier or higher.", true);
 			}
@@ -437,11 +438,16 @@ namespace Services.Guilds
 			
 			if(dataServ.AddAmount(gs, guildId, "Money", amount))
 			{
-				currServ.AddCurrency(gs, 2, -amount, 0, 18, (int)guildId, amount, "Add", false, false, false, "");
+				if(!currServ.AddCurrency(gs, 2, -amount, 0, 18, (int)guildId, amount, "Add", false, false, false, ""))
+				{
+					dataServ.AddAmount(gs, guildId, "Money", -amount);
+					return new Result("Could not deposit money.", false);
+				}
 				ICharacterService charServ = gs.fact.GetInstance<ICharacterService>();
 				charServ.Save(gs.ch, gs.repoFact);
+				return new Result("Money deposited", true);
 			}
-			return new Result("Money deposited", true);
+			return new Result("Could not deposit money.", false);
 		}
 
 		public Result WithdrawGuildMoneyComm(GameState gs, Command comm)
