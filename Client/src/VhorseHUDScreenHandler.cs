@@ -29,7 +29,7 @@ public class VhorseHUDScreenHandler : RpgHUDScreenHandler {
 
 				string nm = gs.user.Name;
 
-			if (!string.IsNullOrEmpty (gs.ch.Name)) {
+			if (gs.ch != null && !string.IsNullOrEmpty (gs.ch.Name)) {
 				nm = nm + " of " + gs.ch.Name;
 			}
 

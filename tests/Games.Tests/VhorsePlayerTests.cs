@@ -60,6 +60,12 @@ namespace Games.Tests
 
 				a = a.Resume();
 				Shows("PlayerNameText: Alicea of Sunny Acres", a.Screens);
+				// Before the ranch is loaded the HUD names the user alone.
+				Character ranch = a.GS.ch;
+				a.GS.ch = null;
+				a.GS.Dispatch("hud", null);
+				Shows("PlayerNameText: Alicea\n", UIDriver.Describe().Replace("\r", ""));
+				a.GS.ch = ranch;
 				s = a.Do("click MainMenu RanchButton");
 				Shows("RanchNamelbl: Sunny Acres", s);
 				Assert.DoesNotContain("RanchNameInput", s);
