@@ -361,7 +361,7 @@ public class VhorseUnityMonsterGenService : UnityMonsterGenService
 				meshName = "Legs2";
 			}
 
-			var parent = GameObjectUtils.FindChild(avatar, outfitMsg.IconUrl);
+			var parent = GameObjectUtils.FindChild(avatar, meshName);
 			if(parent != null)
 			{
 				var mesh = parent.GetComponent<SkinnedMeshRenderer>();
