@@ -27,14 +27,14 @@ public class RpgUIGenMessageBox : BaseUIGen
 		// Add Box Title and Text...
 		float mheight = 0.9f;	// The size of the box relative to the window
 		float cheight = 0.6f;	// The title as a % of the above
-		// Title and text share one rect: with width 600 it starts at x = -270 and is 270 wide;
-		// they differ only in text pivot.
+		// Title and text have one size: with width 600 they start at x = -270 and are 270 wide;
+		// the title sits one title height above the text.
 		float pos = -width/2 * mheight;
 		float posy = 0f;
 		float vsizex = mheight * width / 2;
 		float vsizey = cheight/2 * height;
 		cnt = factory.Create(gs, "Label", msgbox, "BoxTitle", 
-			new Rect(pos, posy, vsizex, vsizey));
+			new Rect(pos, posy + vsizey, vsizex, vsizey));
 		if (cnt==null) {
 			return msgbox;
 		}

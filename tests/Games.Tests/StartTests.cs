@@ -94,6 +94,7 @@ namespace Games.Tests
 			ss.ShowScreen(p.GS, "MessageBox", true, box);
 			p.Do("show");
 			Assert.Contains("label BoxText: Leave the zone?", p.Screens);
+			Assert.True(UnityEngine.GameObject.Find("BoxTitle").transform.localPosition.y > UnityEngine.GameObject.Find("BoxText").transform.localPosition.y);
 			Assert.Contains("button YesButton", p.Screens);
 			Assert.DoesNotContain("button OkButton", p.Screens);
 			p.Do("click MessageBox NoButton");
