@@ -125,7 +125,6 @@ namespace Services.Vhorse.ClientServer
         /// A copy of the world animal with the given Id; null when none has it.
         /// </summary>
         public Animal FindAnimalById(long id) {
-          if (this.Monsters == null) return null;
           foreach (IWorldMonster wm in this.Monsters.Values) {
             VhorseMonsterGenData vmgd = wm.GenData as VhorseMonsterGenData;
             if (vmgd != null && vmgd.Animal != null && vmgd.Animal.Id == id) {
